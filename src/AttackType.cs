@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum AttackType
+{
+	Melee,
+	Ranged,
+	Siege,
+	None,
+	Platform
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+internal enum BehaviorState
+{
+	Undefined,
+	Attacking,
+	Moving,
+	Assembling
+}

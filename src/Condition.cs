@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct Condition
+{
+	public string[] conditionComponents;
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class DisableObjects : MonoBehaviour {
+	private GameObject[] objs;
+
+	public void Disable() {
+		foreach (GameObject obj in objs) {
+			obj.SetActive(false);
+		}
+	}
+
+	public void Enable() {
+		foreach (GameObject obj in objs) {
+			obj.SetActive(true);
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Behaviour comes entirely from Projectile; this type only tells the arrow apart.
+/// </summary>
+public class FireArrow : Projectile {
+}

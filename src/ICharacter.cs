@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface ICharacter
+{
+	void Attack();
+	void ReceiveDamage(float damage);
+}

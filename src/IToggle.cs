@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IToggle
+{
+	void Activate();
+	void Deactivate();
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum PuddleState
+{
+	Oiled,
+	NightOiled,
+	CleanDay,
+	CleanNight
+}
