@@ -62,7 +62,7 @@ public class EnemyPlatform : Enemy {
 	public override void MeleeAttack() {
 		foreach ( Enemy enemy in enemies ) {
 			// Ranged riders skip melee attacks.
-			if ( enemy.attackType == AttackType.Distance ) continue;
+			if ( enemy.attackType == AttackType.Ranged ) continue;
 			enemy.MeleeAttack();
 		}
 	}

@@ -6,7 +6,8 @@ public class MoveAndFade : Activatable {
   public float fadeSpeed;
   public float moveSpeed;
   public bool isActivated = false;
-  public int mode;
+  public enum Mode { Out = 0, In = 1 }
+  public Mode mode;
 
   void Start () {
 	
@@ -16,7 +17,7 @@ public class MoveAndFade : Activatable {
   void Update () {
     if (isActivated) {
       Color color = spriteToFade.color;
-      if (mode == 0) {
+      if (mode == Mode.Out) {
         // Fading out runs four times faster than fading in.
         color.a -= fadeSpeed * 4;
         // Stops at full transparency or opacity; the parent moves each frame until then.

@@ -40,9 +40,9 @@ public class ThrowingObjs : SocketWeapon {
 
     public override void Fire(Transform location)
     {
-        if (kc != null)
+        if (audio != null)
         {
-            kc.Play();
+            audio.Play();
         }        
         // Random vertical jitter scales with the aim's own y, so an aim at y = 0 gets no
         // divergence; e.g. y = 2, divergence 0.1 picks y in [1.8, 2.2].

@@ -96,7 +96,7 @@ public class WaveSpawner {
                     Enemy enemy = character as Enemy;
                     if (enemy) {
                         if (enemy.attackType == AttackType.Ranged &&
-                            enemy.movementType == MovementType.NotFly &&
+                            enemy.movementType == MovementType.Ground &&
                             enemy.attackCellStart > maxRow) {
                             maxRow = enemy.attackCellStart;     
                         }
@@ -146,7 +146,7 @@ public class WaveSpawner {
                 if (character) {
                     Enemy ai = character as Enemy;
                     if(ai) {
-                        if (ai.attackType == AttackType.Ranged && ai.movementType == MovementType.NotFly && maxRow != 0) {
+                        if (ai.attackType == AttackType.Ranged && ai.movementType == MovementType.Ground && maxRow != 0) {
                             // A new ground ranged enemy stops two cells behind the farthest ranged
                             // enemy already in its line, so they do not bunch on the same cell.
                             ai.attackCellStart = maxRow + 2;

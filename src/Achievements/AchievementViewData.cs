@@ -1,7 +1,6 @@
 namespace Achievements
 {
 	using UnityEngine;
-	using Soomla.Store;
 
 	[System.Serializable]
 	public class AchievementViewData

@@ -1,7 +1,6 @@
 namespace Achievements
 {
 	using UnityEngine;
-	using Soomla.Store;
 	using System.Collections.Generic;
 	using System.Linq;
 	using System.Xml.Linq;

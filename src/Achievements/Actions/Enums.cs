@@ -76,7 +76,7 @@ public enum ObjType
 /// </summary>
 public enum GameState
 {
-	Paused, Running, Ended
+	Paused, Running, Ended, Beginning, Menu, GameOver, Empty, NotStarted
 }
 
 internal enum TransmutationState
@@ -88,12 +88,6 @@ internal enum TransmutationState
 public enum SlotType
 {
 	ChargeSlot, WeaponSlot
-}
-
-[System.Serializable]
-public enum SoundType
-{
-	Sound, Music
 }
 
 /// <summary>

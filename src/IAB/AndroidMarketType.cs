@@ -1,0 +1,7 @@
+namespace IAB
+{
+	public enum AndroidMarketType
+	{
+		GooglePlay, YandexMarket
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// One visual state of a placed item: its object is shown while the state is current.
+/// </summary>
+public class ItemState : MonoBehaviour {
+}

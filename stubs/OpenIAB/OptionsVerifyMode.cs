@@ -1,0 +1,10 @@
+// Stand-in for the OpenIAB plugin's OnePF.OptionsVerifyMode.
+namespace OnePF
+{
+	public enum OptionsVerifyMode
+	{
+		VERIFY_EVERYTHING = 0,
+		VERIFY_SKIP = 1,
+		VERIFY_ONLY_KNOWN = 2
+	}
+}

@@ -1,0 +1,29 @@
+// Stand-in for Unity's UnityEngine.Material: keeps color, mainTexture and the shader values set on it.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Material : Object
+	{
+		public Color color = Color.white;
+		public Texture mainTexture;
+		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
+
+		public Material() { }
+
+		public Material(Material source)
+		{
+			name = source.name;
+			color = source.color;
+			mainTexture = source.mainTexture;
+			floats = new Dictionary<string, float>(source.floats);
+			colors = new Dictionary<string, Color>(source.colors);
+		}
+
+		public void SetFloat(string name, float value) { floats[name] = value; }
+		public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
+		public void SetColor(string name, Color value) { if (name == "_Color") color = value; colors[name] = value; }
+		public Color GetColor(string name) => name == "_Color" ? color : colors.TryGetValue(name, out Color c) ? c : Color.clear;
+	}
+}

@@ -1,0 +1,8 @@
+// Stand-in for Unity's UnityEngine.TextAnchor: where text is anchored.
+namespace UnityEngine
+{
+	public enum TextAnchor
+	{
+		UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight
+	}
+}

@@ -1,0 +1,10 @@
+// Stand-in for Unity's UnityEngine.Texture2D: a 2D image asset (nothing is loaded).
+namespace UnityEngine
+{
+	public class Texture2D : Texture
+	{
+		internal Texture2D() { }
+
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+	}
+}

@@ -1,0 +1,10 @@
+// Stand-in for Unity's UnityEngine.UI.Graphic: the base of the uGUI widgets (nothing is drawn).
+namespace UnityEngine.UI
+{
+	public abstract class Graphic : MonoBehaviour
+	{
+		public Color color = Color.white;
+
+		public RectTransform rectTransform => GetComponent<RectTransform>();
+	}
+}
