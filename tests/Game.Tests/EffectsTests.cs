@@ -1,0 +1,219 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Status effects, equipped defences and traps, and items cast by dragging, on a level scene.
+/// </summary>
+public class EffectsTests
+{
+	static Global global;
+	static GameObject enemies;
+
+	static void Level()
+	{
+		Host.Reset();
+		global = new GameObject("global").AddComponent<Global>();
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.transform.position = new Vector3(0, 0, -10);
+		camera.AddComponent<Camera>().orthographicSize = 5;
+		new GameObject("fps").AddComponent<fps>();
+		new GameObject("GameSound").AddComponent<GameSound>();
+		enemies = new GameObject("Enemies");
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject child = new GameObject(name);
+		child.transform.SetParent(parent.transform);
+		child.transform.localPosition = Vector3.zero;
+		return child;
+	}
+
+	// An enemy standing at x on the ground line (y -2.8, where thrown items land), its collider on "Sprite".
+	static Enemy Enemy(string name, float x, float hp)
+	{
+		GameObject body = new GameObject(name);
+		body.transform.SetParent(enemies.transform);
+		body.transform.position = new Vector3(x, -2.8f, 0);
+		body.AddComponent<Rigidbody2D>().gravityScale = 0;
+		GameObject sprite = Child(body, "Sprite");
+		sprite.AddComponent<Animator>();
+		sprite.AddComponent<BoxCollider2D>().size = new Vector2(1, 1);
+		Enemy enemy = body.AddComponent<Enemy>();
+		enemy.hp = hp;
+		enemy.speed = 1;
+		enemy.ai = false;
+		return enemy;
+	}
+
+	static IgniteDot Burn(GameObject parent)
+	{
+		IgniteDot burn = Child(parent, "Ignite").AddComponent<IgniteDot>();
+		burn.type = DamageType.Fire;
+		burn.period = 0.5f;
+		burn.levels = new[] { new DamageOverTimeLevel { damagePerTick = 5, totalTime = 1 } };
+		return burn;
+	}
+
+	// A potion as its prefab holds it: an inactive "Explosion" (30 damage, one cell) whose inactive
+	// "Effects" hold the effect it puts on the enemies it hits.
+	static GameObject Potion(DamageType type, System.Action<GameObject> effect)
+	{
+		GameObject potion = Host.Prefab("Potion");
+		GameObject explosion = Child(potion, "Explosion");
+		GameObject effects = Child(explosion, "Effects");
+		effect(effects);
+		effects.SetActive(false);
+		explosion.SetActive(false);
+		ExplosionPhysicsForce blast = explosion.AddComponent<ExplosionPhysicsForce>();
+		blast.type = type;
+		blast.levels = new[] { new ExplosionLevel { explosionDamage = 30, cellRadius = 1 } };
+		potion.AddComponent<SpriteRenderer>();
+		potion.AddComponent<Rigidbody2D>().gravityScale = 0;
+		BoxCollider2D collider = potion.AddComponent<BoxCollider2D>();
+		collider.isTrigger = true;
+		collider.size = new Vector2(0.5f, 0.5f);
+		Projectile charge = potion.AddComponent<Projectile>();
+		charge.levels = new[] { new Level() };
+		charge.maxCellsRange = 100;
+		potion.AddComponent<ThrowableObj>();
+		return potion;
+	}
+
+	static GameObject FirePotion()
+	{
+		return Potion(DamageType.Fire, effects => Burn(effects));
+	}
+
+	static void Throw(GameObject potion, float x)
+	{
+		Object.Instantiate(potion, new Vector3(x, -2.8f, 0), Quaternion.identity);
+		Host.Frame();
+	}
+
+	static bool Burning(Enemy enemy)
+	{
+		return enemy.transform.FindChild("Ignite") != null;
+	}
+
+	[Fact]
+	public void APotionHitExplodesDamagingAndBurningTheEnemiesInRangeLessTheirResistance()
+	{
+		Level();
+		Enemy hit = Enemy("Orc", 0, 100);
+		Enemy near = Enemy("Troll", 1, 100);
+		Enemy far = Enemy("Goblin", 5, 100);
+		Resist resist = Child(near.gameObject, "Resist").AddComponent<Resist>();
+		resist.type = DamageType.Fire;
+		resist.value = 0.5f;
+		Host.Frame();
+
+		Throw(FirePotion(), 0);
+
+		Assert.Equal(70, hit.hp);
+		Assert.Equal(85, near.hp);
+		Assert.Equal(100, far.hp);
+		Assert.True(Burning(hit) && Burning(near) && !Burning(far));
+		Assert.Equal(1, Handheld.vibrations);
+		Host.Run(1);
+		Assert.True(hit.hp < 70 && near.hp < 85);
+		Host.Run(3);
+		Assert.False(Burning(hit) || Burning(near));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheBurnSpreadsToOiledNeighboursOnlyAndTheOilAddsItsBonus()
+	{
+		Level();
+		Enemy hit = Enemy("Orc", 0, 100);
+		Enemy oiled = Enemy("Goblin", 5, 100);
+		Enemy clean = Enemy("Troll", -5, 100);
+		Oil oil = Child(oiled.gameObject, "Oil").AddComponent<Oil>();
+		oil.levels = new[] { new OilLevel { totalTime = 10, bonusFireDamage = 5, bonusTime = 1 } };
+		oil.unholyEnemies = new Transform[0];
+		Host.Frame();
+
+		Throw(FirePotion(), 0);
+		Host.Frame();
+
+		Assert.True(Burning(oiled) && !Burning(clean));
+		Assert.Null(oiled.transform.FindChild("Oil"));
+		Host.Run(4);
+		Assert.False(Burning(oiled));
+		Assert.Equal(100, clean.hp);
+		Assert.True(oiled.hp < hit.hp - 30);
+	}
+
+	[Fact]
+	public void AFreezeStopsTheEnemyAndItsEndRestoresTheSpeedButSparesTheInvulnerable()
+	{
+		Level();
+		Enemy frozen = Enemy("Orc", 0, 100);
+		Enemy immune = Enemy("Ghost", 0.5f, 100);
+		frozen.ai = immune.ai = true;
+		PlayerPrefs.SetInt("Vibro", 0);
+		Host.Frame();
+		float speed = frozen.speed;
+		GameObject potion = Potion(DamageType.Physic, effects =>
+		{
+			ColdSnapEffect freeze = Child(effects, "ColdSnap").AddComponent<ColdSnapEffect>();
+			freeze.levels = new[] { new DurationLevel { totalTime = 2 } };
+			freeze.invulnerableEnemies = new[] { immune.transform };
+		});
+
+		Throw(potion, 0);
+		Host.Frame();
+
+		Assert.Equal(0, frozen.speed);
+		Assert.True(frozen.Stoped);
+		Assert.False(frozen.GetAnimator().enabled);
+		Assert.Equal(speed, immune.speed);
+		float x = frozen.transform.position.x;
+		Host.Run(1);
+		Assert.Equal(x, frozen.transform.position.x);
+		Host.Run(1.5f);
+		Assert.Null(frozen.transform.FindChild("ColdSnap"));
+		Assert.Equal(speed, frozen.speed);
+		Assert.False(frozen.Stoped);
+		Assert.True(frozen.GetAnimator().enabled);
+		Assert.True(frozen.transform.position.x < x);
+		Assert.Equal(0, Handheld.vibrations);
+	}
+
+	[Fact]
+	public void APoisonCloudSlowsAndDamagesWhoIsInsideUntilItFades()
+	{
+		Level();
+		Enemy inside = Enemy("Orc", 0, 100);
+		Enemy outside = Enemy("Troll", 4, 100);
+		GameObject ground = new GameObject("Ground");
+		ground.transform.position = new Vector3(0, -3, 0);
+		ground.AddComponent<BoxCollider2D>().size = new Vector2(30, 0.4f);
+		Host.Frame();
+		float speed = inside.speed;
+		GameObject potion = Potion(DamageType.Physic, effects => { });
+		GameObject area = Child(potion, "AreaEffects");
+		GameObject cloudObject = Child(area, "Cloud");
+		area.SetActive(false);
+		cloudObject.AddComponent<SpriteRenderer>();
+		cloudObject.AddComponent<ParticleSystem>();
+		cloudObject.AddComponent<SpriteSizing>();
+		PoisonousCloud cloud = cloudObject.AddComponent<PoisonousCloud>();
+		cloud.levels = new[] { new PoisonousCloudLevel { dps = 4, time = 3, slowFactor = 2, cellRadius = 1 } };
+
+		Throw(potion, 1.5f);
+		Host.Run(0.1f);
+
+		Assert.Equal(speed / 2, inside.speed);
+		Assert.Equal(speed, outside.speed);
+		Host.Run(2.5f);
+		Assert.Equal(70 - 3 * 4, inside.hp);
+		Host.Run(1);
+		Assert.Equal(speed, inside.speed);
+		Assert.Equal(100, outside.hp);
+		Host.Run(2);
+		Assert.Null(GameObject.Find("Cloud"));
+	}
+}
