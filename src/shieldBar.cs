@@ -25,11 +25,11 @@ public class shieldBar : MonoBehaviour
 	void Start ()
 	{
 		partTransparency = GetComponent<PartTransparency>();
+		StartCoroutine(DelayedStart());
 	}
 	
 	/// <summary>
-	/// Nothing shown starts this coroutine; when run, it waits one second so the shield object has
-	/// time to appear.
+	/// Started by Start; it waits one second so the shield object has time to appear.
 	/// </summary>
 	private IEnumerator DelayedStart()
 	{

@@ -6,12 +6,24 @@ using Xunit;
 /// </summary>
 public class EffectsTests
 {
-	static Global global;
+	internal static Global global;
 	static GameObject enemies;
 
-	static void Level()
+	internal static void Level()
 	{
 		Host.Reset();
+		Scene();
+	}
+
+	// The next level, loaded as the game loads it: the scene's objects go, PlayerPrefs stay.
+	internal static void NextLevel(System.Action build)
+	{
+		Host.AddScene("Level2", () => { Scene(); build(); });
+		Application.LoadLevel("Level2");
+	}
+
+	static void Scene()
+	{
 		global = new GameObject("global").AddComponent<Global>();
 		GameObject camera = new GameObject("Main Camera");
 		camera.tag = "MainCamera";
@@ -22,7 +34,7 @@ public class EffectsTests
 		enemies = new GameObject("Enemies");
 	}
 
-	static GameObject Child(GameObject parent, string name)
+	internal static GameObject Child(GameObject parent, string name)
 	{
 		GameObject child = new GameObject(name);
 		child.transform.SetParent(parent.transform);
@@ -31,7 +43,7 @@ public class EffectsTests
 	}
 
 	// An enemy standing at x on the ground line (y -2.8, where thrown items land), its collider on "Sprite".
-	static Enemy Enemy(string name, float x, float hp)
+	internal static Enemy Enemy(string name, float x, float hp)
 	{
 		GameObject body = new GameObject(name);
 		body.transform.SetParent(enemies.transform);

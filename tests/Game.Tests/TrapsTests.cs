@@ -1,0 +1,175 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The equipped defences and traps of a level: they work on the enemies that touch them, wear out,
+/// save their wear when the level ends and unequip their item when the last one is used up.
+/// </summary>
+public class TrapsTests
+{
+	// The shop item a defence counts under, "<name>.count" of them owned, equipped in the first slot.
+	static Transform Owned(string name, int count)
+	{
+		InventoryItem item = Host.Prefab(name).AddComponent<InventoryItem>();
+		item.categoryName = "Defense";
+		item.countLimit = 3;
+		PlayerPrefs.SetInt(name + ".count", count);
+		PlayerPrefs.SetString("EquippedDefense", "Prefabs/Defense/Shop/" + name + "|empty|empty|");
+		return item.transform;
+	}
+
+	static void Equipped(bool expected)
+	{
+		Assert.Equal(expected ? 1 : 0, PlayerPrefs.GetString("EquippedDefense").Split('|')[0] == "empty" ? 0 : 1);
+	}
+
+	// Spikes of 10 hp (10 damage at the first touch, then 5 a second), worn through three states.
+	static SpikesController Spikes(int count)
+	{
+		Transform item = Owned("Spikes", count);
+		GameObject visuals = Host.Prefab("SpikesStates");
+		ItemStatesController states = visuals.AddComponent<ItemStatesController>();
+		states.states = new ItemState[3];
+		float[] values = { 0.6f, 0.3f, 0 };
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject state = EffectsTests.Child(visuals, "State" + i);
+			states.states[i] = state.AddComponent<ItemStateWithValue>();
+			((ItemStateWithValue)states.states[i]).value = values[i];
+		}
+		GameObject prototype = Host.Prefab("SpikesTrap");
+		prototype.transform.position = new Vector3(0, -2.8f, 0);
+		prototype.AddComponent<BoxCollider2D>().isTrigger = true;
+		Spikes spikes = prototype.AddComponent<Spikes>();
+		spikes.interval = 1;
+		spikes.stateObjPrototype = visuals;
+		SpikesController controller = new GameObject("Defense").AddComponent<SpikesController>();
+		controller.obj = item;
+		controller.prototype = prototype.transform;
+		controller.levels = new[] { new SpikesLevel { initialDamageMin = 10, initialDamageMax = 10, periodicDamageMin = 5, periodicDamageMax = 5, hp = 10 } };
+		return controller;
+	}
+
+	static GameObject CurrentState(SpikesController controller)
+	{
+		foreach (ItemState state in controller.GetComponentInChildren<ItemStatesController>().states)
+			if (state.gameObject.activeSelf)
+				return state.gameObject;
+		return null;
+	}
+
+	[Fact]
+	public void SpikesHurtTheEnemyOnThemWearAndSaveTheirWearWhenTheLevelEnds()
+	{
+		EffectsTests.Level();
+		SpikesController spikes = Spikes(1);
+		Enemy enemy = EffectsTests.Enemy("Orc", 0, 100);
+		Host.Frame();
+		Assert.Equal("State0", CurrentState(spikes).name);
+
+		Host.Run(4.5f);
+
+		Assert.Equal(100 - 10 - 4 * 5, enemy.hp);
+		Assert.Equal("State1", CurrentState(spikes).name);
+		EffectsTests.global.state = GameState.Ended;
+		Host.Frame();
+		Assert.Equal("0.5|1|1|", PlayerPrefs.GetString("Spikes.state"));
+		Assert.Equal(1, PlayerPrefs.GetInt("Spikes.count"));
+		Equipped(true);
+	}
+
+	[Fact]
+	public void TheSavedWearCarriesToTheNextLevelAndTheLastSpikesUsedUpUnequipTheItem()
+	{
+		EffectsTests.Level();
+		PlayerPrefs.SetString("Spikes.state", "0.2|1|1|");
+		SpikesController spikes = Spikes(1);
+		Host.Run(0.1f);
+		Assert.Equal("State2", CurrentState(spikes).name);
+
+		Enemy enemy = EffectsTests.Enemy("Orc", 0, 100);
+		Host.Run(1.5f);
+		Assert.False(spikes.transform.GetChild(0).gameObject.activeSelf);
+		Assert.Equal(100 - 10 - 5, enemy.hp);
+		EffectsTests.global.state = GameState.Ended;
+		Host.Frame();
+
+		Assert.Equal(0, PlayerPrefs.GetInt("Spikes.count"));
+		Equipped(false);
+	}
+
+	// A shield that takes two hits and hits back for 10, with its bar.
+	static Shield Shield(int count)
+	{
+		Transform item = Owned("Shield", count);
+		GameObject wall = new GameObject("Shield");
+		wall.transform.position = new Vector3(0, -2.8f, 0);
+		wall.AddComponent<SpriteRenderer>();
+		wall.AddComponent<BoxCollider2D>().isTrigger = true;
+		Shield shield = wall.AddComponent<Shield>();
+		shield.shopObj = item.gameObject;
+		shield.states = new ObjectStates[0];
+		shield.levels = new[] { new ShieldLevel { damage = 10, hits = 2 } };
+		return shield;
+	}
+
+	static PartTransparency Bar(Shield shield)
+	{
+		GameObject bar = new GameObject("ShieldBar");
+		bar.AddComponent<SpriteRenderer>();
+		PartTransparency part = bar.AddComponent<PartTransparency>();
+		bar.AddComponent<shieldBar>().prototype = shield;
+		return part;
+	}
+
+	static Enemy Attacker()
+	{
+		Enemy enemy = EffectsTests.Enemy("Orc", 0, 100);
+		enemy.attackType = AttackType.Melee;
+		enemy.damage = 5;
+		enemy.attackCooldown = 1;
+		enemy.attackAnimationDelay = 0.2f;
+		return enemy;
+	}
+
+	[Fact]
+	public void TheShieldTakesTheAttacksHitsBackAndBreaksUsingUpTheLastOne()
+	{
+		EffectsTests.Level();
+		Shield shield = Shield(1);
+		PartTransparency bar = Bar(shield);
+		Enemy enemy = Attacker();
+		Host.Run(0.5f);
+
+		Assert.Equal(90, enemy.hp);
+		Assert.Equal(0.5f, bar.percent);
+		Host.Run(1.5f);
+
+		Assert.Equal(80, enemy.hp);
+		Assert.False(shield.gameObject.activeSelf);
+		Assert.Equal(0, PlayerPrefs.GetInt("Shield.count"));
+		Equipped(false);
+	}
+
+	[Fact]
+	public void TheShieldsWearIsSavedAtTheEndAndRestoredAndItsBarHidesWithNoneOwned()
+	{
+		EffectsTests.Level();
+		Shield shield = Shield(2);
+		Attacker();
+		Host.Run(0.5f);
+		EffectsTests.global.state = GameState.Ended;
+		Host.Frame();
+		Assert.Equal(0.5f, PlayerPrefs.GetFloat("Shield.state"));
+
+		PartTransparency bar = null;
+		EffectsTests.NextLevel(() => bar = Bar(Shield(2)));
+		Host.Run(1.5f);
+		Assert.Equal(0.5f, bar.percent);
+
+		EffectsTests.NextLevel(() => bar = Bar(Shield(0)));
+		bar.GetComponent<shieldBar>().prototype.gameObject.SetActive(false);
+		Host.Run(1.5f);
+		Assert.False(bar.gameObject.activeSelf);
+	}
+}
