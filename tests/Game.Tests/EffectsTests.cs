@@ -59,7 +59,7 @@ public class EffectsTests
 		return enemy;
 	}
 
-	static IgniteDot Burn(GameObject parent)
+	internal static IgniteDot Burn(GameObject parent)
 	{
 		IgniteDot burn = Child(parent, "Ignite").AddComponent<IgniteDot>();
 		burn.type = DamageType.Fire;

@@ -172,4 +172,118 @@ public class TrapsTests
 		Host.Run(1.5f);
 		Assert.False(bar.gameObject.activeSelf);
 	}
+
+	static GameObject Trap(string name)
+	{
+		GameObject trap = new GameObject(name);
+		trap.transform.position = new Vector3(0, -2.8f, 0);
+		trap.AddComponent<BoxCollider2D>().isTrigger = true;
+		return trap;
+	}
+
+	static Oil Oil(Enemy enemy)
+	{
+		Oil oil = EffectsTests.Child(enemy.gameObject, "Oil").AddComponent<Oil>();
+		oil.levels = new[] { new OilLevel { totalTime = 10 } };
+		oil.unholyEnemies = new Transform[0];
+		oil.ignitePrototype = EffectsTests.Burn(Host.Prefab("Fire")).transform;
+		return oil;
+	}
+
+	[Fact]
+	public void TheTorchBurnsTheVulnerableOnceIgnitesTheOilOfOthersAndWearsOut()
+	{
+		EffectsTests.Level();
+		Torch torch = Trap("Torch").AddComponent<Torch>();
+		torch.itemReference = Owned("Torch", 1);
+		torch.levels = new[] { new TorchLevel { damage = 20 } };
+		torch.vulnerableEnemies = new[] { Host.Prefab("Ghost").transform };
+		torch.hp = 2;
+		torch.hpDamage = 1;
+		Enemy ghost = EffectsTests.Enemy("Ghost", 0, 100);
+		Oil(EffectsTests.Enemy("Orc", 0, 100));
+		Host.Run(1);
+
+		Assert.Equal(80, ghost.hp);
+		Assert.NotNull(GameObject.Find("Orc/Ignite"));
+		Assert.Null(GameObject.Find("Orc/Oil"));
+		Assert.True(torch.gameObject.activeSelf);
+		EffectsTests.Enemy("Ghost", 0, 100);
+		Host.Run(0.1f);
+
+		Assert.False(torch.gameObject.activeSelf);
+		Assert.Equal(0, PlayerPrefs.GetInt("Torch.count"));
+		Equipped(false);
+	}
+
+	[Fact]
+	public void TheOiledPoolSlowsAndOilsTheEnemiesInItAndWearsOutWhileOccupied()
+	{
+		EffectsTests.Level();
+		Transform oilItem = Owned("OilPool", 1);
+		Pool pool = Trap("Pool").AddComponent<Pool>();
+		pool.shopObj = Owned("Pool", 1).gameObject;
+		PlayerPrefs.SetString("EquippedDefense", "Prefabs/Defense/Shop/Pool|Prefabs/Defense/Shop/OilPool|empty|");
+		GameObject puddle = Host.Prefab("Puddle");
+		PuddlesController puddles = puddle.AddComponent<PuddlesController>();
+		puddles.puddles = new GameObject[4];
+		for (int i = 0; i < 4; i++)
+			puddles.puddles[i] = EffectsTests.Child(puddle, ((PuddleState)i).ToString());
+		pool.state = PuddleState.CleanDay;
+		pool.levels = new[] { new PoolLevel { hp = 2, slowFactor = 2, prototype = puddle } };
+		pool.oilPoolPrototype = oilItem;
+		pool.oilDripPrototype = Oil(EffectsTests.Enemy("Template", 20, 1)).transform;
+		Enemy enemy = EffectsTests.Enemy("Orc", 0, 100);
+		Host.Frame();
+		float speed = enemy.speed;
+		Transform shown = pool.transform.GetChild(0);
+		Assert.True(shown.FindChild("Oiled").gameObject.activeSelf && !shown.FindChild("CleanDay").gameObject.activeSelf);
+
+		Host.Run(0.1f);
+		Assert.Equal(speed / 2, enemy.speed);
+		Assert.NotNull(enemy.transform.FindChild("Oil"));
+		Assert.True(pool.gameObject.activeSelf);
+
+		Host.Run(2.2f);
+		Assert.False(pool.gameObject.activeSelf);
+		Assert.Equal(speed, enemy.speed);
+		Assert.Equal(0, PlayerPrefs.GetInt("Pool.count"));
+		Assert.Equal(0, PlayerPrefs.GetInt("OilPool.count"));
+		Assert.Equal("empty|empty|empty|", PlayerPrefs.GetString("EquippedDefense"));
+	}
+
+	[Fact]
+	public void TheRotsGasFreezesTheEnemiesInItKillsTheVulnerableAndItsLastChargeUnequipsIt()
+	{
+		EffectsTests.Level();
+		Rot rot = new GameObject("Rot").AddComponent<Rot>();
+		rot.transform.position = new Vector3(0, -2.8f, 0);
+		rot.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
+		EffectsTests.Child(rot.gameObject, "Sprite").AddComponent<SpriteRenderer>();
+		GameObject gas = EffectsTests.Child(rot.gameObject, "Gas");
+		gas.AddComponent<SpriteRenderer>();
+		gas.AddComponent<SpriteSizing>();
+		ParticleSystem particles = gas.AddComponent<ParticleSystem>();
+		rot.storeObj = Owned("Rot", 1).gameObject;
+		rot.levels = new[] { new RotLevel { cellRadius = 1, reloadTime = 1, freezeTime = 2, chargesCount = 1 } };
+		rot.invulnerableEnemies = new Transform[0];
+		rot.vulnerableEnemies = new[] { Host.Prefab("Ghost").transform };
+		Enemy enemy = EffectsTests.Enemy("Orc", 0, 100);
+		Enemy ghost = EffectsTests.Enemy("Ghost", 0, 100);
+		Host.Frame();
+		while (!particles.enableEmission)
+			Host.Frame();
+		Host.Run(0.1f);
+
+		Assert.True(enemy.Stoped);
+		Assert.False(enemy.GetAnimator().enabled);
+		Assert.True(ghost.IsDead);
+		Host.Run(2);
+		Assert.False(enemy.Stoped);
+		Assert.True(enemy.GetAnimator().enabled);
+		EffectsTests.global.state = GameState.Ended;
+		Host.Frame();
+		Assert.Equal(0, PlayerPrefs.GetInt("Rot.count"));
+		Equipped(false);
+	}
 }
