@@ -61,7 +61,7 @@ public class ArrowVolley : MonoBehaviour
 				fromSkyCharge.GetComponent<Charge>().IncreasePower(UnityEngine.Random.Range(levels[currentLevel].minDamage, levels[currentLevel].maxDamage));
 			}
 			// Removes this script from the clone so it does not start a volley of its own.
-			Destroy (fromSkyCharge.GetComponent<ArrowVolley>());
+			DestroyImmediate (fromSkyCharge.GetComponent<ArrowVolley>());
 			// Unlike the check above, this assumes at least one level exists.
 			rowsCount = levels [currentLevel].volleyRows;
 
@@ -127,7 +127,7 @@ public class ArrowVolley : MonoBehaviour
 			{
 				fromSkyCharge.GetComponent<Charge>().IncreasePower(UnityEngine.Random.Range(levels[currentLevel].minDamage, levels[currentLevel].maxDamage));
 			}
-			Destroy (fromSkyCharge.GetComponent<ArrowVolley>());
+			DestroyImmediate (fromSkyCharge.GetComponent<ArrowVolley>());
 
 			weapon.Fire (shell.transform, pos_look, fromSkyCharge, 0, false);
 		

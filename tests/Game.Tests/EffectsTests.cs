@@ -104,6 +104,47 @@ public class EffectsTests
 		Host.Frame();
 	}
 
+	// The Hero on the left, its active weapon under "Weapon".
+	internal static Hero Hero()
+	{
+		Child(new GameObject("GUI"), "WeaponSkills");
+		GameObject body = new GameObject("Hero");
+		body.transform.position = new Vector3(-6, -2.8f, 0);
+		Child(body, "Sprite").AddComponent<Animator>();
+		Child(Child(body, "Weapon"), "Bow").AddComponent<SocketWeapon>().attackSpeed = 10;
+		Hero hero = body.AddComponent<Hero>();
+		hero.hp = 100;
+		return hero;
+	}
+
+	// A potion panel button for the item, at the bottom of the screen.
+	static GameObject ItemButton(GameObject item, int count)
+	{
+		PlayerPrefs.SetInt(item.name + ".count", count);
+		GameObject button = new GameObject("ItemButton");
+		button.transform.position = new Vector3(-4, -4.3f, 0);
+		button.AddComponent<BoxCollider2D>().size = new Vector2(1, 1);
+		DragAndDrop drag = button.AddComponent<DragAndDrop>();
+		drag.useReservedListeners = true;
+		drag.returnAtRelease = true;
+		button.AddComponent<ItemReference>().item = item.transform;
+		button.AddComponent<CastItem>();
+		Host.Frame();
+		return button;
+	}
+
+	static void Drag(GameObject button, float x, float y)
+	{
+		Vector2 to = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
+		Host.Touch(TouchPhase.Began, Camera.main.WorldToScreenPoint(button.transform.position));
+		Host.Frame();
+		Host.Touch(TouchPhase.Moved, to);
+		Host.Frame();
+		Host.Touch(TouchPhase.Ended, to);
+		Host.Frame();
+		Host.Frame();
+	}
+
 	static bool Burning(Enemy enemy)
 	{
 		return enemy.transform.FindChild("Ignite") != null;
@@ -227,5 +268,80 @@ public class EffectsTests
 		Assert.Equal(100, outside.hp);
 		Host.Run(2);
 		Assert.Null(GameObject.Find("Cloud"));
+	}
+
+	[Fact]
+	public void AnItemDraggedOntoTheFieldIsSpentAndThrownFromAboveTheHeroOntoTheDropPoint()
+	{
+		Level();
+		Hero();
+		Enemy enemy = Enemy("Orc", 2, 100);
+		GameObject button = ItemButton(FirePotion(), 2);
+
+		Drag(button, 2, -2.8f);
+
+		Assert.Equal(1, PlayerPrefs.GetInt("Potion.count"));
+		Transform potion = GameObject.Find("Potion").transform;
+		Assert.Equal(-6, potion.position.x);
+		Assert.True(potion.position.y > -2.8f);
+		Assert.Equal(new Vector3(-4, -4.3f, 0), button.transform.position);
+		Host.Run(1);
+		Assert.True(enemy.hp <= 70 && Burning(enemy));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void NothingIsSpentOrThrownOnAShortDragOrWithNoneLeft()
+	{
+		Level();
+		Hero();
+		GameObject button = ItemButton(FirePotion(), 1);
+		Drag(button, -3.8f, -4.3f);
+		Assert.Equal(1, PlayerPrefs.GetInt("Potion.count"));
+
+		PlayerPrefs.SetInt("Potion.count", 0);
+		Drag(button, 2, -2.8f);
+		Assert.Equal(0, PlayerPrefs.GetInt("Potion.count"));
+		Assert.Null(GameObject.Find("Potion"));
+	}
+
+	[Fact]
+	public void ARestorePotionConsumedInALevelHealsTheHeroToItsMaxHp()
+	{
+		Level();
+		Hero hero = Hero();
+		Host.Frame();
+		hero.ReceiveDamage(60);
+
+		Host.Prefab("RestorePotion").AddComponent<RestorePotion>().Consume();
+
+		Assert.Equal(100, hero.hp);
+	}
+
+	[Fact]
+	public void AnArrowVolleyRainsItsRowsOfArrowsFromAbove()
+	{
+		Level();
+		Hero();
+		GameObject volley = Host.Prefab("ArrowVolley");
+		volley.AddComponent<SpriteRenderer>();
+		volley.AddComponent<Rigidbody2D>();
+		volley.AddComponent<BoxCollider2D>().isTrigger = true;
+		Projectile arrow = volley.AddComponent<Projectile>();
+		arrow.levels = new[] { new Level() };
+		arrow.maxCellsRange = 100;
+		arrow.speed = 1;
+		volley.AddComponent<ArrowVolley>().levels = new[] { new VolleyLevel { minDamage = 10, maxDamage = 10, volleyColumns = 3, volleyRows = 2 } };
+		GameObject button = ItemButton(volley, 1);
+
+		Drag(button, 2, -2.8f);
+		Host.Run(0.6f);
+
+		int falling = 0;
+		foreach (Collider2D shot in Physics2D.OverlapCircleAll(Vector2.zero, 100))
+			if (shot.GetComponent<Charge>() && shot.GetComponent<Charge>().minDamage == 20 && shot.transform.position.y > 0 && shot.GetComponent<Rigidbody2D>().velocity.y < 0)
+				falling++;
+		Assert.Equal(2 * 3, falling);
+		Assert.Empty(Host.errors);
 	}
 }
