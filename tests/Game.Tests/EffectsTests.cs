@@ -42,14 +42,17 @@ public class EffectsTests
 		return child;
 	}
 
-	// An enemy standing at x on the ground line (y -2.8, where thrown items land), its collider on "Sprite".
+	// An enemy standing at x on the ground line (y -2.8, where thrown items land), its collider on
+	// "Sprite", on the enemies' layer 9.
 	internal static Enemy Enemy(string name, float x, float hp)
 	{
 		GameObject body = new GameObject(name);
+		body.layer = 9;
 		body.transform.SetParent(enemies.transform);
 		body.transform.position = new Vector3(x, -2.8f, 0);
 		body.AddComponent<Rigidbody2D>().gravityScale = 0;
 		GameObject sprite = Child(body, "Sprite");
+		sprite.layer = 9;
 		sprite.AddComponent<Animator>();
 		sprite.AddComponent<BoxCollider2D>().size = new Vector2(1, 1);
 		Enemy enemy = body.AddComponent<Enemy>();
@@ -342,6 +345,48 @@ public class EffectsTests
 			if (shot.GetComponent<Charge>() && shot.GetComponent<Charge>().minDamage == 20 && shot.transform.position.y > 0 && shot.GetComponent<Rigidbody2D>().velocity.y < 0)
 				falling++;
 		Assert.Equal(2 * 3, falling);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void KnightsHelpDropsItsBannerAndSendsKnightsThroughTheEnemiesUntilTheyAreGone()
+	{
+		Level();
+		Hero();
+		Enemy enemy = Enemy("Orc", 2, 20);
+		enemy.damage = 5;
+		GameObject banner = Host.Prefab("Banner");
+		banner.AddComponent<SpriteRenderer>();
+		banner.AddComponent<RelativePositioning>().destroyOnStart = false;
+		GameObject knight = Host.Prefab("Knight");
+		Child(knight, "Sprite").AddComponent<Animator>();
+		knight.AddComponent<RelativePositioning>();
+		BoxCollider2D collider = knight.AddComponent<BoxCollider2D>();
+		collider.isTrigger = true;
+		collider.size = new Vector2(1, 2);
+		knight.AddComponent<Ally>().speed = 4;
+		GameObject item = Host.Prefab("KnightsHelp");
+		item.AddComponent<SpriteRenderer>();
+		Projectile projectile = item.AddComponent<Projectile>();
+		projectile.levels = new[] { new Level() };
+		projectile.maxCellsRange = 100;
+		KnightsHelp help = item.AddComponent<KnightsHelp>();
+		help.levels = new[] { new KnightsLevel { knightHp = 30, knightsCount = 2 } };
+		help.bannerPrototype = banner.AddComponent<FallingBanner>();
+		help.knightPrototype = knight.transform;
+		help.knightsDistanceX = 10;
+		GameObject button = ItemButton(item, 1);
+
+		Drag(button, 2, -2.8f);
+		Host.Run(1.5f);
+
+		Assert.Equal(40, GameObject.Find("Banner").GetComponent<RelativePositioning>().y);
+		Host.Run(2);
+		Assert.True(enemy.IsDead);
+		Host.Run(4);
+		Assert.Null(GameObject.Find("Knight"));
+		Assert.Null(GameObject.Find("Banner"));
+		Assert.Null(GameObject.Find("KnightsHelp"));
 		Assert.Empty(Host.errors);
 	}
 }
