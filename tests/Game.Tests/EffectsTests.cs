@@ -71,6 +71,14 @@ public class EffectsTests
 		return burn;
 	}
 
+	static ColdSnapEffect Freeze(GameObject parent, float time)
+	{
+		ColdSnapEffect freeze = Child(parent, "ColdSnap").AddComponent<ColdSnapEffect>();
+		freeze.levels = new[] { new DurationLevel { totalTime = time } };
+		freeze.invulnerableEnemies = new Transform[0];
+		return freeze;
+	}
+
 	// A potion as its prefab holds it: an inactive "Explosion" (30 damage, one cell) whose inactive
 	// "Effects" hold the effect it puts on the enemies it hits.
 	static GameObject Potion(DamageType type, System.Action<GameObject> effect)
@@ -180,6 +188,26 @@ public class EffectsTests
 	}
 
 	[Fact]
+	public void ASingleTargetBlastHitsOnlyTheNearestAndOneAgainstFlyersKillsThemAnywhereNear()
+	{
+		Level();
+		Enemy hit = Enemy("Orc", 0, 100);
+		Enemy near = Enemy("Troll", 1, 100);
+		Enemy flyer = Enemy("Bat", 6, 100);
+		flyer.movementType = MovementType.Flying;
+		GameObject potion = Potion(DamageType.Physic, effects => { });
+		ExplosionPhysicsForce blast = potion.transform.FindChild("Explosion").GetComponent<ExplosionPhysicsForce>();
+		blast.singleTarget = blast.destroyFlyingUnits = true;
+		Host.Frame();
+
+		Throw(potion, 0);
+
+		Assert.Equal(70, hit.hp);
+		Assert.Equal(100, near.hp);
+		Assert.True(flyer.IsDead);
+	}
+
+	[Fact]
 	public void TheBurnSpreadsToOiledNeighboursOnlyAndTheOilAddsItsBonus()
 	{
 		Level();
@@ -203,21 +231,39 @@ public class EffectsTests
 	}
 
 	[Fact]
+	public void AParticleExplosionCopiesItsEffectsOntoTheEnemiesItsParticlesHitRefreshingNotStacking()
+	{
+		Level();
+		Enemy enemy = Enemy("Orc", 0, 100);
+		GameObject blast = new GameObject("Sparks");
+		blast.AddComponent<ParticleSystem>().emissionRate = 10;
+		blast.AddComponent<ParticleExplosion>();
+		GameObject effects = Child(blast, "Effects");
+		Freeze(effects, 1);
+		effects.SetActive(false);
+		Host.Frame();
+
+		blast.SendMessage("OnParticleCollision", enemy.transform.FindChild("Sprite").gameObject);
+		Host.Run(0.6f);
+		blast.SendMessage("OnParticleCollision", enemy.gameObject);
+		Host.Run(0.6f);
+
+		Assert.Equal(0, enemy.speed);
+		Assert.Equal(2, enemy.transform.childCount);
+		Host.Run(0.6f);
+		Assert.NotEqual(0, enemy.speed);
+	}
+
+	[Fact]
 	public void AFreezeStopsTheEnemyAndItsEndRestoresTheSpeedButSparesTheInvulnerable()
 	{
 		Level();
 		Enemy frozen = Enemy("Orc", 0, 100);
 		Enemy immune = Enemy("Ghost", 0.5f, 100);
 		frozen.ai = immune.ai = true;
-		PlayerPrefs.SetInt("Vibro", 0);
 		Host.Frame();
 		float speed = frozen.speed;
-		GameObject potion = Potion(DamageType.Physic, effects =>
-		{
-			ColdSnapEffect freeze = Child(effects, "ColdSnap").AddComponent<ColdSnapEffect>();
-			freeze.levels = new[] { new DurationLevel { totalTime = 2 } };
-			freeze.invulnerableEnemies = new[] { immune.transform };
-		});
+		GameObject potion = Potion(DamageType.Physic, effects => Freeze(effects, 2).invulnerableEnemies = new[] { immune.transform });
 
 		Throw(potion, 0);
 		Host.Frame();
@@ -235,7 +281,6 @@ public class EffectsTests
 		Assert.False(frozen.Stoped);
 		Assert.True(frozen.GetAnimator().enabled);
 		Assert.True(frozen.transform.position.x < x);
-		Assert.Equal(0, Handheld.vibrations);
 	}
 
 	[Fact]

@@ -286,4 +286,39 @@ public class TrapsTests
 		Assert.Equal(0, PlayerPrefs.GetInt("Rot.count"));
 		Equipped(false);
 	}
+
+	[Fact]
+	public void TheArmorTakesTheHerosDamageFirstSavesItsWearAndBreaksUsingUpTheLastOne()
+	{
+		EffectsTests.Level();
+		Hero hero = EffectsTests.Hero();
+		GameObject plate = EffectsTests.Child(hero.gameObject, "Plate");
+		plate.SetActive(false);
+		Armor armor = hero.gameObject.AddComponent<Armor>();
+		armor.armorItemObj = Owned("Armor", 1).gameObject;
+		armor.levels = new[] { new ArmorLevel { hp = 50 } };
+		armor.armorObjs = new[] { plate };
+		GameObject bar = new GameObject("ArmorBar");
+		bar.AddComponent<SpriteRenderer>();
+		PartTransparency part = bar.AddComponent<PartTransparency>();
+		bar.AddComponent<ArmorBar>();
+		Host.Frame();
+		Assert.True(plate.activeSelf);
+
+		hero.ReceiveDamage(20);
+		Host.Frame();
+		Assert.Equal(100, hero.hp);
+		Assert.Equal(0.6f, part.percent);
+		EffectsTests.global.state = GameState.Ended;
+		Host.Frame();
+		Assert.Equal(0.6f, PlayerPrefs.GetFloat("Armor.state"));
+
+		hero.ReceiveDamage(40);
+		Host.Run(0.1f);
+		Assert.False(plate.activeSelf || bar.activeSelf);
+		Assert.Equal(0, PlayerPrefs.GetInt("Armor.count"));
+		Equipped(false);
+		hero.ReceiveDamage(10);
+		Assert.Equal(90, hero.hp);
+	}
 }
