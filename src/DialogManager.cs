@@ -136,8 +136,9 @@ public class DialogManager : MonoBehaviour {
 	private void OnAllDialogsShowed() {
 		dialogueOpened = false;
 		back.SetActive(false);
-		// The shown dialogue is removed, so it never fires a second time.
-		dialogs.RemoveAt(currentDialog);
+		// Every shown dialogue (its replicas all sent, also one opened while another was open) is
+		// removed, so none fires a second time.
+		dialogs.RemoveAll(d => d.replicaList.Count == 0);
 		pauseMode = false;
 		pauseObjs.UnPause();
 	}
