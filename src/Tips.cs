@@ -50,6 +50,7 @@ public class Tips : MonoBehaviour {
 			if (localizationManager == null){
 				return;
 			}
+			localizationManager.UpdateCurrentLanguage();
 			
 			string s = localizationManager.Text("Tips", tips[tipId].tipTextId);
 			if (s == null){

@@ -193,6 +193,7 @@ public class TooltipProcessor : MonoBehaviour
 			return;
 		}
 		Transform newWindow = Instantiate (prototype) as Transform;
+		newWindow.name = prototype.name;
 		newWindow.parent = transform.parent;
 		newWindow.GetComponent<PauseObjects>().objectsToPause = objsToPause;
 		

@@ -200,4 +200,222 @@ public class DialogTests
 		Assert.Equal(73.5f, bot.y);
 		Assert.Empty(Host.errors);
 	}
+
+	static Transform TextLine(float y)
+	{
+		GameObject line = Host.Prefab("TextLine");
+		line.AddComponent<TextMesh>();
+		line.AddComponent<RelativePositioning>().y = y;
+		return line.transform;
+	}
+
+	// "GUI/TooltipProcessor" with its window prototype: it rises from the processor, pauses the game, and its
+	// "Close" button sends Deactivate to it.
+	static GameObject Tooltips()
+	{
+		GameObject gui = new GameObject("GUI");
+		GameObject processor = Child(gui, "TooltipProcessor");
+		processor.tag = "ToolTipProcessor";
+		processor.transform.position = new Vector3(4, -3, 0);
+		GameObject window = Host.Prefab("Tooltip");
+		Child(window, "Label").AddComponent<TextMesh>();
+		GameObject close = Child(window, "Close");
+		close.transform.localPosition = new Vector3(0, -2, 0);
+		close.AddComponent<BoxCollider2D>().size = new Vector2(2, 1);
+		close.AddComponent<Button>();
+		MessageSender sender = close.AddComponent<MessageSender>();
+		sender.objs = new[] { window };
+		sender.message = "Deactivate";
+		UpriseAnimation uprise = window.AddComponent<UpriseAnimation>();
+		uprise.scale = true;
+		uprise.animationSpeed = 10;
+		window.AddComponent<PauseObjects>();
+		Tooltip tooltip = window.AddComponent<Tooltip>();
+		tooltip.textPrototype = TextLine(40);
+		tooltip.symbolsLimit = 20;
+		processor.AddComponent<TooltipProcessor>().prototype = window.transform;
+		return processor;
+	}
+
+	[Fact]
+	public void AShowTooltipButtonOpensATooltipThatPausesAndRisesAndItsCloseButtonDropsIt()
+	{
+		Host.Reset();
+		Level();
+		GameObject processor = Tooltips();
+		GameObject info = new GameObject("Info");
+		info.transform.position = new Vector3(-4, 3, 0);
+		info.AddComponent<BoxCollider2D>();
+		info.AddComponent<Button>();
+		ShowTooltip show = info.AddComponent<ShowTooltip>();
+		show.tooltipProc = processor;
+		show.msg = "Уровень недоступен";
+
+		Tap(info.transform.position);
+		Host.Frame();
+		GameObject window = GameObject.Find("Tooltip");
+		Assert.Equal("Level locked", window.transform.FindChild("Label").GetComponent<TextMesh>().text);
+		Assert.Equal(GameState.Paused, Global.Instance.state);
+		Assert.True(window.transform.position.x > 3);
+		Host.Run(1f);
+		Assert.Equal(Vector3.zero, window.transform.position);
+		Assert.Equal(Vector3.one, window.transform.localScale);
+
+		Tap(new Vector3(0, -2, 0));
+		Host.Run(0.2f);
+		Assert.True(window.transform.position.x > 2 && window.transform.localScale.x < 0.5f);
+		Assert.Equal(GameState.Paused, Global.Instance.state);
+		Host.Run(0.35f);
+		Assert.False(window);
+		Assert.Equal(GameState.Running, Global.Instance.state);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ATooltipWaitsForTheOpenDialogueAndOnlyOneTooltipIsOpenAtATime()
+	{
+		Host.Reset();
+		Level();
+		Dialogs(Dialog(0, "", 1));
+		GameObject processor = Tooltips();
+		GameObject local = new GameObject("Hint");
+		local.AddComponent<Button>();
+		ShowToolTipLocal showLocal = local.AddComponent<ShowToolTipLocal>();
+		showLocal.tooltipProc = processor;
+		showLocal.group = "Tips";
+		showLocal.id = "aim";
+		Host.Frame();
+
+		local.GetComponent<Button>().Press();
+		Host.Run(1.9f);
+		Assert.Empty(GameObject.Find("GUI").GetComponentsInChildren<Tooltip>());
+		Host.Run(0.3f);
+		Tooltip tooltip = GameObject.Find("GUI").GetComponentInChildren<Tooltip>();
+		Assert.Equal(new[] { "", " Touch the field", " where the arrow", " should fly" },
+			System.Array.ConvertAll(tooltip.GetComponentsInChildren<TextMesh>(), t => t.text));
+
+		processor.GetComponent<TooltipProcessor>().ShowMessage("Sold out");
+		local.GetComponent<Button>().Press();
+		Host.Run(0.5f);
+		Assert.Single(GameObject.Find("GUI").GetComponentsInChildren<Tooltip>());
+	}
+
+	static GameObject Hint(int helpNum)
+	{
+		GameObject hint = new GameObject("Help" + helpNum);
+		Child(hint, "Arrow");
+		hint.AddComponent<CheckHelp>().helpNum = helpNum;
+		return hint;
+	}
+
+	[Fact]
+	public void AHintIsShownOnceHidesWhileTheGameIsPausedAndGoesWhenItsLessonIsDone()
+	{
+		Host.Reset();
+		GameObject hint = Hint(-1);
+		PauseObjects pause = new GameObject("PauseWindow").AddComponent<PauseObjects>();
+		pause.objectsToPause = new[] { hint };
+		Host.Frame();
+		Assert.Equal(1, PlayerPrefs.GetInt("Help-1"));
+
+		pause.Pause();
+		Assert.False(GameObject.Find("Help-1/Arrow"));
+		pause.UnPause();
+		Assert.True(GameObject.Find("Help-1/Arrow"));
+		PlayerPrefs.SetInt("Torch.count", 1);
+		Host.Frame();
+		Assert.False(hint);
+
+		hint = Hint(-1);
+		Host.Frame();
+		Assert.False(hint);
+	}
+
+	[Fact]
+	public void AHintFromThreeOnNeedsTheMenuMessageNamingItAndAnUnlockedWeaponSuppressesEveryHint()
+	{
+		Host.Reset();
+		GameObject third = Hint(3), fourth = Hint(4);
+		PlayerPrefs.SetString("GameMenu.msg", "Help4Activate");
+		Host.Frame();
+		Assert.False(third);
+		Assert.True(fourth);
+		PlayerPrefs.SetInt("Simple bow.level", 1);
+		Host.Frame();
+		Assert.False(fourth);
+
+		PlayerPrefs.SetInt("WeaponUnlocked", 1);
+		GameObject first = Hint(1);
+		Host.Frame();
+		Assert.False(first);
+	}
+
+	[Fact]
+	public void TipsShowARandomLocalizedTipInLinesAndFollowTheLanguage()
+	{
+		Host.Reset();
+		Level();
+		GameObject tips = new GameObject("Tips");
+		GameObject tip = Child(tips, "Tip");
+		GameObject text = Child(tip, "mode0");
+		text.SetActive(false);
+		Tips component = tips.AddComponent<Tips>();
+		component.tips = new[] { new Tip { tipTextId = "aim" } };
+		component.textPrototype = TextLine(70);
+		component.symbolsLimit = 20;
+		Localization title = new GameObject("Title").AddComponent<Localization>();
+		title.gameObject.AddComponent<TextMesh>();
+		title.group = "PauseMenu";
+		title.id = "win";
+		Host.Frame();
+		Assert.True(text.activeSelf);
+		Assert.Equal(new[] { "Touch the field", " where the arrow", " should fly" },
+			System.Array.ConvertAll(text.GetComponentsInChildren<TextMesh>(), t => t.text));
+
+		PlayerPrefs.SetString("Language", "ru");
+		Host.Frame();
+		Assert.Equal(new[] { "Коснись поля там,", " куда лететь стреле" },
+			System.Array.ConvertAll(text.GetComponentsInChildren<TextMesh>(), t => t.text));
+	}
+
+	[Fact]
+	public void ATimeTriggerRunsTheActivatablesOnItsObjectOnceItsTimeIsUp()
+	{
+		Host.Reset();
+		GameObject target = new GameObject("Target");
+		target.SetActive(false);
+		GameObject trigger = new GameObject("Trigger");
+		trigger.AddComponent<TimeTrigger>().time = 1;
+		trigger.AddComponent<EnableObject>().obj = target;
+		Host.Run(0.9f);
+		Assert.False(target.activeSelf);
+		Host.Run(0.2f);
+		Assert.True(target.activeSelf);
+		Assert.Null(trigger.GetComponent<TimeTrigger>());
+		Assert.NotNull(trigger.GetComponent<EnableObject>());
+	}
+
+	[Fact]
+	public void TriggerConditionActivatorSetsItsParameterWhenEveryKeyOfOneConditionIsSaved()
+	{
+		Host.Reset();
+		PlayerPrefs.SetInt("Level1.stars", 1);
+		Animator[] animators = new Animator[2];
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject go = new GameObject("Sign");
+			go.SetActive(false);
+			animators[i] = Child(go, "Arrow").AddComponent<Animator>();
+			TriggerConditionActivator activator = go.AddComponent<TriggerConditionActivator>();
+			activator.parameterName = "show";
+			activator.parameterType = AnimatorParameters.Bool;
+			activator.parameterValue = 1;
+			activator.conditions = new[] {
+				new Condition { conditionComponents = new[] { "Level1.stars", "Level2.stars" } },
+				new Condition { conditionComponents = new[] { i == 0 ? "Level3.stars" : "Level1.stars" } } };
+			go.SetActive(true);
+		}
+		Assert.False(animators[0].GetBool("show"));
+		Assert.True(animators[1].GetBool("show"));
+	}
 }
