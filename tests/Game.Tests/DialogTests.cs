@@ -129,14 +129,19 @@ public class DialogTests
 	{
 		Host.Reset();
 		Level();
-		DialogManager manager = Dialogs(Dialog(0.1f, "", 2));
-		manager.firstDialogBlockDelay = 1;
+		Dialogue dialog = Dialog(0.1f, "", 2);
+		dialog.replicaList[0].clip = AudioClip.Create("knight", 44100 * 3, 1, 44100, false);
+		DialogManager manager = Dialogs(dialog);
+		AudioSource voice = new GameObject("GameSound").AddComponent<AudioSource>();
+		voice.gameObject.AddComponent<GameSound>();
 		Host.Run(0.2f);
 		Assert.Equal(new[] { "The orcs are coming! Hold the wall, archer." }, Shown());
 
 		Tap(Vector3.zero);
 		Assert.Equal(new[] { "The orcs are coming! Hold the wall, archer." }, Shown());
-		Host.Run(1f);
+		Assert.Equal("knight", voice.oneShots[0].name);
+		Host.Run(2f);
+		Assert.Equal(new[] { "The orcs are coming! Hold the wall, archer." }, Shown());
 		Tap(Vector3.zero);
 		Host.Frame();
 		Assert.Equal(new[] { "Shoot them before they come." }, Shown());
