@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class DisableObjects : MonoBehaviour {
-	private GameObject[] objs;
+	public GameObject[] objs;
 
 	public void Disable() {
 		foreach (GameObject obj in objs) {

@@ -65,7 +65,7 @@ namespace UnityEngine
 		}
 
 		// Pending Starts, fixed steps (FixedUpdate, then 2D physics), Update, due Invokes and coroutines, LateUpdate,
-		// end-of-frame coroutines, due destroys, a pending LoadLevel; then this frame's input is cleared.
+		// OnGUI, end-of-frame coroutines, due destroys, a pending LoadLevel; then this frame's input is cleared.
 		public static void Frame(float seconds = 1f / 60f)
 		{
 			inFrame = true;
@@ -88,6 +88,7 @@ namespace UnityEngine
 			RunInvokes();
 			RunCoroutines(false);
 			Each("LateUpdate", false);
+			Each("OnGUI", false);
 			RunCoroutines(true);
 			foreach (var d in destroys.ToArray())
 				if (d.at <= Time.time) { destroys.Remove(d); DestroyNow(d.obj, true); }
