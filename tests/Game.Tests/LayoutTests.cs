@@ -104,7 +104,11 @@ public class LayoutTests
 		Host.SetScreen(1280, 960);
 		MainCamera();
 		Background();
+		GameObject logo = Sprite("Logo");
+		logo.transform.localScale = new Vector3(2, 2, 1);
+		logo.AddComponent<AdaptImage>();
 		Host.Frame();
+		Assert.Equal(new Vector3(1.5f, 1.5f, 1), logo.transform.localScale);
 		GameObject[] bars = GameObject.FindGameObjectsWithTag("Billet");
 		Assert.Equal(2, bars.Length);
 		AssertAt(0, 4.375f, bars[0]);
