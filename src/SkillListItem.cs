@@ -30,9 +30,9 @@ public class SkillListItem : ListItem
         // A skill counts as locked unless a saved value of exactly 0 exists, so a missing key
         // means locked.
         int itemLocked = 1;
-        if (PlayerPrefs.HasKey(item.name + ".locked"))
+        if (PlayerPrefs.HasKey(item.transform.name + ".locked"))
         {
-            itemLocked = PlayerPrefs.GetInt(item.name + ".locked");
+            itemLocked = PlayerPrefs.GetInt(item.transform.name + ".locked");
         }
         if (itemLocked == 0)
         {

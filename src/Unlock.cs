@@ -93,9 +93,8 @@ public class Unlock : Activatable
                 }
                 else
                 {
-                    // A first equip starts from four empty slots; the loop below fills at most
-                    // four.
-                    currentlyEquipped = new string[] { "empty", "empty", "empty", "empty" };
+                    // A first equip starts from the three empty slots of the equip lists.
+                    currentlyEquipped = new string[] { "empty", "empty", "empty" };
                 }
 
                 //Get current item

@@ -63,9 +63,7 @@ public class WeaponListItem : ListItem
 				// saved.
 				if (item.unlockCost == 0)
 				{
-					// This writes under item.name while the read below uses itemObj.name; the two
-					// must match for free items to show as unlocked.
-					PlayerPrefs.SetInt(item.name + ".locked", 0);
+					PlayerPrefs.SetInt(itemObj.name + ".locked", 0);
 				}
 				
 				// A missing key counts as locked, so a new item stays locked until a value of 0 is
