@@ -1,0 +1,524 @@
+using IAB;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The shop's jobs: browse, unlock, buy with gold, upgrade, buy with real money, the item lists, the loadout.
+/// </summary>
+public class ShopTests
+{
+	static Transform Child(Transform parent, string name)
+	{
+		Transform child = new GameObject(name).transform;
+		child.SetParent(parent);
+		return child;
+	}
+
+	static T Add<T>(Transform parent, string name) where T : Component
+	{
+		return Child(parent, name).gameObject.AddComponent<T>();
+	}
+
+	static string Text(Transform root, string path)
+	{
+		return root.Find(path).GetComponent<TextMesh>().text;
+	}
+
+	static T Item<T>(string objectName, string id, float cost) where T : Item
+	{
+		T item = Host.Prefab(objectName).AddComponent<T>();
+		item.name = id;
+		item.cost = cost;
+		item.image = item.icon = new Sprite();
+		return item;
+	}
+
+	// A bow whose arrows cost arrowCost each (no arrows: its charges are free).
+	static Bow Weapon(string objectName, float arrowCost)
+	{
+		Bow bow = Item<Bow>(objectName, objectName.Replace(" ", ""), 0);
+		bow.categoryName = "Weapon";
+		if (arrowCost > 0)
+			bow.chargePrototype = Item<Projectile>("Arrow", "Arrow", arrowCost).transform;
+		return bow;
+	}
+
+	static T ShopButton<T>(Transform parent, string name, string costLabel = "CostLabel") where T : Activatable
+	{
+		Transform button = Child(parent, name);
+		Add<TextMesh>(button, costLabel);
+		button.gameObject.AddComponent<Button>();
+		return button.gameObject.AddComponent<T>();
+	}
+
+	static void Press(Transform button)
+	{
+		button.GetComponent<Button>().Press();
+	}
+
+	// The camera the rows are placed through, the localization the rows' labels read, the tooltip window.
+	static void Scene()
+	{
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.transform.position = new Vector3(0, 0, -10);
+		camera.AddComponent<Camera>().orthographicSize = 5;
+		new GameObject("Localization").AddComponent<LocalizationManager>();
+		GameObject window = Host.Prefab("NoGoldWindow");
+		Add<TextMesh>(window.transform, "Label");
+		window.AddComponent<UpriseAnimation>();
+		new GameObject("TooltipProcessor").AddComponent<TooltipProcessor>().prototype = window.transform;
+	}
+
+	static ItemList List(Transform row, params Component[] items)
+	{
+		ItemList list = new GameObject("List").AddComponent<ItemList>();
+		list.containerPrototype = row;
+		list.list = System.Array.ConvertAll(items, i => i.transform);
+		Host.Frame();
+		return list;
+	}
+
+	static Transform WeaponRow()
+	{
+		Transform row = Host.Prefab("WeaponRow").transform;
+		Add<SpriteRenderer>(row, "WeaponImage");
+		Add<TextMesh>(row, "WeaponCountLabel");
+		Add<TextMesh>(row, "WeaponName").gameObject.AddComponent<Localization>();
+		Add<TextMesh>(Child(row, "Info"), "Label1");
+		Transform locked = Child(row, "Locked");
+		foreach (string label in new[] { "UnlockLabel", "UnlockLabel1", "UnlockLabel2" })
+			Add<TextMesh>(locked, label);
+		ShopButton<Unlock>(locked, "UnlockWeaponButton");
+		ShopButton<BuyBasicCharges>(Child(row, "Unlocked"), "BuyChargesButton");
+		row.gameObject.AddComponent<WeaponListItem>();
+		return row;
+	}
+
+	// The shop's detail panel, with the children ItemDisplay reads.
+	static Transform Display()
+	{
+		Transform display = new GameObject("ItemDisplay").transform;
+		foreach (string label in new[] { "Name", "NameBonus", "CountLabel", "OtherItemInfo" })
+			Add<TextMesh>(display, label);
+		Add<SpriteRenderer>(display, "Image");
+		Add<TextMesh>(Child(display, "Info"), "0").gameObject.AddComponent<WordWrapper>();
+		Child(display, "ItemPackList");
+		Child(display, "EquipButton");
+		Transform unlocked = Child(display, "Unlocked");
+		Transform locked = Child(display, "Locked");
+		foreach (Transform button in new[] { Child(unlocked, "BuyButton"), Child(locked, "UnlockButton") })
+		{
+			foreach (string part in new[] { "Cost", "GoldIcon", "Label" })
+				Add<TextMesh>(button, part);
+			button.gameObject.AddComponent<Button>();
+		}
+		Child(unlocked, "UpgradeButton");
+		Child(unlocked, "UpgradeProgress");
+		Add<TextMesh>(Child(locked, "UnlockInfo"), "UnlocksAt");
+		new GameObject("InfoButton");
+		display.gameObject.AddComponent<ItemDisplay>();
+		return display;
+	}
+
+	[Fact]
+	public void ACategoryMessageShowsItsFirstItemAndTheArrowsAndSocketsBrowseIt()
+	{
+		Host.Reset();
+		Bow hunter = Weapon("Hunter bow", 3);
+		Bow longBow = Weapon("Long bow", 3);
+		hunter.unlockCost = longBow.unlockCost = -1;
+		PlayerPrefs.SetInt("Hunter bow.charges", 7);
+		Transform display = Display();
+		ShopItemsController controller = new GameObject("ShopItemsController").AddComponent<ShopItemsController>();
+		controller.categories = new[] { new CategoryItems { caregory = "Weapon", items = new[] { hunter.transform, longBow.transform } } };
+		controller.itemDisplay = display;
+		Transform panel = new GameObject("NavigationPanel").transform;
+		controller.navigationPanel = panel;
+		Transform sockets = Child(panel, "Sockets");
+		for (int i = -3; i <= 3; i++)
+		{
+			Transform socket = Child(Child(sockets, i.ToString()), "ImageButton");
+			socket.gameObject.AddComponent<SpriteRenderer>();
+			socket.gameObject.AddComponent<SpriteSizing>().DestroyOnStart = false;
+			socket.gameObject.AddComponent<Button>();
+			socket.gameObject.AddComponent<SetItemIndex>().target = panel;
+		}
+		panel.gameObject.AddComponent<ShopItemNavigationPanel>().itemsController = controller.transform;
+		AddIndex next = new GameObject("Next").AddComponent<AddIndex>();
+		next.gameObject.AddComponent<Button>();
+		next.value = 1;
+		next.obj = controller.transform;
+
+		controller.SendMessage("OnSelectCategory", "Weapon");
+		Assert.Equal("Hunterbow", Text(display, "Name"));
+		Assert.Equal("7", Text(display, "CountLabel"));
+		Assert.Equal("info", Text(display, "Info/0"));
+		Assert.True(display.Find("Unlocked").gameObject.activeSelf);
+		Assert.False(display.Find("Locked").gameObject.activeSelf);
+		Assert.Same(longBow.image, sockets.Find("1/ImageButton").GetComponent<SpriteRenderer>().sprite);
+
+		Press(next.transform);
+		Assert.Equal("Longbow", Text(display, "Name"));
+		Press(next.transform);
+		Assert.Equal("Hunterbow", Text(display, "Name"));
+		Press(sockets.Find("1/ImageButton"));
+		Assert.Equal("Longbow", Text(display, "Name"));
+		Assert.Equal("0", Text(display, "CountLabel"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheUnlockButtonOfALockedRowPaysUnlocksAndEquipsIntoTheFirstEmptySlotOnce()
+	{
+		Host.Reset();
+		Scene();
+		PlayerPrefs.SetFloat("gold", 150);
+		Bow longBow = Weapon("Long bow", 3);
+		longBow.unlockCost = 100;
+		Transform row = List(WeaponRow(), longBow).transform.Find("Long bow");
+		Assert.True(row.Find("Locked").gameObject.activeSelf);
+
+		Press(row.Find("Locked/UnlockWeaponButton"));
+		Assert.Equal(50f, PlayerPrefs.GetFloat("gold"));
+		Assert.Equal(0, PlayerPrefs.GetInt("Long bow.locked"));
+		Assert.Equal("Prefabs/Weapons/Long bow|empty|empty|", PlayerPrefs.GetString("EquippedWeapon"));
+		Assert.False(row.Find("Locked").gameObject.activeSelf);
+		Assert.True(row.Find("Unlocked").gameObject.activeSelf);
+		Assert.Equal("30", Text(row, "Unlocked/BuyChargesButton/CostLabel"));
+
+		Press(row.Find("Locked/UnlockWeaponButton"));
+		Assert.Equal(50f, PlayerPrefs.GetFloat("gold"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void InGameUnlockGrantsItsCountAndEquipsOnlyOnce()
+	{
+		Host.Reset();
+		Bow longBow = Weapon("Long bow", 3);
+		PlayerPrefs.SetString("EquippedWeapon", "Prefabs/Weapons/Simple bow|empty|empty|");
+		InGameUnlock unlock = new GameObject("Chest").AddComponent<InGameUnlock>();
+		unlock.gameObject.AddComponent<Button>();
+		unlock.item = longBow;
+		unlock.count = 5;
+		unlock.autoEquip = true;
+
+		Press(unlock.transform);
+		Press(unlock.transform);
+		Assert.Equal(0, PlayerPrefs.GetInt("Long bow.locked"));
+		Assert.Equal(5, PlayerPrefs.GetInt("Long bow.charges"));
+		Assert.Equal("Prefabs/Weapons/Simple bow|Prefabs/Weapons/Long bow|empty|", PlayerPrefs.GetString("EquippedWeapon"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TooLittleGoldShowsTheTooltipAndBuysNothing()
+	{
+		Host.Reset();
+		Scene();
+		PlayerPrefs.SetFloat("gold", 10);
+		Bow longBow = Weapon("Long bow", 3);
+		longBow.unlockCost = 100;
+		Unlock unlock = new GameObject("Unlock").AddComponent<Unlock>();
+		unlock.item = longBow;
+		BuyBasicCharges charges = new GameObject("BuyCharges").AddComponent<BuyBasicCharges>();
+		charges.item = longBow;
+		charges.chargePackCost = 30;
+		BuyCharge potion = new GameObject("BuyPotion").AddComponent<BuyCharge>();
+		potion.item = Item<Consumable>("Oil potion", "OilPotion", 20);
+		UpgradeItem upgrade = new GameObject("Upgrade").AddComponent<UpgradeItem>();
+		upgrade.itemName = "Long bow";
+		upgrade.nextLevel = 1;
+		upgrade.cost = 50;
+		Host.Frame();
+
+		foreach (Activatable button in new Activatable[] { unlock, charges, potion, upgrade })
+		{
+			button.Activate();
+			Host.Frame();
+			GameObject window = GameObject.Find("NoGoldWindow");
+			Assert.NotNull(window);
+			Object.DestroyImmediate(window);
+		}
+		Assert.Equal(10f, PlayerPrefs.GetFloat("gold"));
+		foreach (string key in new[] { "Long bow.locked", "Long bow.charges", "Oil potion.count", "Long bow.level" })
+			Assert.False(PlayerPrefs.HasKey(key));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheBuyButtonsPayForAPackOfChargesAndForPotionsUpToTheLimit()
+	{
+		Host.Reset();
+		PlayerPrefs.SetFloat("gold", 100);
+		Bow hunter = Weapon("Hunter bow", 3);
+		Bow simple = Weapon("Simple bow", 0);
+		hunter.unlockCost = simple.unlockCost = -1;
+		Transform display = Display();
+		display.SendMessage("OnLoad", hunter.transform);
+		Transform buy = display.Find("Unlocked/BuyButton");
+		Assert.Equal("30", Text(buy, "Cost"));
+		Press(buy);
+		Assert.Equal(70f, PlayerPrefs.GetFloat("gold"));
+		Assert.Equal(10, PlayerPrefs.GetInt("Hunter bow.charges"));
+		Assert.Equal("10", Text(display, "CountLabel"));
+		display.SendMessage("OnLoad", simple.transform);
+		Assert.False(buy.gameObject.activeSelf);
+
+		Scene();
+		Consumable potion = Item<Consumable>("Oil potion", "OilPotion", 20);
+		potion.countLimit = 2;
+		Transform row = Host.Prefab("MiscRow").transform;
+		Add<SpriteRenderer>(row, "Image");
+		Add<TextMesh>(row, "CountLabel");
+		Add<TextMesh>(row, "CountLabel2");
+		Add<TextMesh>(row, "Name").gameObject.AddComponent<Localization>();
+		Add<TextMesh>(Child(row, "Info"), "Label1");
+		ShopButton<BuyCharge>(Child(row, "Unlocked"), "BuyButton");
+		row.gameObject.AddComponent<MiscListItem>();
+		row = List(row, potion).transform.Find("Oil potion");
+		Transform buyPotion = row.Find("Unlocked/BuyButton");
+		Press(buyPotion);
+		Press(buyPotion);
+		Assert.Equal("2", Text(row, "CountLabel"));
+		Assert.False(buyPotion.gameObject.activeSelf);
+		buyPotion.GetComponent<BuyCharge>().Activate();
+		Assert.Equal(2, PlayerPrefs.GetInt("Oil potion.count"));
+		Assert.Equal(30f, PlayerPrefs.GetFloat("gold"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheUpgradeButtonPaysRaisesTheLevelAndIsHiddenAtTheTopLevel()
+	{
+		Host.Reset();
+		Scene();
+		PlayerPrefs.SetFloat("gold", 200);
+		Bow bow = Weapon("Long bow", 3);
+		bow.levels = new[] { new WeaponLevel(), new WeaponLevel { cost = 50 }, new WeaponLevel { cost = 80 } };
+		Transform row = Host.Prefab("UpgradeRow").transform;
+		Add<TextMesh>(row, "Name").gameObject.AddComponent<Localization>();
+		Add<SpriteRenderer>(row, "Image");
+		Add<TextMesh>(row, "Level");
+		ShopButton<UpgradeItem>(row, "UpgradeButton");
+		row.gameObject.AddComponent<UpgradeListItem>();
+		row = List(row, bow).transform.Find("Long bow");
+		Assert.Equal("0 / 2", Text(row, "Level"));
+
+		Press(row.Find("UpgradeButton"));
+		Assert.Equal(150f, PlayerPrefs.GetFloat("gold"));
+		Assert.Equal(1, PlayerPrefs.GetInt("Long bow.level"));
+		Assert.Equal("1 / 2", Text(row, "Level"));
+		Assert.Equal("80", Text(row, "UpgradeButton/CostLabel"));
+		Press(row.Find("UpgradeButton"));
+		Assert.Equal(70f, PlayerPrefs.GetFloat("gold"));
+		Assert.Equal("2 / 2", Text(row, "Level"));
+		Assert.False(row.Find("UpgradeButton").gameObject.activeSelf);
+		Assert.Empty(Host.errors);
+	}
+
+	static void IABController()
+	{
+		GameObject iab = new GameObject("IABController");
+		iab.SetActive(false);
+		iab.tag = "IABController";
+		IABControllerData data = iab.AddComponent<IABController>().data;
+		data.productIDs = new[] { "energy", "starter" };
+		data.androidStoreData = new[] { new AndroidStoreData { type = AndroidMarketType.GooglePlay, publicKey = "key", appSKU = "game" } };
+		iab.SetActive(true);
+	}
+
+	[Fact]
+	public void PlusEnergyBuysAContainerOnlyWhenTheStoreReportsItPaid()
+	{
+		Host.Reset();
+		IABController();
+		Consumable container = Item<Consumable>("EnergyContainer", "EnergyContainer", 0);
+		container.item_id = "energy";
+		GameObject window = new GameObject("ConsumeWindow");
+		window.AddComponent<ConsumeWindow>();
+		window.SetActive(false);
+		PlusEnergy plus = new GameObject("PlusEnergy").AddComponent<PlusEnergy>();
+		plus.gameObject.AddComponent<Button>();
+		plus.energyContainerItem = container;
+		plus.consumeWindow = window;
+		plus.buyButton = Add<BuyInAppItem>(plus.transform, "BuyEnergy");
+		plus.buyButton.itemObj = container.transform;
+
+		Press(plus.transform);
+		Assert.False(PlayerPrefs.HasKey("EnergyContainer.count"));
+		Assert.False(window.activeSelf);
+
+		OnePF.OpenIAB.SucceedNextPurchase();
+		Press(plus.transform);
+		Assert.Equal(1, PlayerPrefs.GetInt("EnergyContainer.count"));
+		Assert.True(window.activeSelf);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void APaidPackGrantsEachOfItsItems()
+	{
+		Host.Reset();
+		Scene();
+		IABController();
+		Consumable starter = Item<Consumable>("Starter pack", "StarterPack", 0);
+		starter.item_id = "starter";
+		starter.gameObject.AddComponent<ItemPack>().pack = new[] {
+			new PackItem { obj = Item<Consumable>("Oil potion", "OilPotion", 20).transform, count = 3 },
+			new PackItem { obj = Weapon("Long bow", 3).transform, count = 20 } };
+		Transform row = Host.Prefab("OtherRow").transform;
+		Add<SpriteRenderer>(row, "Image");
+		Add<TextMesh>(row, "Name").gameObject.AddComponent<Localization>();
+		Add<TextMesh>(Child(row, "Info"), "Label1");
+		Child(row, "BuyButton").gameObject.AddComponent<Button>();
+		row.Find("BuyButton").gameObject.AddComponent<BuyInAppItem>();
+		row.gameObject.AddComponent<OtherListItem>();
+		Transform buy = List(row, starter).transform.Find("Starter pack/BuyButton");
+
+		Press(buy);
+		Assert.False(PlayerPrefs.HasKey("Oil potion.count"));
+		OnePF.OpenIAB.SucceedNextPurchase();
+		Press(buy);
+		Assert.Equal(3, PlayerPrefs.GetInt("Oil potion.count"));
+		Assert.Equal(20, PlayerPrefs.GetInt("Long bow.charges"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheRowsReadTheLockByTheObjectNameAndShowTheirCounts()
+	{
+		Host.Reset();
+		Scene();
+		Bow free = Weapon("Hunter bow", 3);
+		Transform weaponRow = List(WeaponRow(), free).transform.Find("Hunter bow");
+		Assert.True(weaponRow.Find("Unlocked").gameObject.activeSelf);
+		Assert.False(weaponRow.Find("Locked").gameObject.activeSelf);
+
+		Charge skill = Item<Charge>("Fire rain", "FireRain", 0);
+		skill.levels = new[] { new Level(), new Level { cost = 40 }, new Level { cost = 90 } };
+		PlayerPrefs.SetInt("Fire rain.locked", 0);
+		PlayerPrefs.SetInt("Fire rain.level", 1);
+		Transform row = Host.Prefab("SkillRow").transform;
+		Add<SpriteRenderer>(row, "SkillImage");
+		Add<TextMesh>(row, "SkillName").gameObject.AddComponent<Localization>();
+		ShopButton<Unlock>(Child(row, "Locked"), "UnlockSkillButton");
+		Transform unlocked = Child(row, "Unlocked");
+		ShopButton<UpgradeItem>(unlocked, "UpgradeButton");
+		Add<TextMesh>(unlocked, "LevelLabel");
+		Add<SpriteRenderer>(row, "ProgressBar").gameObject.AddComponent<PartTransparency>();
+		row.gameObject.AddComponent<SkillListItem>();
+		row = List(row, skill).transform.Find("Fire rain");
+		Assert.False(row.Find("Locked").gameObject.activeSelf);
+		Assert.Equal("1 / 2", Text(row, "Unlocked/LevelLabel"));
+		Assert.Equal("90", Text(row, "Unlocked/UpgradeButton/CostLabel"));
+
+		Enemy orc = Host.Prefab("Orc").AddComponent<Enemy>();
+		orc.name = "Orc";
+		PlayerPrefs.SetInt("Orc.killed", 4);
+		row = Host.Prefab("EnemyRow").transform;
+		Add<TextMesh>(row, "Name");
+		Add<TextMesh>(row, "Label");
+		row.gameObject.AddComponent<EnemyListItem>();
+		Assert.Equal("смертей: 4", Text(List(row, orc).transform.Find("Orc"), "Label"));
+		Assert.Empty(Host.errors);
+	}
+
+	// Three loadout slots under an EquippedItemsLoader that blinks them.
+	static Transform Loadout(params Bow[] weapons)
+	{
+		foreach (Bow weapon in weapons)
+			Host.AddPrefab("Prefabs/Weapons/" + weapon.transform.name, weapon.transform);
+		Transform loadout = new GameObject("Loadout").transform;
+		for (int i = 0; i < 3; i++)
+		{
+			Transform slot = Child(loadout, "Slot" + i);
+			slot.tag = "ItemSlot";
+			Add<TextMesh>(slot, "Count");
+			slot.gameObject.AddComponent<SpriteRenderer>();
+			slot.gameObject.AddComponent<EquippedWeaponSlot>();
+		}
+		loadout.gameObject.AddComponent<EquippedItemsLoader>().inventoryKey = "EquippedWeapon";
+		loadout.gameObject.AddComponent<BlinkImagesAnimation>();
+		return loadout;
+	}
+
+	[Fact]
+	public void DraggingAnInventoryCellOntoASlotEquipsItAndTheSlotsUnequipIt()
+	{
+		Host.Reset();
+		Scene();
+		Bow longBow = Weapon("Long bow", 3);
+		Transform loadout = Loadout(longBow);
+		Transform slot = new GameObject("WeaponSlot").transform;
+		slot.position = new Vector3(3, 0, 0);
+		slot.gameObject.AddComponent<SpriteRenderer>().sprite = new Sprite();
+		Add<SpriteRenderer>(slot, "Image").gameObject.AddComponent<BoxCollider2D>();
+		Child(slot, "Unequip").gameObject.AddComponent<Button>();
+		slot.Find("Unequip").gameObject.AddComponent<UnequipItem>();
+		slot.gameObject.AddComponent<SlotDropZone>().slotType = SlotType.WeaponSlot;
+		Transform cell = Host.Prefab("InventoryCell").transform;
+		Add<SpriteRenderer>(cell, "Image").gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1, 1);
+		cell.Find("Image").gameObject.AddComponent<DragAndDrop>();
+		cell.gameObject.AddComponent<InventoryListItem>().dropSlots = slot;
+		Transform image = List(cell, longBow).transform.Find("Long bow/Image");
+		Assert.Equal("empty|empty|empty", PlayerPrefs.GetString("EquippedWeapon"));
+
+		Host.Touch(TouchPhase.Began, Camera.main.WorldToScreenPoint(image.position));
+		Host.Frame();
+		Host.Touch(TouchPhase.Moved, Camera.main.WorldToScreenPoint(slot.position));
+		Host.Frame();
+		Host.Frame();
+		Host.Frame();
+		Assert.Equal("Prefabs/Weapons/Long bow|empty|empty|", PlayerPrefs.GetString("EquippedWeapon"));
+		Assert.Same(longBow.image, slot.Find("Image").GetComponent<SpriteRenderer>().sprite);
+		Assert.Same(longBow.icon, loadout.Find("Slot0").GetComponent<SpriteRenderer>().sprite);
+
+		Press(slot.Find("Unequip"));
+		Host.Frame();
+		Assert.Equal("empty|empty|empty|", PlayerPrefs.GetString("EquippedWeapon"));
+		Assert.Null(slot.Find("Image").GetComponent<SpriteRenderer>().sprite);
+		Assert.False(loadout.Find("Slot0").gameObject.activeSelf);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void EquipTogglesTheItemInItsListAndAFullLoadoutOrAnEmptyStockBlinks()
+	{
+		Host.Reset();
+		Bow[] bows = { Weapon("Bow A", 3), Weapon("Bow B", 3), Weapon("Bow C", 3), Weapon("Long bow", 3) };
+		Transform loadout = Loadout(bows);
+		EquipItem equip = new GameObject("EquipButton").AddComponent<EquipItem>();
+		equip.gameObject.AddComponent<SpriteRenderer>();
+		equip.gameObject.AddComponent<BlinkImagesAnimation>();
+		equip.gameObject.AddComponent<Button>();
+		equip.SendMessage("OnSetItem", bows[3]);
+		string full = "Prefabs/Weapons/Bow A|Prefabs/Weapons/Bow B|Prefabs/Weapons/Bow C|";
+		PlayerPrefs.SetString("EquippedWeapon", full);
+		PlayerPrefs.SetInt("Long bow.charges", 10);
+		Host.Frame();
+
+		Press(equip.transform);
+		Host.Frame();
+		Host.Frame();
+		Assert.Equal(full, PlayerPrefs.GetString("EquippedWeapon"));
+		Assert.Equal(Color.red, loadout.Find("Slot2").GetComponent<SpriteRenderer>().color);
+		Assert.False(PlayerPrefs.HasKey("EquippedWeapon.NoFreeSpaceMsg"));
+
+		string two = "Prefabs/Weapons/Bow A|empty|Prefabs/Weapons/Bow C|";
+		PlayerPrefs.SetString("EquippedWeapon", two);
+		PlayerPrefs.SetInt("Long bow.charges", 0);
+		Press(equip.transform);
+		Host.Frame();
+		Assert.Equal(two, PlayerPrefs.GetString("EquippedWeapon"));
+		Assert.Equal(Color.red, equip.GetComponent<SpriteRenderer>().color);
+
+		PlayerPrefs.SetInt("Long bow.charges", 10);
+		Press(equip.transform);
+		Assert.Equal("Prefabs/Weapons/Bow A|Prefabs/Weapons/Long bow|Prefabs/Weapons/Bow C|", PlayerPrefs.GetString("EquippedWeapon"));
+		Press(equip.transform);
+		Assert.Equal(two, PlayerPrefs.GetString("EquippedWeapon"));
+		Assert.Empty(Host.errors);
+	}
+}
