@@ -1,3 +1,4 @@
+using Achievements;
 using IAB;
 using UnityEngine;
 using Xunit;
@@ -43,10 +44,10 @@ public class ShopTests
 		return bow;
 	}
 
-	static T ShopButton<T>(Transform parent, string name, string costLabel = "CostLabel") where T : Activatable
+	static T ShopButton<T>(Transform parent, string name) where T : Activatable
 	{
 		Transform button = Child(parent, name);
-		Add<TextMesh>(button, costLabel);
+		Add<TextMesh>(button, "CostLabel");
 		button.gameObject.AddComponent<Button>();
 		return button.gameObject.AddComponent<T>();
 	}
@@ -68,6 +69,19 @@ public class ShopTests
 		Add<TextMesh>(window.transform, "Label");
 		window.AddComponent<UpriseAnimation>();
 		new GameObject("TooltipProcessor").AddComponent<TooltipProcessor>().prototype = window.transform;
+	}
+
+	// The achievements that count the shop's events, each under "<event>.count".
+	static void AchievementCounters()
+	{
+		GameObject obj = new GameObject("Achievements");
+		foreach (string name in new[] { "OnTrade", "OnItemUpgraded", "OnItemUpgradedMaximum" })
+		{
+			CounterAchievement counter = obj.AddComponent<CounterAchievement>();
+			counter.Id = counter.countedEvent = name;
+			counter.levels = new[] { new AchievementLevel { goal = 100 } };
+		}
+		obj.AddComponent<AchievementsController>();
 	}
 
 	static ItemList List(Transform row, params Component[] items)
@@ -251,6 +265,7 @@ public class ShopTests
 	public void TheBuyButtonsPayForAPackOfChargesAndForPotionsUpToTheLimit()
 	{
 		Host.Reset();
+		AchievementCounters();
 		PlayerPrefs.SetFloat("gold", 100);
 		Bow hunter = Weapon("Hunter bow", 3);
 		Bow simple = Weapon("Simple bow", 0);
@@ -286,6 +301,7 @@ public class ShopTests
 		buyPotion.GetComponent<BuyCharge>().Activate();
 		Assert.Equal(2, PlayerPrefs.GetInt("Oil potion.count"));
 		Assert.Equal(30f, PlayerPrefs.GetFloat("gold"));
+		Assert.Equal(3, PlayerPrefs.GetInt("OnTrade.count"));
 		Assert.Empty(Host.errors);
 	}
 
@@ -294,6 +310,7 @@ public class ShopTests
 	{
 		Host.Reset();
 		Scene();
+		AchievementCounters();
 		PlayerPrefs.SetFloat("gold", 200);
 		Bow bow = Weapon("Long bow", 3);
 		bow.levels = new[] { new WeaponLevel(), new WeaponLevel { cost = 50 }, new WeaponLevel { cost = 80 } };
@@ -315,6 +332,8 @@ public class ShopTests
 		Assert.Equal(70f, PlayerPrefs.GetFloat("gold"));
 		Assert.Equal("2 / 2", Text(row, "Level"));
 		Assert.False(row.Find("UpgradeButton").gameObject.activeSelf);
+		Assert.Equal(2, PlayerPrefs.GetInt("OnItemUpgraded.count"));
+		Assert.Equal(1, PlayerPrefs.GetInt("OnItemUpgradedMaximum.count"));
 		Assert.Empty(Host.errors);
 	}
 
@@ -334,6 +353,7 @@ public class ShopTests
 	{
 		Host.Reset();
 		IABController();
+		AchievementCounters();
 		Consumable container = Item<Consumable>("EnergyContainer", "EnergyContainer", 0);
 		container.item_id = "energy";
 		GameObject window = new GameObject("ConsumeWindow");
@@ -349,11 +369,13 @@ public class ShopTests
 		Press(plus.transform);
 		Assert.False(PlayerPrefs.HasKey("EnergyContainer.count"));
 		Assert.False(window.activeSelf);
+		Assert.Equal(0, PlayerPrefs.GetInt("OnTrade.count"));
 
 		OnePF.OpenIAB.SucceedNextPurchase();
 		Press(plus.transform);
 		Assert.Equal(1, PlayerPrefs.GetInt("EnergyContainer.count"));
 		Assert.True(window.activeSelf);
+		Assert.Equal(1, PlayerPrefs.GetInt("OnTrade.count"));
 		Assert.Empty(Host.errors);
 	}
 
@@ -463,7 +485,6 @@ public class ShopTests
 		cell.Find("Image").gameObject.AddComponent<DragAndDrop>();
 		cell.gameObject.AddComponent<InventoryListItem>().dropSlots = slot;
 		Transform image = List(cell, longBow).transform.Find("Long bow/Image");
-		Assert.Equal("empty|empty|empty", PlayerPrefs.GetString("EquippedWeapon"));
 
 		Host.Touch(TouchPhase.Began, Camera.main.WorldToScreenPoint(image.position));
 		Host.Frame();
@@ -474,6 +495,11 @@ public class ShopTests
 		Assert.Equal("Prefabs/Weapons/Long bow|empty|empty|", PlayerPrefs.GetString("EquippedWeapon"));
 		Assert.Same(longBow.image, slot.Find("Image").GetComponent<SpriteRenderer>().sprite);
 		Assert.Same(longBow.icon, loadout.Find("Slot0").GetComponent<SpriteRenderer>().sprite);
+		DropList drops = new GameObject("Drops").AddComponent<DropList>();
+		drops.dropItems.Add(new DropObj { item = longBow.transform });
+		drops.dropItems.Add(new DropObj { item = Weapon("Bow B", 3).transform });
+		Host.Frame();
+		Assert.Same(longBow.transform, Assert.Single(drops.dropItems).item);
 
 		Press(slot.Find("Unequip"));
 		Host.Frame();
@@ -484,16 +510,19 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void EquipTogglesTheItemInItsListAndAFullLoadoutOrAnEmptyStockBlinks()
+	public void TheDisplaysEquipButtonTogglesTheItemInItsListAndAFullLoadoutOrAnEmptyStockBlinks()
 	{
 		Host.Reset();
 		Bow[] bows = { Weapon("Bow A", 3), Weapon("Bow B", 3), Weapon("Bow C", 3), Weapon("Long bow", 3) };
 		Transform loadout = Loadout(bows);
-		EquipItem equip = new GameObject("EquipButton").AddComponent<EquipItem>();
+		Transform display = Display();
+		Transform equip = display.Find("EquipButton");
 		equip.gameObject.AddComponent<SpriteRenderer>();
 		equip.gameObject.AddComponent<BlinkImagesAnimation>();
 		equip.gameObject.AddComponent<Button>();
-		equip.SendMessage("OnSetItem", bows[3]);
+		equip.gameObject.AddComponent<EquipItem>();
+		bows[3].unlockCost = -1;
+		display.SendMessage("OnLoad", bows[3].transform);
 		string full = "Prefabs/Weapons/Bow A|Prefabs/Weapons/Bow B|Prefabs/Weapons/Bow C|";
 		PlayerPrefs.SetString("EquippedWeapon", full);
 		PlayerPrefs.SetInt("Long bow.charges", 10);
