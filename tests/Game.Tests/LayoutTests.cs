@@ -98,7 +98,7 @@ public class LayoutTests
 	}
 
 	[Fact]
-	public void OnAScreenNarrowerThan16By9TheBackgroundFitsTheWidthAndThePercentagesFallBetweenTheBarsLeft()
+	public void OnAScreenNarrowerThan16By9TheBackgroundFitsTheWidthAndThePercentagesFallBetweenTheBars()
 	{
 		Host.Reset();
 		Host.SetScreen(1280, 960);
