@@ -107,7 +107,7 @@ namespace UnityEngine
 			for (int n = (int)Math.Ceiling(seconds / frame - 1e-3); n > 0; n--) Frame(frame);
 		}
 
-		static bool Live(MonoBehaviour b) => !b.destroyed && b.awoken && b.enabledSelf && b.gameObject.activeInHierarchy && b.gameObject.inScene;
+		static bool Live(MonoBehaviour b) => !b.destroyed && !b.dying && !b.gameObject.dying && b.awoken && b.enabledSelf && b.gameObject.activeInHierarchy && b.gameObject.inScene;
 
 		static void Each(string message, bool startFirst)
 		{

@@ -10,6 +10,7 @@ namespace UnityEngine
 	{
 		internal string objectName = "";
 		internal bool destroyed;
+		internal bool dying; // Destroy called: no more Start or updates, as in Unity
 
 		public string name
 		{
@@ -37,7 +38,9 @@ namespace UnityEngine
 		// Takes effect at the end of the frame in which t seconds of game time have passed.
 		public static void Destroy(Object obj, float t = 0f)
 		{
-			if ((object)obj != null) Host.destroys.Add((obj, Time.time + t));
+			if ((object)obj == null) return;
+			Host.destroys.Add((obj, Time.time + t));
+			if (t <= 0f) obj.dying = true;
 		}
 
 		public static void DestroyImmediate(Object obj) => Host.DestroyNow(obj, true);
