@@ -31,7 +31,7 @@ public class AddValue : Activatable
 					if (obj)
 					{
 						// Receivers get the step amount, not the new total.
-						obj.SendMessage("OnValueUpdate", this.value, SendMessageOptions.DontRequireReceiver);
+						obj.SendMessage("OnValueUpdate", (int)this.value, SendMessageOptions.DontRequireReceiver);
 					}
 				}
 				

@@ -35,12 +35,12 @@ public class EnergyRestoreTimer : MonoBehaviour {
 		seconds = GetSeconds();
 		minutes = GetMinutes(seconds);
 		// Seconds left in the current minute, from the whole-minute count.
-		seconds = minutes*60 - seconds;
+		seconds = seconds - minutes*60;
 	}
 	
 	private int GetMinutes(double seconds) {
 		if ( seconds > 60 ) {
-			return Convert.ToInt32(seconds/60);
+			return (int)(seconds/60);
 		} else return 0;
 	}
 	
