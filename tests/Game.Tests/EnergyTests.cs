@@ -63,6 +63,32 @@ public class EnergyTests
 		Assert.False(consume.gameObject.activeSelf);
 		Assert.Equal(GameState.Running, global.state);
 		Assert.Equal(1f, bar.percent);
+		Assert.Empty(Host.errors);
+	}
+
+	// Level scene: the Hero died, so the end window opens the consume window; the back key closes it.
+	[Fact]
+	public void DeadHeroGetsTheConsumeWindowAndTheBackKeyClosesIt()
+	{
+		Host.Reset();
+		Global global = Make<Global>("global");
+		Make<Animator>("Hero").gameObject.AddComponent<Hero>().enabled = false; // hp 0
+		Make<BackButtonController>("BackButtonController");
+		EndWindow end = Make<EndWindow>("EndWindow");
+		ConsumeWindow consume = Make<ConsumeWindow>("ConsumeWindow", end.transform);
+		Pauser(consume.gameObject);
+		consume.gameObject.AddComponent<BackButtonElement>();
+		consume.gameObject.SetActive(false);
+		Host.Frame();
+		end.SendMessage("Activate");
+		Assert.True(consume.gameObject.activeSelf);
+		Assert.Equal(GameState.Paused, global.state);
+
+		Host.Key(KeyCode.Escape, false, true);
+		Host.Frame();
+		Assert.False(consume.gameObject.activeSelf);
+		Assert.Equal(GameState.Running, global.state);
+		Assert.Empty(Host.errors);
 	}
 
 	[Fact]
@@ -170,6 +196,7 @@ public class EnergyTests
 		Assert.Equal(1, PlayerPrefs.GetInt("DailyReward.level"));
 		Assert.Equal(0, wnd.GetComponent<DailyReward>().CheckReward());
 		Assert.False(wnd.gameObject.activeSelf);
+		Assert.Empty(Host.errors);
 	}
 
 	[Theory]
@@ -185,6 +212,7 @@ public class EnergyTests
 		Assert.Equal(open, wnd.GetComponentInChildren<GetRewardButton>() != null);
 		Assert.Equal(label, wnd.transform.Find("DayNumberLabel").GetComponent<TextMesh>().text);
 		Assert.Equal(levelAfter, PlayerPrefs.GetInt("DailyReward.level"));
+		Assert.Empty(Host.errors);
 	}
 
 	// A level's reward panel: "+" picks the amount, the add button grants it; gold shows on the display.
@@ -212,6 +240,7 @@ public class EnergyTests
 		GameObject.Find("GoldButton").GetComponent<Button>().Press();
 		Host.Frame();
 		Assert.Equal("50", gold.text);
+		Assert.Empty(Host.errors);
 	}
 
 	[Fact]
