@@ -94,6 +94,24 @@ public class SettingsTests
 	}
 
 	[Fact]
+	public void TheVibrationSwitchKeepsExplosionsFromVibrating()
+	{
+		Host.Reset();
+		Camera();
+		new GameObject("global").AddComponent<Global>();
+		SpriteRenderer vibro = Switch(new GameObject("Settings"), "Vibro", 0);
+		for (int i = 0; i < 2; i++)
+		{
+			Child(new GameObject("Blast"), "Explosion").AddComponent<ExplosionPhysicsForce>().levels = new[] { new ExplosionLevel() };
+			Host.Frame();
+			Assert.Equal(1, Handheld.vibrations);
+			Tap(vibro.gameObject);
+		}
+		Assert.Equal(1, PlayerPrefs.GetInt("Vibro"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
 	public void APausedSourceIsNotTurnedBackOnAndResumesOnlyWhenItsSettingIsOn()
 	{
 		Host.Reset();
