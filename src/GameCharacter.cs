@@ -167,7 +167,7 @@ public abstract class GameCharacter : MonoBehaviour, ICharacter
 			speed = alternateSpeed;
 	}
 
-	private SpriteRenderer[] fadingSprites;
+	private SpriteRenderer[] fadingSprites = new SpriteRenderer[0];
 
 	public float transparency = 1;
 	/// <summary>

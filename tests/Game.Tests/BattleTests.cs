@@ -1,0 +1,663 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The battle's jobs in a level scene: aim and shoot, hits, enemies and bosses, rewards, waves, the level's result, the
+/// weapon bar, pausing and the near-death potion event.
+/// </summary>
+public class BattleTests
+{
+	static Global global;
+	static Hero hero;
+	static Transform arrow;
+
+	// The level scene "Level1" as the game's scene holds it: camera, input, "global", the pool, the GUI with the gold
+	// display and the skill slot, the Hero with the "Simple bow" and its Quiver, the hero line and the end window.
+	static void Level()
+	{
+		Host.Reset();
+		PlayerPrefs.SetString("Language", "en");
+		Host.AddScene("Level1", BuildLevel);
+		Application.LoadLevel("Level1");
+	}
+
+	static void BuildLevel()
+	{
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.transform.position = new Vector3(0, 0, -10);
+		camera.AddComponent<Camera>().orthographicSize = 5;
+		new GameObject("TouchHandler").AddComponent<TouchHandler>();
+		new GameObject("fps").AddComponent<fps>();
+		new GameObject("Localization").AddComponent<LocalizationManager>();
+		global = new GameObject("global").AddComponent<Global>();
+		global.nextLevel = "Level2";
+		global.goldReward = 20;
+
+		GameObject text = Host.Prefab("FloatingText");
+		text.AddComponent<TextMesh>();
+		new GameObject("ObjectPool").AddComponent<ObjectPool>().pools = new[] {
+			new PoolQueue { type = ObjType.FloatingText, objPrototype = text, countLimit = 2 },
+			new PoolQueue { type = ObjType.CriticalShotText, objPrototype = text, countLimit = 2 },
+			new PoolQueue { type = ObjType.Bandit_1, objPrototype = text } };
+
+		GameObject a = Host.Prefab("SimpleArrow");
+		a.AddComponent<SpriteRenderer>();
+		a.AddComponent<Rigidbody2D>().gravityScale = 0;
+		BoxCollider2D box = a.AddComponent<BoxCollider2D>();
+		box.isTrigger = true;
+		box.size = new Vector2(0.6f, 0.2f);
+		Charge charge = a.AddComponent<Charge>();
+		charge.speed = 1;
+		charge.maxCellsRange = 15;
+		charge.enableStatistic = true;
+		charge.loadedCharge = new Sprite();
+		arrow = a.transform;
+
+		GameObject gui = new GameObject("GUI");
+		Child(gui, "GoldDisplay", 7, 4).AddComponent<SpriteRenderer>();
+		Child(gui, "GoldDisplay/GoldText").AddComponent<TextMesh>().gameObject.AddComponent<GoldDisplay>();
+		GameObject slot = Child(gui, "WeaponSkills/SkillSlot", -4, -4);
+		Child(slot, "Image").AddComponent<SpriteRenderer>();
+		Child(slot, "Selection").AddComponent<SpriteRenderer>();
+		slot.AddComponent<EquipCharges>().chargePrototype = arrow;
+		Child(gui, "Charges").AddComponent<CurrentChargesDisplay>();
+
+		GameObject h = new GameObject("Hero");
+		h.transform.position = new Vector3(-7, -2, 0);
+		GameObject body = Child(h, "Sprite");
+		body.layer = 8;
+		body.AddComponent<Animator>();
+		body.AddComponent<BoxCollider2D>().size = new Vector2(1, 3);
+		Child(h, "Inventory");
+		Child(h, "Weapon");
+		Bow(Child(h, "Weapon/Simple bow", 0.5f, 0.5f));
+		hero = h.AddComponent<Hero>();
+		hero.hp = 100;
+
+		GameObject line = new GameObject("ReduceHeroHpEvent");
+		line.transform.position = new Vector3(-5.5f, -2, 0);
+		BoxCollider2D lineBox = line.AddComponent<BoxCollider2D>();
+		lineBox.isTrigger = true;
+		lineBox.size = new Vector2(1, 6);
+		line.AddComponent<Control>();
+		line.AddComponent<ReduceHeroHp>().isMaterial = true;
+
+		GameObject end = new GameObject("EndWindow");
+		end.AddComponent<EndWindow>();
+		GameObject nav = Child(end, "NavigationWindow");
+		nav.SetActive(false);
+		Child(nav, "ds/MapButton/Sprite").AddComponent<LoadLevel>();
+		foreach (string label in new[] { "ds/ResultLabel", "ds1/GoldLabel", "ds2/Label1", "ds2/Label2", "ds2/Label3" })
+			Child(nav, label).AddComponent<TextMesh>();
+		Child(nav, "newRecordAnim").SetActive(false);
+		nav.AddComponent<PauseObjects>();
+		nav.AddComponent<NavigationWindow>();
+		GameObject consume = Child(end, "ConsumeWindow");
+		consume.SetActive(false);
+		consume.AddComponent<ConsumeWindow>();
+		GameObject activator = new GameObject("EndWindowActivator");
+		activator.AddComponent<Button>();
+		MessageSender sender = activator.AddComponent<MessageSender>();
+		sender.objs = new[] { end };
+		sender.message = "Activate";
+	}
+
+	// A bow as the weapon prefabs hold it: one level of 10 damage per 0.5 s, shooting the SimpleArrow, and its Quiver.
+	static Bow Bow(GameObject obj)
+	{
+		obj.layer = 8;
+		Bow bow = obj.AddComponent<Bow>();
+		bow.levels = new[] { new WeaponLevel { minDamage = 10, maxDamage = 10 }, new WeaponLevel { minDamage = 30, maxDamage = 30 } };
+		bow.cooldown = 0.5f;
+		bow.attackSpeed = 15;
+		bow.chargePrototype = arrow;
+		bow.chargesSet = new[] { arrow };
+		Quiver quiver = obj.AddComponent<Quiver>();
+		quiver.maxAmmo = quiver.currentAmmo = 3;
+		quiver.reload = quiver.reloadDelay = 0.5f;
+		return bow;
+	}
+
+	// An enemy prefab: its body, "Sprite" with the Animator and collider, "Weapon", "hpBar"; it walks left at one
+	// cell speed and pools itself under ObjType.Bandit_1 when gone.
+	static Enemy EnemyPrefab(string name, float hp)
+	{
+		GameObject obj = Host.Prefab(name);
+		GameObject sprite = Child(obj, "Sprite");
+		Child(obj, "Weapon");
+		Child(obj, "hpBar", 0, 1.2f);
+		sprite.AddComponent<SpriteRenderer>();
+		sprite.AddComponent<Animator>();
+		sprite.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
+		obj.AddComponent<Rigidbody2D>().gravityScale = 0;
+		Enemy enemy = obj.AddComponent<Enemy>();
+		enemy.hp = hp;
+		enemy.speed = 1;
+		enemy.goldReward = 5;
+		enemy.damage = 10;
+		enemy.attackCooldown = 1;
+		enemy.attackAnimationDelay = 0.2f;
+		enemy.chargePrototype = arrow;
+		enemy.chargeSpeed = 10;
+		enemy.returnToPool = true;
+		enemy.type = ObjType.Bandit_1;
+		return enemy;
+	}
+
+	// As the spawners place an enemy: a copy named after its prefab.
+	static Enemy Spawn(Enemy prefab, float x, float y)
+	{
+		Transform enemy = (Transform)Object.Instantiate(prefab.transform, new Vector3(x, y, 0), Quaternion.identity);
+		enemy.name = prefab.transform.name;
+		return enemy.GetComponent<Enemy>();
+	}
+
+	// A dropped coin's prefab: tapped, it adds its gold and flies to the gold display.
+	static GetCoinButton CoinPrefab(float chance)
+	{
+		GameObject coin = Host.Prefab("Coin");
+		coin.AddComponent<SpriteRenderer>();
+		coin.AddComponent<BoxCollider2D>();
+		coin.AddComponent<Rigidbody2D>().gravityScale = 0;
+		coin.AddComponent<Button>();
+		coin.AddComponent<DropAnimationActivatable>();
+		GetCoinButton button = coin.AddComponent<GetCoinButton>();
+		button.chance = chance;
+		button.value = 3;
+		return button;
+	}
+
+	// Children by path ("a/b"), made where missing; the last is placed at (x, y) in its parent.
+	static GameObject Child(GameObject parent, string path, float x = 0, float y = 0)
+	{
+		foreach (string name in path.Split('/'))
+		{
+			Transform found = parent.transform.Find(name);
+			if (!found)
+			{
+				found = new GameObject(name).transform;
+				found.SetParent(parent.transform);
+				found.localPosition = Vector3.zero;
+			}
+			parent = found.gameObject;
+		}
+		if (x != 0 || y != 0)
+			parent.transform.localPosition = new Vector3(x, y, 0);
+		return parent;
+	}
+
+	static void Tap(float x, float y)
+	{
+		Vector2 point = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
+		Host.Touch(TouchPhase.Began, point);
+		Host.Frame();
+		Host.Touch(TouchPhase.Ended, point);
+		Host.Frame();
+	}
+
+	// Waits out the bow's cooldown, then taps there.
+	static void Shoot(float x, float y)
+	{
+		Host.Run(0.5f);
+		Tap(x, y);
+	}
+
+	static string Text(string path)
+	{
+		return GameObject.Find(path).GetComponent<TextMesh>().text;
+	}
+
+	[Fact]
+	public void ATouchOnTheBattlefieldFiresTheActiveBowAtThatPointAndTheQuiverShowsTheShot()
+	{
+		Level();
+		GameObject pause = new GameObject("PauseButton");
+		pause.AddComponent<BoxCollider2D>().size = new Vector2(1, 1);
+		pause.AddComponent<Button>();
+		Host.Run(0.5f);
+		Tap(0, 0);
+		Assert.Null(GameObject.Find("SimpleArrow"));
+
+		Tap(-1.5f, 3.5f);
+		Host.Frame();
+
+		Vector2 velocity = GameObject.Find("SimpleArrow").GetComponent<Rigidbody2D>().velocity;
+		Assert.Equal(16f, velocity.magnitude, 3);
+		Assert.Equal(velocity.x, velocity.y, 3);
+		Assert.Equal(1, global.shotsCount);
+		Assert.Equal(2, hero.GetComponentInChildren<Quiver>().currentAmmo);
+		Transform icons = GameObject.Find("GUI/Charges").transform;
+		Assert.Equal(3, icons.childCount);
+		Assert.NotNull(icons.Find("1").GetComponent<SpriteRenderer>().sprite);
+		Assert.Null(icons.Find("2").GetComponent<SpriteRenderer>().sprite);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void AnArrowThatHitsAnEnemyDamagesItSticksInItAndCountsTheHit()
+	{
+		Level();
+		Enemy enemy = Spawn(EnemyPrefab("Bandit", 30), 0, -2);
+
+		Shoot(0, -2);
+		Host.Run(0.5f);
+
+		Assert.Equal(20, enemy.hp);
+		Assert.Equal(1, global.succsessShotsCount);
+		Charge stuck = enemy.GetComponentInChildren<Charge>();
+		Assert.Equal(enemy.transform.Find("Sprite"), stuck.transform.parent);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void AMeleeEnemyAtTheHeroLineStopsAndAttacksAndTheArmorTakesTheFirstBlows()
+	{
+		Level();
+		PlayerPrefs.SetInt("Armor.count", 1);
+		PlayerPrefs.SetString("EquippedDefense", "Prefabs/Defense/Shop/Armor|empty|empty|");
+		hero.gameObject.AddComponent<Armor>().levels = new[] { new ArmorLevel { hp = 15 } };
+		Enemy enemy = Spawn(EnemyPrefab("Bandit", 30), -3, -2);
+
+		Host.Run(1.5f);
+		Assert.InRange(enemy.transform.position.x, -4.6f, -4.4f);
+		Assert.Equal(100, hero.hp);
+		Host.Run(2.5f);
+
+		Assert.Equal(90, hero.hp);
+		Assert.Equal(0, PlayerPrefs.GetInt("Armor.count"));
+		Assert.Null(hero.GetComponent<Armor>());
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheBarbarianBossStopsAtItsCellAndItsTimedAttackHitsTheHero()
+	{
+		Level();
+		GameObject obj = Host.Prefab("Barbarian");
+		Child(obj, "Sprite").AddComponent<Animator>();
+		BarbarianBoss boss = obj.AddComponent<BarbarianBoss>();
+		boss.hp = 500;
+		boss.speed = 1;
+		boss.attackPositions = new System.Collections.Generic.List<StopPositions> { new StopPositions { cell = 3, time = 6 } };
+		boss.bossAttackCooldown = 5;
+		boss.bossAttackDamage = 25;
+		boss = (BarbarianBoss)Spawn(boss, 8, -2);
+
+		Host.Run(5);
+		float x = boss.transform.position.x;
+		Assert.Equal(3.55f, x, 1);
+		Assert.Equal(100, hero.hp);
+		Host.Run(2);
+
+		Assert.Equal(75, hero.hp);
+		Assert.Equal(x, boss.transform.position.x);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void AKilledEnemyPaysAndItsTappedCoinFliesToTheGoldDisplayAndAddsItsGold()
+	{
+		Level();
+		Enemy prefab = EnemyPrefab("Bandit", 10);
+		prefab.coinPrototype = CoinPrefab(1).transform;
+		Enemy enemy = Spawn(prefab, 0, -2);
+
+		Shoot(0, -2);
+		Host.Run(0.5f);
+
+		Assert.True(enemy.IsDead);
+		Assert.Equal(1, global.kills);
+		Assert.Equal(5, global.goldEarned);
+		Assert.Equal(1, PlayerPrefs.GetInt("Bandit.killed"));
+		Assert.Equal("5", GameObject.Find("FloatingText").GetComponent<TextMesh>().text);
+		GameObject coin = GameObject.Find("Coin");
+		Tap(coin.transform.position.x, coin.transform.position.y);
+		Assert.Equal(3, PlayerPrefs.GetFloat("gold"));
+		Host.Run(3);
+		Assert.Null(GameObject.Find("Coin"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void WhenTheLastWaveIsClearedTheEndWindowOpensTheNavigationWindow()
+	{
+		Level();
+		GameObject spawn = new GameObject("SpawnControl");
+		spawn.transform.position = new Vector3(8, -2, 0);
+		spawn.AddComponent<SpawnControl>().waves = new[] {
+			new WaveSpawner { totalCreatures = 2, prototypes = new[] { EnemyPrefab("Bandit", 10).transform }, lineCount = 1, spawnDelay = 0.5f, sequence = new SequenceFragment[0] } };
+
+		Host.Run(1.5f);
+		Assert.Equal(2, spawn.transform.childCount);
+		Shoot(0, -2);
+		Shoot(0, -2);
+		Host.Run(5);
+
+		Assert.Equal(0, spawn.transform.childCount);
+		Assert.True(GameObject.Find("EndWindow").transform.Find("NavigationWindow").gameObject.activeSelf);
+		Assert.Equal(GameState.Ended, global.state);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheEndPressScoresAFirstWinAndCountsUpGoldShotsHitsAndAccuracy()
+	{
+		Level();
+		global.goldEarned = 10;
+		global.shotsCount = 4;
+		global.succsessShotsCount = 3;
+		Host.Frame();
+
+		GameObject.Find("EndWindowActivator").GetComponent<Button>().Press();
+		Host.Run(5);
+
+		Assert.Equal(1, PlayerPrefs.GetInt("Level1.stars"));
+		Assert.Equal(0, PlayerPrefs.GetInt("Level2.locked"));
+		Assert.Equal("Level2", PlayerPrefs.GetString("Section[1].progress"));
+		Assert.Equal(1, PlayerPrefs.GetInt("SurvivalSeries"));
+		Assert.Equal(30, PlayerPrefs.GetFloat("gold"));
+		Assert.Equal(75, PlayerPrefs.GetFloat("Level1.score"));
+		Assert.Equal("+30", Text("EndWindow/NavigationWindow/ds1/GoldLabel"));
+		Assert.Equal("4", Text("EndWindow/NavigationWindow/ds2/Label1"));
+		Assert.Equal("3", Text("EndWindow/NavigationWindow/ds2/Label2"));
+		Assert.Equal("75%", Text("EndWindow/NavigationWindow/ds2/Label3"));
+		Assert.True(GameObject.Find("EndWindow/NavigationWindow/newRecordAnim").activeSelf);
+		Assert.Equal("Victory!", Text("EndWindow/NavigationWindow/ds/ResultLabel"));
+		Assert.Equal("Section1", GameObject.Find("EndWindow/NavigationWindow/ds/MapButton/Sprite").GetComponent<LoadLevel>().levelName);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TappingAWeaponSlotSwitchesTheHeroToThatWeaponWithItsLevelAndCharges()
+	{
+		Level();
+		GameObject hunter = Host.Prefab("Hunter bow");
+		Bow(hunter);
+		Host.AddPrefab("Prefabs/Weapons/Hunter bow", hunter.transform);
+		PlayerPrefs.SetString("EquippedWeapon", "Prefabs/Weapons/Hunter bow|empty|empty|");
+		PlayerPrefs.SetInt("Hunter bow.charges", 5);
+		PlayerPrefs.SetInt("Hunter bow.level", 1);
+		GameObject gui = GameObject.Find("GUI");
+		GameObject slot = Child(gui, "Weapons/WeaponSlot", -2, 4);
+		slot.AddComponent<SpriteRenderer>();
+		slot.AddComponent<BoxCollider2D>();
+		slot.AddComponent<Button>();
+		slot.AddComponent<ItemReference>();
+		slot.AddComponent<EquipWeapon>();
+		Child(gui, "WeaponSlot", -4, 4).AddComponent<ItemReference>();
+		GameObject.Find("GUI/WeaponSlot").AddComponent<EquipWeapon>().equipped = true;
+		GameObject.Find("GUI/Weapons").AddComponent<WeaponSelector>();
+		Host.Frame();
+		Assert.Equal(hunter.transform, slot.GetComponent<ItemReference>().item);
+
+		Tap(-2, 4);
+		Shoot(0, 3);
+		Host.Frame();
+
+		Assert.False(GameObject.Find("Hero/Weapon").transform.Find("Simple bow").gameObject.activeSelf);
+		Assert.Equal(30, GameObject.Find("SimpleArrow").GetComponent<Charge>().minDamage);
+		Assert.Equal(4, PlayerPrefs.GetInt("Hunter bow.charges"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ThePauseButtonPausesTheBattleWhenTheAppIsLeftAndResumeLetsItGoOn()
+	{
+		Level();
+		GameObject window = new GameObject("PauseWindow");
+		Child(window, "MapButton/Sprite").AddComponent<LoadLevel>();
+		window.AddComponent<PauseWindow>();
+		PauseObjects pauser = window.AddComponent<PauseObjects>();
+		window.SetActive(false);
+		GameObject button = new GameObject("PauseButton");
+		button.AddComponent<Button>();
+		button.AddComponent<EnableObject>().obj = window;
+		MessageSender sender = button.AddComponent<MessageSender>();
+		sender.objs = new[] { window };
+		sender.message = "Pause";
+		button.AddComponent<PauseGame>();
+		GameObject waves = new GameObject("EnemyWaves");
+		Enemy enemy = Spawn(EnemyPrefab("Bandit", 30), 3, -2);
+		enemy.transform.SetParent(Child(waves, "1").transform);
+		waves.AddComponent<WavesControl>();
+		Host.Run(0.5f);
+
+		button.SendMessage("OnApplicationPause", true);
+		Host.Frame();
+		Vector3 at = enemy.transform.position;
+		Tap(0, 3);
+
+		Assert.True(window.activeSelf);
+		Assert.Equal(GameState.Paused, global.state);
+		Assert.Equal("Section1", window.transform.Find("MapButton/Sprite").GetComponent<LoadLevel>().levelName);
+		Assert.Null(GameObject.Find("SimpleArrow"));
+		Assert.Equal(at, enemy.transform.position);
+		pauser.UnPause();
+		Tap(0, 3);
+		Assert.Equal(GameState.Running, global.state);
+		Assert.NotNull(GameObject.Find("SimpleArrow"));
+		Assert.True(enemy.transform.position.x < at.x);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void NearDeathThePotionEventKeepsTheHeroAliveScoresThrowsThePotionAndLoadsTheNextScene()
+	{
+		Level();
+		Host.AddScene("Level2", () => new GameObject("Level2 marker"));
+		PlayerPrefs.SetInt("BlastPotion.locked", 0);
+		PlayerPrefs.SetInt("BlastPotion.count", 2);
+		GameObject potion = Host.Prefab("BlastPotion");
+		potion.AddComponent<SpriteRenderer>();
+		potion.AddComponent<Charge>();
+		PotionThrowEvent potionEvent = hero.gameObject.AddComponent<PotionThrowEvent>();
+		potionEvent.hpPercentTrigger = 0.3f;
+		potionEvent.item = potion.transform;
+		potionEvent.levelName = "Level2";
+		potionEvent.timeToProceed = 1;
+		Host.Frame();
+
+		hero.ReceiveDamage(75);
+		Host.Frame();
+		Assert.Equal(25000, hero.hp);
+		Assert.Null(GameObject.Find("EndWindowActivator"));
+		Assert.Equal(0, PlayerPrefs.GetInt("Level2.locked"));
+		Assert.Equal(2, PlayerPrefs.GetInt("Level1.stars"));
+		hero.SendMessage("OnResume");
+		Host.Frame();
+		Assert.NotNull(GameObject.Find("BlastPotion"));
+		Host.Run(1.1f);
+
+		Assert.Equal("Level2", Application.loadedLevelName);
+		Assert.Equal(1, PlayerPrefs.GetInt("BlastPotion.count"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void EndlessModeSpawnsFreshEnemiesWithoutRewardAndOnlyFromSpawnersWhoseLevelHasStars()
+	{
+		Level();
+		GameObject endless = new GameObject("SpawnControl");
+		endless.AddComponent<LayerMultiplier>();
+		Enemy bandit = EnemyPrefab("Bandit", 30);
+		endless.AddComponent<EndlessSpawner>().spawners = new System.Collections.Generic.List<EnemyTypeSpawner> {
+			new EnemyTypeSpawner { prototype = EnemyPrefab("Knight", 50).transform, spawnCount = 1, levelNameToComplete = "Level3",
+				upgradesCollection = new System.Collections.Generic.List<EnemyParams>() },
+			new EnemyTypeSpawner { prototype = bandit.transform, spawnCount = 2, levelNameToComplete = "", spawnDelay = 10,
+				upgradesCollection = new System.Collections.Generic.List<EnemyParams>() } };
+
+		Host.Frame();
+
+		Assert.Equal(2, endless.transform.childCount);
+		Enemy spawned = endless.transform.GetChild(0).GetComponent<Enemy>();
+		Assert.Equal("Bandit", spawned.transform.name);
+		Assert.Equal(0, spawned.goldReward);
+		Assert.Equal(30, spawned.GetMaxHp());
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ACriticalPointHitAddsTheBonusDamageTimesTheSpecialMultiplierAndArmourWithoutPenetrationTakesNothing()
+	{
+		Level();
+		Enemy prefab = EnemyPrefab("Bandit", 100);
+		prefab.bonusDamage = 5;
+		prefab.ai = false;
+		GameObject head = Child(prefab.gameObject, "Sprite/Head", 0, 1.3f);
+		head.tag = "CriticalPoint";
+		head.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.4f);
+		GameObject shield = Child(prefab.gameObject, "Sprite/Shield", -1, 0);
+		shield.tag = "CharSupport";
+		shield.AddComponent<BoxCollider2D>().size = new Vector2(0.2f, 1);
+		arrow.gameObject.AddComponent<SpecialDamageMultiplier>().specialEnemies = new[] { new TransformFloat { key = prefab.transform, value = 3 } };
+		Enemy enemy = Spawn(prefab, 0, -2);
+		Host.Frame();
+
+		((Transform)Object.Instantiate(arrow, new Vector3(-1, -2, 0), Quaternion.identity)).GetComponent<Charge>().IncreasePower(10);
+		Host.Frame();
+		Assert.Equal(100, enemy.hp);
+		((Transform)Object.Instantiate(arrow, new Vector3(0, -0.7f, 0), Quaternion.identity)).GetComponent<Charge>().IncreasePower(10);
+		Host.Frame();
+
+		// 10 times 3, plus the bonus 5 times (3 - 1), plus the bonus once more for the critical hit
+		Assert.Equal(55, enemy.hp);
+		Assert.Equal(Color.red, GameObject.Find("FloatingText").GetComponent<TextMesh>().color);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ARangedEnemyStopsAfterItsAttackCellsAndShootsTheHeroThroughATemporaryBow()
+	{
+		Level();
+		Enemy prefab = EnemyPrefab("Archer", 30);
+		prefab.attackType = AttackType.Ranged;
+		prefab.attackCellStart = 2;
+		Enemy archer = Spawn(prefab, 7, -2);
+
+		Host.Run(4.5f);
+		// Two cells of 128 px and the 136 px from the spawn point to the screen's right edge: 5.44 units.
+		Assert.InRange(archer.transform.position.x, 1.5f, 1.6f);
+		Assert.Equal(100, hero.hp);
+		Host.Run(2);
+
+		Assert.Equal(90, hero.hp);
+		Assert.InRange(archer.transform.position.x, 1.5f, 1.6f);
+		Assert.Equal(0, global.shotsCount);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ACriticalKillPaysTheBonusGoldWithItsOwnTextAndACoinDropsOnlyWithinItsChance()
+	{
+		Level();
+		Enemy prefab = EnemyPrefab("Bandit", 10);
+		prefab.bonusGold = 3;
+		prefab.coinPrototype = CoinPrefab(0).transform;
+		Enemy enemy = Spawn(prefab, 0, -2);
+		Host.Frame();
+
+		enemy.ReceiveDamage(10, true);
+
+		Assert.Equal(8, global.goldEarned);
+		Assert.Equal(8, enemy.goldReward);
+		Assert.Equal("+3", GameObject.Find("ObjectPool").transform.GetChild(1).GetComponent<TextMesh>().text);
+		Assert.Null(GameObject.Find("Coin"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void WavesRunInOrderAndTheLastClearedWavePressesTheEndButton()
+	{
+		Level();
+		GameObject progress = new GameObject("ProgressBar");
+		GameObject waves = new GameObject("EnemyWaves");
+		waves.AddComponent<WavesControl>().delay = 1;
+		Enemy[] enemies = new Enemy[2];
+		for (int i = 0; i < 2; i++)
+		{
+			GameObject wave = Child(waves, (i + 1).ToString());
+			wave.SetActive(false);
+			enemies[i] = Spawn(EnemyPrefab("Bandit", 10), 2, -2);
+			enemies[i].ai = false;
+			enemies[i].transform.SetParent(wave.transform);
+		}
+		Host.Run(0.1f);
+		Assert.True(enemies[0].gameObject.activeInHierarchy);
+		Assert.False(enemies[1].gameObject.activeInHierarchy);
+
+		enemies[0].ReceiveDamage(10);
+		Host.Run(4.5f);
+		Assert.True(enemies[1].gameObject.activeInHierarchy);
+		Assert.False(GameObject.Find("EndWindow").transform.Find("NavigationWindow").gameObject.activeSelf);
+		enemies[1].ReceiveDamage(10);
+		Host.Run(4);
+
+		Assert.False(waves.activeSelf);
+		Assert.True(GameObject.Find("EndWindow").transform.Find("NavigationWindow").gameObject.activeSelf);
+		Assert.Empty(Host.errors);
+	}
+
+	[Theory]
+	[InlineData(100, 3)]
+	[InlineData(60, 2)]
+	public void AReplayWinRaisesTheStarsByTheHpLeftAndPaysNoLevelReward(float hp, int stars)
+	{
+		Level();
+		PlayerPrefs.SetInt("Level1.stars", 1);
+		global.goldEarned = 10;
+		Host.Frame();
+		hero.hp = hp;
+
+		GameObject.Find("EndWindowActivator").GetComponent<Button>().Press();
+		Host.Frame();
+
+		Assert.Equal(stars, PlayerPrefs.GetInt("Level1.stars"));
+		Assert.Equal(10, PlayerPrefs.GetFloat("gold"));
+		Assert.Equal(0, PlayerPrefs.GetInt("SurvivalSeries"));
+	}
+
+	[Fact]
+	public void ALowerAccuracyKeepsTheRecordAndDoubleGoldDoublesThePay()
+	{
+		Level();
+		PlayerPrefs.SetFloat("Level1.score", 80);
+		AdsPlayscape.Instance.SetGoldX2(true);
+		global.shotsCount = 4;
+		global.succsessShotsCount = 3;
+		global.goldEarned = 10;
+		Host.Frame();
+
+		GameObject.Find("EndWindowActivator").GetComponent<Button>().Press();
+		Host.Run(5);
+
+		Assert.Equal(80, PlayerPrefs.GetFloat("Level1.score"));
+		Assert.False(GameObject.Find("EndWindow/NavigationWindow").transform.Find("newRecordAnim").gameObject.activeSelf);
+		Assert.Equal(60, PlayerPrefs.GetFloat("gold"));
+		Assert.False(AdsPlayscape.Instance.IsGoldX2());
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheHerosDeathPausesTheSpawnsAndTheEndWindowOffersTheConsumeWindow()
+	{
+		Level();
+		GameObject spawn = new GameObject("SpawnControl");
+		Enemy enemy = Spawn(EnemyPrefab("Bandit", 30), -4.5f, -2);
+		spawn.AddComponent<SpawnControl>().waves = new[] {
+			new WaveSpawner { totalCreatures = 1, prototypes = new[] { enemy.transform }, lineCount = 1, spawnDelay = 10, sequence = new SequenceFragment[0] } };
+		spawn.AddComponent<CheckHP>();
+		enemy.transform.SetParent(spawn.transform);
+		hero.hp = 10;
+
+		Host.Run(0.5f);
+
+		Assert.True(hero.IsDead);
+		Assert.True(GameObject.Find("EndWindow").transform.Find("ConsumeWindow").gameObject.activeSelf);
+		Assert.False(GameObject.Find("EndWindow").transform.Find("NavigationWindow").gameObject.activeSelf);
+		Vector3 at = enemy.transform.position;
+		Host.Run(0.5f);
+		Assert.Equal(at, enemy.transform.position);
+		Assert.Empty(Host.errors);
+	}
+}
