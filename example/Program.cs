@@ -13,6 +13,7 @@ public static class Program
 		Host.AddScene("Menu", Scenes.Menu);
 		Host.AddScene("Map1(first)", Scenes.Map);
 		Host.AddScene("Map1", Scenes.Map);
+		Host.AddScene("Level1", LevelScene.Build);
 
 		Application.LoadLevel("Menu");
 		Host.Frame();
@@ -33,6 +34,30 @@ public static class Program
 		Console.WriteLine("Tap on " + level.name + " (loads " + level.GetComponent<LoadLevel>().levelName + ")");
 		Tap(level);
 		Console.WriteLine("Scene: " + Application.loadedLevelName);
+
+		Console.WriteLine("Tapping at the bandits until the level ends");
+		Global global = GameObject.Find("global").GetComponent<Global>();
+		Transform end = GameObject.Find("EndWindow").transform;
+		while (!end.Find("NavigationWindow").gameObject.activeSelf && !end.Find("ConsumeWindow").gameObject.activeSelf && Time.timeSinceLevelLoad < 120)
+		{
+			foreach (Enemy bandit in GameObject.Find("SpawnControl").GetComponentsInChildren<Enemy>())
+				if (!bandit.IsDead && Camera.main.WorldToScreenPoint(bandit.transform.position).x < Screen.width)
+				{
+					Tap(bandit.gameObject);
+					break;
+				}
+			Host.Run(0.5f);
+		}
+		Host.Run(5);
+		Console.WriteLine("Hero hp: " + GameObject.Find("Hero").GetComponent<Hero>().hp);
+		Console.WriteLine("Shots: " + global.shotsCount + ", hits: " + global.succsessShotsCount + ", kills: " + global.kills
+			+ ", gold earned: " + global.goldEarned);
+		Console.WriteLine("Result: " + GameObject.Find("EndWindow/NavigationWindow/ds/ResultLabel").GetComponent<TextMesh>().text);
+		Console.WriteLine("Stars: " + PlayerPrefs.GetInt("Level1.stars"));
+		Console.WriteLine("Saved: gold=" + PlayerPrefs.GetFloat("gold") + ", Level1.stars=" + PlayerPrefs.GetInt("Level1.stars")
+			+ ", Level1.score=" + PlayerPrefs.GetFloat("Level1.score") + ", Level2.locked=" + PlayerPrefs.GetInt("Level2.locked")
+			+ ", Section[1].progress=" + PlayerPrefs.GetString("Section[1].progress") + ", SurvivalSeries=" + PlayerPrefs.GetInt("SurvivalSeries")
+			+ ", Bandit.killed=" + PlayerPrefs.GetInt("Bandit.killed") + ", Section1.lastLevelPlayed=" + PlayerPrefs.GetString("Section1.lastLevelPlayed"));
 		Console.WriteLine("Script errors: " + Host.errors.Count);
 	}
 
