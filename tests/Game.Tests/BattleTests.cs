@@ -187,6 +187,16 @@ public class BattleTests
 		return parent;
 	}
 
+	// The scene's achievements, counting the events of one name under "<name>.count".
+	static void Counting(string eventName)
+	{
+		GameObject obj = new GameObject("Achievements");
+		Achievements.CounterAchievement counter = obj.AddComponent<Achievements.CounterAchievement>();
+		counter.Id = counter.countedEvent = eventName;
+		counter.levels = new[] { new Achievements.AchievementLevel { goal = 10 } };
+		obj.AddComponent<Achievements.AchievementsController>();
+	}
+
 	static void Tap(float x, float y)
 	{
 		Vector2 point = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
@@ -257,6 +267,7 @@ public class BattleTests
 		PlayerPrefs.SetInt("Armor.count", 1);
 		PlayerPrefs.SetString("EquippedDefense", "Prefabs/Defense/Shop/Armor|empty|empty|");
 		hero.gameObject.AddComponent<Armor>().levels = new[] { new ArmorLevel { hp = 15 } };
+		Counting("OnPlayerWounded");
 		Enemy enemy = Spawn(EnemyPrefab("Bandit", 30), -3, -2);
 
 		Host.Run(1.5f);
@@ -266,6 +277,7 @@ public class BattleTests
 
 		Assert.Equal(90, hero.hp);
 		Assert.Equal(0, PlayerPrefs.GetInt("Armor.count"));
+		Assert.Equal(1, PlayerPrefs.GetInt("OnPlayerWounded.count"));
 		Assert.Null(hero.GetComponent<Armor>());
 		Assert.Empty(Host.errors);
 	}
@@ -398,6 +410,34 @@ public class BattleTests
 		Assert.False(GameObject.Find("Hero/Weapon").transform.Find("Simple bow").gameObject.activeSelf);
 		Assert.Equal(30, GameObject.Find("SimpleArrow").GetComponent<Charge>().minDamage);
 		Assert.Equal(4, PlayerPrefs.GetInt("Hunter bow.charges"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ATappedSkillSlotWithAnInstantChargeFiresItOnceThroughTheHeroAndKeepsTheBowsAmmo()
+	{
+		Level();
+		GameObject fire = Host.Prefab("FireArrow");
+		fire.AddComponent<Rigidbody2D>().gravityScale = 0;
+		Charge charge = fire.AddComponent<Charge>();
+		charge.isInstant = true;
+		charge.maxCellsRange = 15;
+		hero.GetComponentInChildren<Bow>().chargesSet = new[] { arrow, fire.transform };
+		GameObject slot = new GameObject("SkillSlot");
+		slot.transform.SetParent(GameObject.Find("GUI/WeaponSkills").transform);
+		slot.transform.position = new Vector3(-2, -4, 0);
+		Child(slot, "Image").AddComponent<SpriteRenderer>();
+		Child(slot, "Selection").AddComponent<SpriteRenderer>();
+		slot.AddComponent<EquipCharges>();
+		slot.AddComponent<BoxCollider2D>();
+		slot.AddComponent<Button>();
+		Host.Run(0.5f);
+
+		Tap(-2, -4);
+		Host.Frame();
+
+		Assert.NotNull(GameObject.Find("FireArrow"));
+		Assert.Equal(arrow, hero.GetComponentInChildren<Bow>().chargePrototype);
 		Assert.Empty(Host.errors);
 	}
 
@@ -648,11 +688,13 @@ public class BattleTests
 			new WaveSpawner { totalCreatures = 1, prototypes = new[] { enemy.transform }, lineCount = 1, spawnDelay = 10, sequence = new SequenceFragment[0] } };
 		spawn.AddComponent<CheckHP>();
 		enemy.transform.SetParent(spawn.transform);
+		Counting("OnPlayerDied");
 		hero.hp = 10;
 
 		Host.Run(0.5f);
 
 		Assert.True(hero.IsDead);
+		Assert.Equal(1, PlayerPrefs.GetInt("OnPlayerDied.count"));
 		Assert.True(GameObject.Find("EndWindow").transform.Find("ConsumeWindow").gameObject.activeSelf);
 		Assert.False(GameObject.Find("EndWindow").transform.Find("NavigationWindow").gameObject.activeSelf);
 		Vector3 at = enemy.transform.position;
