@@ -76,7 +76,7 @@ public class Hero : GameCharacter
 			aiming = !dragging && !(col && (col.GetComponent<Button>() || col.GetComponent<DragAndDrop>()));
 			return;
 		}
-		if (aiming && !dragging)
+		if (aiming)
 		{
 			weapon.lookPosition = point;
 			Attack();
@@ -102,6 +102,9 @@ public class Hero : GameCharacter
 
 	public override void ReceiveDamage(float damage, bool isCritical)
 	{
+		if (IsDead)
+			return;
+
 		Armor armor = GetComponentInChildren<Armor>();
 		if (armor)
 		{

@@ -34,13 +34,6 @@ public class BattleTests
 		global.nextLevel = "Level2";
 		global.goldReward = 20;
 
-		GameObject text = Host.Prefab("FloatingText");
-		text.AddComponent<TextMesh>();
-		new GameObject("ObjectPool").AddComponent<ObjectPool>().pools = new[] {
-			new PoolQueue { type = ObjType.FloatingText, objPrototype = text, countLimit = 2 },
-			new PoolQueue { type = ObjType.CriticalShotText, objPrototype = text, countLimit = 2 },
-			new PoolQueue { type = ObjType.Bandit_1, objPrototype = text } };
-
 		GameObject a = Host.Prefab("SimpleArrow");
 		a.AddComponent<SpriteRenderer>();
 		a.AddComponent<Rigidbody2D>().gravityScale = 0;
@@ -53,6 +46,14 @@ public class BattleTests
 		charge.enableStatistic = true;
 		charge.loadedCharge = new Sprite();
 		arrow = a.transform;
+
+		GameObject text = Host.Prefab("FloatingText");
+		text.AddComponent<TextMesh>();
+		new GameObject("ObjectPool").AddComponent<ObjectPool>().pools = new[] {
+			new PoolQueue { type = ObjType.FloatingText, objPrototype = text, countLimit = 2 },
+			new PoolQueue { type = ObjType.CriticalShotText, objPrototype = text, countLimit = 2 },
+			new PoolQueue { type = ObjType.Arrow, objPrototype = a },
+			new PoolQueue { type = ObjType.Bandit_1, objPrototype = text } };
 
 		GameObject gui = new GameObject("GUI");
 		Child(gui, "GoldDisplay", 7, 4).AddComponent<SpriteRenderer>();
@@ -70,7 +71,6 @@ public class BattleTests
 		body.AddComponent<Animator>();
 		body.AddComponent<BoxCollider2D>().size = new Vector2(1, 3);
 		Child(h, "Inventory");
-		Child(h, "Weapon");
 		Bow(Child(h, "Weapon/Simple bow", 0.5f, 0.5f));
 		hero = h.AddComponent<Hero>();
 		hero.hp = 100;
@@ -103,7 +103,7 @@ public class BattleTests
 		sender.message = "Activate";
 	}
 
-	// A bow as the weapon prefabs hold it: one level of 10 damage per 0.5 s, shooting the SimpleArrow, and its Quiver.
+	// A bow as the weapon prefabs hold it: levels of 10 and 30 damage, a shot each 0.5 s, the SimpleArrow, its Quiver.
 	static Bow Bow(GameObject obj)
 	{
 		obj.layer = 8;
@@ -119,8 +119,8 @@ public class BattleTests
 		return bow;
 	}
 
-	// An enemy prefab: its body, "Sprite" with the Animator and collider, "Weapon", "hpBar"; it walks left at one
-	// cell speed and pools itself under ObjType.Bandit_1 when gone.
+	// An enemy prefab: its body, "Sprite" with the Animator and collider, "Weapon", "hpBar"; a melee walker of 10
+	// damage worth 5 gold that goes back to the pool (ObjType.Bandit_1) when gone.
 	static Enemy EnemyPrefab(string name, float hp)
 	{
 		GameObject obj = Host.Prefab(name);
@@ -232,7 +232,8 @@ public class BattleTests
 		Tap(-1.5f, 3.5f);
 		Host.Frame();
 
-		Vector2 velocity = GameObject.Find("SimpleArrow").GetComponent<Rigidbody2D>().velocity;
+		GameObject shot = GameObject.Find("SimpleArrow");
+		Vector2 velocity = shot.GetComponent<Rigidbody2D>().velocity;
 		Assert.Equal(16f, velocity.magnitude, 3);
 		Assert.Equal(velocity.x, velocity.y, 3);
 		Assert.Equal(1, global.shotsCount);
@@ -241,6 +242,9 @@ public class BattleTests
 		Assert.Equal(3, icons.childCount);
 		Assert.NotNull(icons.Find("1").GetComponent<SpriteRenderer>().sprite);
 		Assert.Null(icons.Find("2").GetComponent<SpriteRenderer>().sprite);
+		Host.Run(2);
+		Assert.False(shot.activeSelf);
+		Assert.Equal("ObjectPool", shot.transform.parent.name);
 		Assert.Empty(Host.errors);
 	}
 
@@ -504,6 +508,7 @@ public class BattleTests
 		Assert.Null(GameObject.Find("EndWindowActivator"));
 		Assert.Equal(0, PlayerPrefs.GetInt("Level2.locked"));
 		Assert.Equal(2, PlayerPrefs.GetInt("Level1.stars"));
+		// The event waits, paused, until the game resumes it (the potion's tooltip or dialogue closed).
 		hero.SendMessage("OnResume");
 		Host.Frame();
 		Assert.NotNull(GameObject.Find("BlastPotion"));
