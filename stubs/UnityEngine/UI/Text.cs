@@ -1,15 +1,21 @@
-// Stand-in for Unity's UnityEngine.UI.Text: a uGUI label; with no layout, every character counts as visible.
+// Stand-in for Unity's UnityEngine.UI.Text: a uGUI label (null is kept as ""); with no layout, every character counts as visible.
 namespace UnityEngine.UI
 {
 	public class Text : Graphic
 	{
-		public string text = "";
+		string value = "";
+
+		public string text
+		{
+			get { return value; }
+			set { this.value = value ?? ""; }
+		}
 
 		public TextGenerator cachedTextGenerator
 		{
 			get
 			{
-				int n = text == null ? 0 : text.Length;
+				int n = text.Length;
 				return new TextGenerator { characterCount = n, characterCountVisible = n };
 			}
 		}
