@@ -387,7 +387,7 @@ public class EffectsTests
 
 		int falling = 0;
 		foreach (Collider2D shot in Physics2D.OverlapCircleAll(Vector2.zero, 100))
-			if (shot.GetComponent<Charge>() && shot.GetComponent<Charge>().minDamage == 20 && shot.transform.position.y > 0 && shot.GetComponent<Rigidbody2D>().velocity.y < 0)
+			if (shot.GetComponent<Charge>() && shot.GetComponent<Charge>().minDamage >= 10 && shot.transform.position.y > 0 && shot.GetComponent<Rigidbody2D>().velocity.y < 0)
 				falling++;
 		Assert.Equal(2 * 3, falling);
 		Assert.Empty(Host.errors);

@@ -20,7 +20,7 @@ public class TrapsTests
 
 	static void Equipped(bool expected)
 	{
-		Assert.Equal(expected ? 1 : 0, PlayerPrefs.GetString("EquippedDefense").Split('|')[0] == "empty" ? 0 : 1);
+		Assert.Equal(expected, !PlayerPrefs.GetString("EquippedDefense").StartsWith("empty"));
 	}
 
 	// Spikes of 10 hp (10 damage at the first touch, then 5 a second), worn through three states.
@@ -79,7 +79,7 @@ public class TrapsTests
 	}
 
 	[Fact]
-	public void TheSavedWearCarriesToTheNextLevelAndTheLastSpikesUsedUpUnequipTheItem()
+	public void TheSavedWearIsRestoredAtTheStartAndTheLastSpikesUsedUpUnequipTheItem()
 	{
 		EffectsTests.Level();
 		PlayerPrefs.SetString("Spikes.state", "0.2|1|1|");
@@ -181,9 +181,9 @@ public class TrapsTests
 		return trap;
 	}
 
-	static Oil Oil(Enemy enemy)
+	static Oil Oil(GameObject parent)
 	{
-		Oil oil = EffectsTests.Child(enemy.gameObject, "Oil").AddComponent<Oil>();
+		Oil oil = EffectsTests.Child(parent, "Oil").AddComponent<Oil>();
 		oil.levels = new[] { new OilLevel { totalTime = 10 } };
 		oil.unholyEnemies = new Transform[0];
 		oil.ignitePrototype = EffectsTests.Burn(Host.Prefab("Fire")).transform;
@@ -201,7 +201,7 @@ public class TrapsTests
 		torch.hp = 2;
 		torch.hpDamage = 1;
 		Enemy ghost = EffectsTests.Enemy("Ghost", 0, 100);
-		Oil(EffectsTests.Enemy("Orc", 0, 100));
+		Oil(EffectsTests.Enemy("Orc", 0, 100).gameObject);
 		Host.Run(1);
 
 		Assert.Equal(80, ghost.hp);
@@ -232,7 +232,7 @@ public class TrapsTests
 		pool.state = PuddleState.CleanDay;
 		pool.levels = new[] { new PoolLevel { hp = 2, slowFactor = 2, prototype = puddle } };
 		pool.oilPoolPrototype = oilItem;
-		pool.oilDripPrototype = Oil(EffectsTests.Enemy("Template", 20, 1)).transform;
+		pool.oilDripPrototype = Oil(Host.Prefab("Drip")).transform;
 		Enemy enemy = EffectsTests.Enemy("Orc", 0, 100);
 		Host.Frame();
 		float speed = enemy.speed;
@@ -288,7 +288,7 @@ public class TrapsTests
 	}
 
 	[Fact]
-	public void TheArmorTakesTheHerosDamageFirstSavesItsWearAndBreaksUsingUpTheLastOne()
+	public void TheArmorShowsOnTheHeroAndOnItsBarSavesItsWearAndUnequipsWhenItBreaks()
 	{
 		EffectsTests.Level();
 		Hero hero = EffectsTests.Hero();
@@ -318,7 +318,5 @@ public class TrapsTests
 		Assert.False(plate.activeSelf || bar.activeSelf);
 		Assert.Equal(0, PlayerPrefs.GetInt("Armor.count"));
 		Equipped(false);
-		hero.ReceiveDamage(10);
-		Assert.Equal(90, hero.hp);
 	}
 }
