@@ -271,7 +271,7 @@ public class TrapsTests
 		Enemy enemy = EffectsTests.Enemy("Orc", 0, 100);
 		Enemy ghost = EffectsTests.Enemy("Ghost", 0, 100);
 		Host.Frame();
-		while (!particles.enableEmission)
+		for (int i = 0; i < 300 && !particles.enableEmission; i++)
 			Host.Frame();
 		Host.Run(0.1f);
 
