@@ -27,9 +27,7 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) { values[name] = value; }
 		public bool GetBool(string name) => values.TryGetValue(name, out object v) && v is bool b && b;
 		public void SetInteger(string name, int value) { values[name] = value; }
-		public int GetInteger(string name) => values.TryGetValue(name, out object v) && v is int i ? i : 0;
 		public void SetTrigger(string name) { values[name] = true; }
-		public void ResetTrigger(string name) { values[name] = false; }
 
 		// A short name is taken as a state of the base layer.
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)

@@ -24,6 +24,5 @@ namespace UnityEngine
 		public void SetFloat(string name, float value) { floats[name] = value; }
 		public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
 		public void SetColor(string name, Color value) { if (name == "_Color") color = value; colors[name] = value; }
-		public Color GetColor(string name) => name == "_Color" ? color : colors.TryGetValue(name, out Color c) ? c : Color.clear;
 	}
 }
