@@ -21,6 +21,7 @@ public static class Program
 		Console.WriteLine("Language chosen: " + PlayerPrefs.GetString("Language")
 			+ " (the manager reads " + GameObject.Find("Localization").GetComponent<LocalizationManager>().currentLanguage + ")");
 		Console.WriteLine("Gold shown: " + GameObject.Find("GoldDisplay/GoldText").GetComponent<TextMesh>().text);
+		Console.WriteLine("Screen kept awake: " + (Screen.sleepTimeout == SleepTimeout.NeverSleep) + ", frame rate cap: " + Application.targetFrameRate);
 
 		Console.WriteLine("Tap on Play");
 		Tap(GameObject.Find("Play"));

@@ -11,6 +11,9 @@ public static class Scenes
 		new GameObject("PlayerPrefs").AddComponent<PlayerPrefsSetup>();
 		new GameObject("Localization").AddComponent<LocalizationManager>();
 		new GameObject("TouchHandler").AddComponent<TouchHandler>();
+		GameObject init = new GameObject("ApplicationInit");
+		init.AddComponent<ApplicationInit>();
+		init.AddComponent<SetApplicationTargetFPS>().value = 60;
 
 		GameObject gold = new GameObject("GoldDisplay");
 		gold.transform.position = new Vector3(-7, 4, 0);
