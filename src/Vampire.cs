@@ -342,8 +342,8 @@ public class Vampire : Enemy {
     }
 
     void RemoveProjectiles() {
-        Projectile[] ps = body.GetComponentsInChildren<Projectile>();
-        foreach(Projectile p in ps) {
+        Charge[] ps = body.GetComponentsInChildren<Charge>();
+        foreach(Charge p in ps) {
             p.gameObject.SetActive(false);
         }
     }
