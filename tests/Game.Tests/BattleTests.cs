@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static Scene;
 
 /// <summary>
 /// The battle's jobs in a level scene: aim and shoot, hits, enemies and bosses, rewards, waves, the level's result, the
@@ -23,11 +24,7 @@ public class BattleTests
 
 	static void BuildLevel()
 	{
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.transform.position = new Vector3(0, 0, -10);
-		camera.AddComponent<Camera>().orthographicSize = 5;
-		new GameObject("TouchHandler").AddComponent<TouchHandler>();
+		TouchCamera();
 		new GameObject("fps").AddComponent<fps>();
 		new GameObject("Localization").AddComponent<LocalizationManager>();
 		global = new GameObject("global").AddComponent<Global>();
@@ -199,11 +196,7 @@ public class BattleTests
 
 	static void Tap(float x, float y)
 	{
-		Vector2 point = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
-		Host.Touch(TouchPhase.Began, point);
-		Host.Frame();
-		Host.Touch(TouchPhase.Ended, point);
-		Host.Frame();
+		Scene.Tap(new Vector3(x, y, 0));
 	}
 
 	// Waits out the bow's cooldown, then taps there.

@@ -2,38 +2,19 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Scene;
 
 /// <summary>
 /// Dialogues, hints, tooltips and tips in a level scene.
 /// </summary>
 public class DialogTests
 {
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.SetParent(parent.transform);
-		return child;
-	}
-
 	static void Level()
 	{
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.transform.position = new Vector3(0, 0, -10);
-		camera.AddComponent<Camera>();
-		new GameObject("TouchHandler").AddComponent<TouchHandler>();
+		TouchCamera();
 		new GameObject("global").AddComponent<Global>();
 		new GameObject("Localization").AddComponent<LocalizationManager>();
 		PlayerPrefs.SetString("Language", "en");
-	}
-
-	static void Tap(Vector3 world)
-	{
-		Vector2 p = Camera.main.WorldToScreenPoint(world);
-		Host.Touch(TouchPhase.Began, p);
-		Host.Frame();
-		Host.Touch(TouchPhase.Ended, p);
-		Host.Frame();
 	}
 
 	static Dialogue Dialog(float startTime, string eventName, int replicas)
@@ -256,7 +237,7 @@ public class DialogTests
 		show.tooltipProc = processor;
 		show.msg = "Уровень недоступен";
 
-		Tap(info.transform.position);
+		Tap(info);
 		Host.Frame();
 		GameObject window = GameObject.Find("Tooltip");
 		Assert.Equal("Level locked", window.transform.FindChild("Label").GetComponent<TextMesh>().text);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static Scene;
 
 /// <summary>
 /// Status effects, equipped defences and traps, and items cast by dragging, on a level scene.
@@ -25,10 +26,7 @@ public class EffectsTests
 	static void Scene()
 	{
 		global = new GameObject("global").AddComponent<Global>();
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.transform.position = new Vector3(0, 0, -10);
-		camera.AddComponent<Camera>().orthographicSize = 5;
+		MainCamera();
 		new GameObject("fps").AddComponent<fps>();
 		new GameObject("GameSound").AddComponent<GameSound>();
 		enemies = new GameObject("Enemies");

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static Scene;
 
 public class EnergyTests
 {
@@ -186,11 +187,7 @@ public class EnergyTests
 		Host.Frame();
 		Assert.Equal("1 / 3", wnd.transform.Find("DayNumberLabel").GetComponent<TextMesh>().text);
 
-		Vector2 chest = new Vector2(640, 360);
-		Host.Touch(TouchPhase.Began, chest);
-		Host.Frame();
-		Host.Touch(TouchPhase.Ended, chest);
-		Host.Frame();
+		Tap(Vector3.zero);
 		Assert.Equal(100f, PlayerPrefs.GetFloat("gold"));
 		Assert.Equal(3, PlayerPrefs.GetInt("Potion.count"));
 		Assert.Equal(1, PlayerPrefs.GetInt("DailyReward.level"));

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static Scene;
 
 /// <summary>
 /// The screen layout (percentages and pixels turned into world positions and sizes), sorting, scrolling and the
@@ -9,19 +10,7 @@ public class LayoutTests
 {
 	static GameObject Obj(string name, GameObject parent = null, float x = 0, float y = 0)
 	{
-		GameObject obj = new GameObject(name);
-		if (parent)
-			obj.transform.SetParent(parent.transform);
-		obj.transform.position = new Vector3(x, y, 0);
-		return obj;
-	}
-
-	static void MainCamera()
-	{
-		GameObject camera = Obj("Main Camera");
-		camera.tag = "MainCamera";
-		camera.transform.position = new Vector3(0, 0, -10);
-		camera.AddComponent<Camera>();
+		return Child(parent, name, x, y);
 	}
 
 	static GameObject Sprite(string name, GameObject parent = null, float x = 0, float y = 0)

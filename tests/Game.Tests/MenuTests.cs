@@ -1,20 +1,12 @@
 using UnityEngine;
 using Xunit;
+using static Scene;
 
 /// <summary>
 /// The menu's jobs: taps on Buttons, loading scenes, the first run's presets and the language.
 /// </summary>
 public class MenuTests
 {
-	static void Camera()
-	{
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.transform.position = new Vector3(0, 0, -10);
-		camera.AddComponent<Camera>().orthographicSize = 5;
-		new GameObject("TouchHandler").AddComponent<TouchHandler>();
-	}
-
 	static GameObject ButtonWith(GameObject target, float width)
 	{
 		GameObject button = new GameObject("Button");
@@ -39,7 +31,7 @@ public class MenuTests
 	public void ATapPressesTheButtonUnderItAndRunsItsActivatables()
 	{
 		Host.Reset();
-		Camera();
+		TouchCamera();
 		GameObject target = new GameObject("Target");
 		target.SetActive(false);
 		ButtonWith(target, 1);
@@ -57,7 +49,7 @@ public class MenuTests
 	public void ADragIsRejectedOnlyWithCheckDistanceAndAReleaseOffTheButtonPressesNothing()
 	{
 		Host.Reset();
-		Camera();
+		TouchCamera();
 		GameObject target = new GameObject("Target");
 		target.SetActive(false);
 		GameObject button = ButtonWith(target, 4);

@@ -2,29 +2,13 @@ using System.Collections.Generic;
 using Common.Platform;
 using UnityEngine;
 using Xunit;
+using static Scene;
 
 /// <summary>
 /// The map and navigation, the back key, the menu buttons' actions, the internet check and the debug overlays.
 /// </summary>
 public class NavigationTests
 {
-	static GameObject Child(GameObject parent, string name, float x = 0)
-	{
-		GameObject child = new GameObject(name);
-		if (parent)
-			child.transform.SetParent(parent.transform);
-		child.transform.position = new Vector3(x, 0, 0);
-		return child;
-	}
-
-	static Camera MainCamera()
-	{
-		GameObject camera = Child(null, "Main Camera");
-		camera.tag = "MainCamera";
-		camera.transform.position = new Vector3(0, 0, -10);
-		return camera.AddComponent<Camera>();
-	}
-
 	// The map scene "Section1": links Level1..3 at x -4, 3 and 9, each with its score board and completed mark.
 	static void Map()
 	{

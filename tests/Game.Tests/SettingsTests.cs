@@ -1,36 +1,12 @@
 using UnityEngine;
 using Xunit;
+using static Scene;
 
 /// <summary>
 /// The settings: sound and music switches and the sources following them, the language list and the texts following it.
 /// </summary>
 public class SettingsTests
 {
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.SetParent(parent.transform);
-		return child;
-	}
-
-	static void Camera()
-	{
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.transform.position = new Vector3(0, 0, -10);
-		camera.AddComponent<Camera>();
-		new GameObject("TouchHandler").AddComponent<TouchHandler>();
-	}
-
-	static void Tap(GameObject button)
-	{
-		Vector2 p = UnityEngine.Camera.main.WorldToScreenPoint(button.transform.position);
-		Host.Touch(TouchPhase.Began, p);
-		Host.Frame();
-		Host.Touch(TouchPhase.Ended, p);
-		Host.Frame();
-	}
-
 	// A settings switch as the settings window holds it: the key's value shown by the sprite, the switch's own clicks off.
 	static SpriteRenderer Switch(GameObject settings, string key, float x)
 	{
@@ -62,7 +38,7 @@ public class SettingsTests
 	public void TheSoundAndMusicSwitchesStoreTheSettingShowItAndTheSourcesFollow()
 	{
 		Host.Reset();
-		Camera();
+		TouchCamera();
 		GameObject settings = new GameObject("Settings");
 		SpriteRenderer sound = Switch(settings, "Sound", -2), music = Switch(settings, "Music", 2);
 		AudioSource fx = Source("Torch", SoundType.Sound), theme = Source("Theme", SoundType.Music);
@@ -97,7 +73,7 @@ public class SettingsTests
 	public void TheVibrationSwitchKeepsExplosionsFromVibrating()
 	{
 		Host.Reset();
-		Camera();
+		TouchCamera();
 		new GameObject("global").AddComponent<Global>();
 		SpriteRenderer vibro = Switch(new GameObject("Settings"), "Vibro", 0);
 		for (int i = 0; i < 2; i++)
@@ -146,7 +122,7 @@ public class SettingsTests
 		GameObject info = null, language = null, next = null;
 		Host.AddScene("Section2Level5", () =>
 		{
-			Camera();
+			TouchCamera();
 			new GameObject("Localization").AddComponent<LocalizationManager>();
 			language = new GameObject("Language");
 			language.AddComponent<SpriteRenderer>();

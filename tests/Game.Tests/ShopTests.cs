@@ -2,6 +2,7 @@ using Achievements;
 using IAB;
 using UnityEngine;
 using Xunit;
+using static Scene;
 
 /// <summary>
 /// The shop's jobs: browse, unlock, buy with gold, upgrade, buy with real money, the item lists, the loadout.
@@ -60,10 +61,7 @@ public class ShopTests
 	// The camera the rows are placed through, the localization the rows' labels read, the tooltip window.
 	static void Scene()
 	{
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.transform.position = new Vector3(0, 0, -10);
-		camera.AddComponent<Camera>().orthographicSize = 5;
+		MainCamera();
 		new GameObject("Localization").AddComponent<LocalizationManager>();
 		GameObject window = Host.Prefab("NoGoldWindow");
 		Add<TextMesh>(window.transform, "Label");
