@@ -9,12 +9,12 @@ using static Scene;
 public class BattleTests
 {
 	static Global global;
-	static Hero hero;
-	static Transform arrow;
+	internal static Hero hero;
+	internal static Transform arrow;
 
 	// The level scene "Level1" as the game's scene holds it: camera, input, "global", the pool, the GUI with the gold
 	// display and the skill slot, the Hero with the "Simple bow" and its Quiver, the hero line and the end window.
-	static void Level()
+	internal static void Level()
 	{
 		Host.Reset();
 		PlayerPrefs.SetString("Language", "en");
@@ -166,7 +166,7 @@ public class BattleTests
 	}
 
 	// Children by path ("a/b"), made where missing; the last is placed at (x, y) in its parent.
-	static GameObject Child(GameObject parent, string path, float x = 0, float y = 0)
+	internal static GameObject Child(GameObject parent, string path, float x = 0, float y = 0)
 	{
 		foreach (string name in path.Split('/'))
 		{
@@ -200,7 +200,7 @@ public class BattleTests
 	}
 
 	// Waits out the bow's cooldown, then taps there.
-	static void Shoot(float x, float y)
+	internal static void Shoot(float x, float y)
 	{
 		Host.Run(0.5f);
 		Tap(x, y);

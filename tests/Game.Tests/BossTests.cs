@@ -1,83 +1,12 @@
 using UnityEngine;
 using Xunit;
+using static BattleTests;
 
 /// <summary>
 /// Job 4's special enemies in a level scene: the Vampire and its Bats, the lone Bat, the ArcherTower and the Pig.
 /// </summary>
 public class BossTests
 {
-	static Hero hero;
-	static Transform arrow;
-
-	// The level scene: camera, input, "global", the pool, the Hero with a bow of 10 damage and the hero line.
-	static void Level()
-	{
-		Host.Reset();
-		Host.AddScene("Level1", BuildLevel);
-		Application.LoadLevel("Level1");
-	}
-
-	static void BuildLevel()
-	{
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.transform.position = new Vector3(0, 0, -10);
-		camera.AddComponent<Camera>().orthographicSize = 5;
-		new GameObject("TouchHandler").AddComponent<TouchHandler>();
-		new GameObject("fps").AddComponent<fps>();
-		new GameObject("global").AddComponent<Global>();
-
-		GameObject a = Host.Prefab("SimpleArrow");
-		a.AddComponent<SpriteRenderer>();
-		a.AddComponent<Rigidbody2D>().gravityScale = 0;
-		BoxCollider2D box = a.AddComponent<BoxCollider2D>();
-		box.isTrigger = true;
-		box.size = new Vector2(0.6f, 0.2f);
-		Charge charge = a.AddComponent<Charge>();
-		charge.speed = 1;
-		charge.maxCellsRange = 15;
-		charge.loadedCharge = new Sprite();
-		arrow = a.transform;
-		GameObject text = Host.Prefab("FloatingText");
-		text.AddComponent<TextMesh>();
-		new GameObject("ObjectPool").AddComponent<ObjectPool>().pools = new[] {
-			new PoolQueue { type = ObjType.FloatingText, objPrototype = text, countLimit = 2 },
-			new PoolQueue { type = ObjType.Arrow, objPrototype = a } };
-		GameObject slot = Child(new GameObject("GUI"), "WeaponSkills/SkillSlot");
-		Child(slot, "Image").AddComponent<SpriteRenderer>();
-		Child(slot, "Selection").AddComponent<SpriteRenderer>();
-		slot.AddComponent<EquipCharges>().chargePrototype = arrow;
-
-		GameObject h = new GameObject("Hero");
-		h.transform.position = new Vector3(-7, -2, 0);
-		GameObject body = Child(h, "Sprite");
-		body.layer = 8;
-		body.AddComponent<Animator>();
-		body.AddComponent<BoxCollider2D>().size = new Vector2(1, 3);
-		Child(h, "Inventory");
-		GameObject weapon = Child(h, "Weapon/Simple bow", 0.5f, 0.5f);
-		weapon.layer = 8;
-		Bow bow = weapon.AddComponent<Bow>();
-		bow.levels = new[] { new WeaponLevel { minDamage = 10, maxDamage = 10 } };
-		bow.cooldown = 0.5f;
-		bow.attackSpeed = 15;
-		bow.chargePrototype = arrow;
-		bow.chargesSet = new[] { arrow };
-		Quiver quiver = weapon.AddComponent<Quiver>();
-		quiver.maxAmmo = quiver.currentAmmo = 3;
-		quiver.reload = quiver.reloadDelay = 0.5f;
-		hero = h.AddComponent<Hero>();
-		hero.hp = 100;
-
-		GameObject line = new GameObject("ReduceHeroHpEvent");
-		line.transform.position = new Vector3(-5.5f, -2, 0);
-		BoxCollider2D lineBox = line.AddComponent<BoxCollider2D>();
-		lineBox.isTrigger = true;
-		lineBox.size = new Vector2(1, 6);
-		line.AddComponent<Control>();
-		line.AddComponent<ReduceHeroHp>().isMaterial = true;
-	}
-
 	// An enemy prefab of the given kind: "Sprite" with the Animator and collider, "Weapon", the body.
 	static T Prefab<T>(string name, float hp) where T : Enemy
 	{
@@ -121,35 +50,6 @@ public class BossTests
 		Transform enemy = (Transform)Object.Instantiate(prefab.transform, new Vector3(x, y, 0), Quaternion.identity);
 		enemy.name = prefab.transform.name;
 		return enemy.GetComponent<T>();
-	}
-
-	static GameObject Child(GameObject parent, string path, float x = 0, float y = 0)
-	{
-		foreach (string name in path.Split('/'))
-		{
-			Transform found = parent.transform.Find(name);
-			if (!found)
-			{
-				found = new GameObject(name).transform;
-				found.SetParent(parent.transform);
-				found.localPosition = Vector3.zero;
-			}
-			parent = found.gameObject;
-		}
-		if (x != 0 || y != 0)
-			parent.transform.localPosition = new Vector3(x, y, 0);
-		return parent;
-	}
-
-	// Waits out the bow's cooldown, then taps there.
-	static void Shoot(float x, float y)
-	{
-		Host.Run(0.5f);
-		Vector2 point = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
-		Host.Touch(TouchPhase.Began, point);
-		Host.Frame();
-		Host.Touch(TouchPhase.Ended, point);
-		Host.Frame();
 	}
 
 	static Vampire VampirePrefab(float hp)
