@@ -120,25 +120,32 @@ public class BattleTests
 	// damage worth 5 gold that goes back to the pool (ObjType.Bandit_1) when gone.
 	static Enemy EnemyPrefab(string name, float hp)
 	{
+		Enemy enemy = EnemyBody<Enemy>(name, hp);
+		Child(enemy.gameObject, "hpBar", 0, 1.2f);
+		enemy.speed = 1;
+		enemy.goldReward = 5;
+		enemy.damage = 10;
+		enemy.attackAnimationDelay = 0.2f;
+		enemy.returnToPool = true;
+		enemy.type = ObjType.Bandit_1;
+		return enemy;
+	}
+
+	// An enemy prefab's body: "Sprite" with the Animator and collider, "Weapon", the rigidbody; shooting the SimpleArrow.
+	internal static T EnemyBody<T>(string name, float hp) where T : Enemy
+	{
 		GameObject obj = Host.Prefab(name);
 		GameObject sprite = Child(obj, "Sprite");
 		Child(obj, "Weapon");
-		Child(obj, "hpBar", 0, 1.2f);
 		sprite.AddComponent<SpriteRenderer>();
 		sprite.AddComponent<Animator>();
 		sprite.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
 		obj.AddComponent<Rigidbody2D>().gravityScale = 0;
-		Enemy enemy = obj.AddComponent<Enemy>();
+		T enemy = obj.AddComponent<T>();
 		enemy.hp = hp;
-		enemy.speed = 1;
-		enemy.goldReward = 5;
-		enemy.damage = 10;
 		enemy.attackCooldown = 1;
-		enemy.attackAnimationDelay = 0.2f;
 		enemy.chargePrototype = arrow;
 		enemy.chargeSpeed = 10;
-		enemy.returnToPool = true;
-		enemy.type = ObjType.Bandit_1;
 		return enemy;
 	}
 

@@ -7,23 +7,12 @@ using static BattleTests;
 /// </summary>
 public class BossTests
 {
-	// An enemy prefab of the given kind: "Sprite" with the Animator and collider, "Weapon", the body.
+	// An enemy prefab of the given kind: a slow walker of 5 damage.
 	static T Prefab<T>(string name, float hp) where T : Enemy
 	{
-		GameObject obj = Host.Prefab(name);
-		GameObject sprite = Child(obj, "Sprite");
-		Child(obj, "Weapon");
-		sprite.AddComponent<SpriteRenderer>();
-		sprite.AddComponent<Animator>();
-		sprite.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
-		obj.AddComponent<Rigidbody2D>().gravityScale = 0;
-		T enemy = obj.AddComponent<T>();
-		enemy.hp = hp;
+		T enemy = EnemyBody<T>(name, hp);
 		enemy.speed = 0.5f;
 		enemy.damage = 5;
-		enemy.attackCooldown = 1;
-		enemy.chargePrototype = arrow;
-		enemy.chargeSpeed = 10;
 		return enemy;
 	}
 
