@@ -20,13 +20,6 @@ public static class LevelScene
 		global.nextLevel = "Level2";
 		global.goldReward = 20;
 
-		GameObject text = Host.Prefab("FloatingText");
-		text.AddComponent<TextMesh>();
-		new GameObject("ObjectPool").AddComponent<ObjectPool>().pools = new[] {
-			new PoolQueue { type = ObjType.FloatingText, objPrototype = text, countLimit = 5 },
-			new PoolQueue { type = ObjType.CriticalShotText, objPrototype = text, countLimit = 5 },
-			new PoolQueue { type = ObjType.Bandit_1, objPrototype = text } };
-
 		GameObject arrowObj = Host.Prefab("SimpleArrow");
 		arrowObj.AddComponent<SpriteRenderer>();
 		arrowObj.AddComponent<Rigidbody2D>().gravityScale = 0;
@@ -37,6 +30,15 @@ public static class LevelScene
 		arrow.speed = 1;
 		arrow.maxCellsRange = 15;
 		arrow.enableStatistic = true;
+		arrow.loadedCharge = new Sprite();
+
+		GameObject text = Host.Prefab("FloatingText");
+		text.AddComponent<TextMesh>();
+		new GameObject("ObjectPool").AddComponent<ObjectPool>().pools = new[] {
+			new PoolQueue { type = ObjType.FloatingText, objPrototype = text, countLimit = 5 },
+			new PoolQueue { type = ObjType.CriticalShotText, objPrototype = text, countLimit = 5 },
+			new PoolQueue { type = ObjType.Arrow, objPrototype = arrowObj },
+			new PoolQueue { type = ObjType.Bandit_1, objPrototype = text } };
 
 		GameObject gui = new GameObject("GUI");
 		Child(gui, "GoldDisplay", 7, 4).AddComponent<SpriteRenderer>();
@@ -45,6 +47,7 @@ public static class LevelScene
 		Child(slot, "Image", 0, 0).AddComponent<SpriteRenderer>();
 		Child(slot, "Selection", 0, 0).AddComponent<SpriteRenderer>();
 		slot.AddComponent<EquipCharges>().chargePrototype = arrow.transform;
+		Child(gui, "Charges", 0, 0).AddComponent<CurrentChargesDisplay>();
 
 		GameObject hero = new GameObject("Hero");
 		hero.transform.position = new Vector3(-7, -2, 0);
@@ -64,7 +67,9 @@ public static class LevelScene
 		Quiver quiver = bowObj.AddComponent<Quiver>();
 		quiver.maxAmmo = quiver.currentAmmo = 3;
 		quiver.reload = quiver.reloadDelay = 0.5f;
-		hero.AddComponent<Hero>().hp = 100;
+		Hero heroScript = hero.AddComponent<Hero>();
+		heroScript.hp = 100;
+		heroScript.enableFading = false;
 
 		GameObject line = new GameObject("ReduceHeroHpEvent");
 		line.transform.position = new Vector3(-5.5f, -2, 0);
@@ -91,8 +96,16 @@ public static class LevelScene
 		nav.AddComponent<PauseObjects>();
 		nav.AddComponent<NavigationWindow>();
 		GameObject consume = Child(end, "ConsumeWindow", 0, 0);
+		consume.AddComponent<PauseObjects>();
+		ConsumeWindow window = consume.AddComponent<ConsumeWindow>();
+		window.item = Host.Prefab("RestorePotion").AddComponent<RestorePotion>();
+		GameObject use = Child(consume, "UseButton", 0, 0);
+		use.AddComponent<BoxCollider2D>().size = new Vector2(2, 1);
+		use.AddComponent<Button>();
+		MessageSender useSender = use.AddComponent<MessageSender>();
+		useSender.objs = new[] { consume };
+		useSender.message = "Use";
 		consume.SetActive(false);
-		consume.AddComponent<ConsumeWindow>();
 		GameObject activator = new GameObject("EndWindowActivator");
 		activator.AddComponent<Button>();
 		MessageSender sender = activator.AddComponent<MessageSender>();

@@ -1,11 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// The window that offers a stored energy container; the game is paused while it is open.
+/// The window that offers a stored item (an energy container, or a restore potion for the dead Hero); the game is
+/// paused while it is open.
 /// </summary>
 public class ConsumeWindow : MonoBehaviour, IToggle {
 
 	public bool paused;
+	public Consumable item;
 
 	public void Activate () {
 		if (GetComponent<PauseObjects>()) {
@@ -21,6 +23,18 @@ public class ConsumeWindow : MonoBehaviour, IToggle {
 	}
 
 	public void CloseWindow () {
+		Deactivate();
+	}
+
+	/// <summary>
+	/// Sent by the window's use button: spends one stored item and consumes it, then closes the window.
+	/// </summary>
+	public void Use () {
+		string key = item.transform.name + ".count";
+		if (PlayerPrefs.GetInt(key) > 0) {
+			PlayerPrefs.SetInt(key, PlayerPrefs.GetInt(key) - 1);
+			item.Consume();
+		}
 		Deactivate();
 	}
 

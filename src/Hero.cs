@@ -44,6 +44,13 @@ public class Hero : GameCharacter
 	protected override void Update()
 	{
 		base.Update();
+		if (IsDead && hp > 0)
+		{
+			// Brought back (a restore potion from the consume window): he fights on.
+			IsDead = false;
+			foreach (Collider2D col in GetComponentsInChildren<Collider2D>())
+				col.enabled = true;
+		}
 		if (paused || IsDead || !weapon)
 			return;
 

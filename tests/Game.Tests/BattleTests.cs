@@ -12,92 +12,29 @@ public class BattleTests
 	internal static Hero hero;
 	internal static Transform arrow;
 
-	// The level scene "Level1" as the game's scene holds it: camera, input, "global", the pool, the GUI with the gold
-	// display and the skill slot, the Hero with the "Simple bow" and its Quiver, the hero line and the end window.
+	// The start's level scene "Level1" (example/LevelScene.cs), its waves held back until a test sets them, and its
+	// bow doing 10 damage.
 	internal static void Level()
 	{
 		Host.Reset();
 		PlayerPrefs.SetString("Language", "en");
-		Host.AddScene("Level1", BuildLevel);
+		Host.AddScene("Level1", LevelScene.Build);
 		Application.LoadLevel("Level1");
+		global = GameObject.Find("global").GetComponent<Global>();
+		hero = GameObject.Find("Hero").GetComponent<Hero>();
+		Bow bow = hero.GetComponentInChildren<Bow>();
+		bow.levels = new[] { new WeaponLevel { minDamage = 10, maxDamage = 10 } };
+		arrow = bow.chargePrototype;
+		GameObject.Find("SpawnControl").GetComponent<SpawnControl>().enabled = false;
 	}
 
-	static void BuildLevel()
+	// The scene's SpawnControl running the given waves.
+	static GameObject Waves(params WaveSpawner[] waves)
 	{
-		TouchCamera();
-		new GameObject("fps").AddComponent<fps>();
-		new GameObject("Localization").AddComponent<LocalizationManager>();
-		global = new GameObject("global").AddComponent<Global>();
-		global.nextLevel = "Level2";
-		global.goldReward = 20;
-
-		GameObject a = Host.Prefab("SimpleArrow");
-		a.AddComponent<SpriteRenderer>();
-		a.AddComponent<Rigidbody2D>().gravityScale = 0;
-		BoxCollider2D box = a.AddComponent<BoxCollider2D>();
-		box.isTrigger = true;
-		box.size = new Vector2(0.6f, 0.2f);
-		Charge charge = a.AddComponent<Charge>();
-		charge.speed = 1;
-		charge.maxCellsRange = 15;
-		charge.enableStatistic = true;
-		charge.loadedCharge = new Sprite();
-		arrow = a.transform;
-
-		GameObject text = Host.Prefab("FloatingText");
-		text.AddComponent<TextMesh>();
-		new GameObject("ObjectPool").AddComponent<ObjectPool>().pools = new[] {
-			new PoolQueue { type = ObjType.FloatingText, objPrototype = text, countLimit = 2 },
-			new PoolQueue { type = ObjType.CriticalShotText, objPrototype = text, countLimit = 2 },
-			new PoolQueue { type = ObjType.Arrow, objPrototype = a },
-			new PoolQueue { type = ObjType.Bandit_1, objPrototype = text } };
-
-		GameObject gui = new GameObject("GUI");
-		Child(gui, "GoldDisplay", 7, 4).AddComponent<SpriteRenderer>();
-		Child(gui, "GoldDisplay/GoldText").AddComponent<TextMesh>().gameObject.AddComponent<GoldDisplay>();
-		GameObject slot = Child(gui, "WeaponSkills/SkillSlot", -4, -4);
-		Child(slot, "Image").AddComponent<SpriteRenderer>();
-		Child(slot, "Selection").AddComponent<SpriteRenderer>();
-		slot.AddComponent<EquipCharges>().chargePrototype = arrow;
-		Child(gui, "Charges").AddComponent<CurrentChargesDisplay>();
-
-		GameObject h = new GameObject("Hero");
-		h.transform.position = new Vector3(-7, -2, 0);
-		GameObject body = Child(h, "Sprite");
-		body.layer = 8;
-		body.AddComponent<Animator>();
-		body.AddComponent<BoxCollider2D>().size = new Vector2(1, 3);
-		Child(h, "Inventory");
-		Bow(Child(h, "Weapon/Simple bow", 0.5f, 0.5f));
-		hero = h.AddComponent<Hero>();
-		hero.hp = 100;
-
-		GameObject line = new GameObject("ReduceHeroHpEvent");
-		line.transform.position = new Vector3(-5.5f, -2, 0);
-		BoxCollider2D lineBox = line.AddComponent<BoxCollider2D>();
-		lineBox.isTrigger = true;
-		lineBox.size = new Vector2(1, 6);
-		line.AddComponent<Control>();
-		line.AddComponent<ReduceHeroHp>().isMaterial = true;
-
-		GameObject end = new GameObject("EndWindow");
-		end.AddComponent<EndWindow>();
-		GameObject nav = Child(end, "NavigationWindow");
-		nav.SetActive(false);
-		Child(nav, "ds/MapButton/Sprite").AddComponent<LoadLevel>();
-		foreach (string label in new[] { "ds/ResultLabel", "ds1/GoldLabel", "ds2/Label1", "ds2/Label2", "ds2/Label3" })
-			Child(nav, label).AddComponent<TextMesh>();
-		Child(nav, "newRecordAnim").SetActive(false);
-		nav.AddComponent<PauseObjects>();
-		nav.AddComponent<NavigationWindow>();
-		GameObject consume = Child(end, "ConsumeWindow");
-		consume.SetActive(false);
-		consume.AddComponent<ConsumeWindow>();
-		GameObject activator = new GameObject("EndWindowActivator");
-		activator.AddComponent<Button>();
-		MessageSender sender = activator.AddComponent<MessageSender>();
-		sender.objs = new[] { end };
-		sender.message = "Activate";
+		SpawnControl spawn = GameObject.Find("SpawnControl").GetComponent<SpawnControl>();
+		spawn.waves = waves;
+		spawn.enabled = true;
+		return spawn.gameObject;
 	}
 
 	// A bow as the weapon prefabs hold it: levels of 10 and 30 damage, a shot each 0.5 s, the SimpleArrow, its Quiver.
@@ -339,10 +276,7 @@ public class BattleTests
 	public void WhenTheLastWaveIsClearedTheEndWindowOpensTheNavigationWindow()
 	{
 		Level();
-		GameObject spawn = new GameObject("SpawnControl");
-		spawn.transform.position = new Vector3(8, -2, 0);
-		spawn.AddComponent<SpawnControl>().waves = new[] {
-			new WaveSpawner { totalCreatures = 2, prototypes = new[] { EnemyPrefab("Bandit", 10).transform }, lineCount = 1, spawnDelay = 0.5f, sequence = new SequenceFragment[0] } };
+		GameObject spawn = Waves(new WaveSpawner { totalCreatures = 2, prototypes = new[] { EnemyPrefab("Bandit", 10).transform }, lineCount = 1, spawnDelay = 0.5f, sequence = new SequenceFragment[0] });
 
 		Host.Run(1.5f);
 		Assert.Equal(2, spawn.transform.childCount);
@@ -684,27 +618,54 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void TheHerosDeathPausesTheSpawnsAndTheEndWindowOffersTheConsumeWindow()
+	public void TheDeadHerosConsumeWindowPausesTheWaveAndARestorePotionTappedThereBringsHimBackToWinTheLevel()
 	{
 		Level();
-		GameObject spawn = new GameObject("SpawnControl");
-		Enemy enemy = Spawn(EnemyPrefab("Bandit", 30), -4.5f, -2);
-		spawn.AddComponent<SpawnControl>().waves = new[] {
-			new WaveSpawner { totalCreatures = 1, prototypes = new[] { enemy.transform }, lineCount = 1, spawnDelay = 10, sequence = new SequenceFragment[0] } };
-		spawn.AddComponent<CheckHP>();
-		enemy.transform.SetParent(spawn.transform);
+		PlayerPrefs.SetInt("RestorePotion.count", 1);
+		Waves(new WaveSpawner { totalCreatures = 1, prototypes = new[] { EnemyPrefab("Bandit", 10).transform }, lineCount = 1, spawnDelay = 0.5f, sequence = new SequenceFragment[0] });
 		Counting("OnPlayerDied");
+		Host.Frame();
 		hero.hp = 10;
 
-		Host.Run(0.5f);
-
+		Host.Run(15);
 		Assert.True(hero.IsDead);
 		Assert.Equal(1, PlayerPrefs.GetInt("OnPlayerDied.count"));
-		Assert.True(GameObject.Find("EndWindow").transform.Find("ConsumeWindow").gameObject.activeSelf);
-		Assert.False(GameObject.Find("EndWindow").transform.Find("NavigationWindow").gameObject.activeSelf);
+		Transform end = GameObject.Find("EndWindow").transform;
+		Assert.True(end.Find("ConsumeWindow").gameObject.activeSelf);
+		Assert.False(end.Find("NavigationWindow").gameObject.activeSelf);
+		Enemy enemy = GameObject.Find("SpawnControl").GetComponentInChildren<Enemy>();
 		Vector3 at = enemy.transform.position;
 		Host.Run(0.5f);
 		Assert.Equal(at, enemy.transform.position);
+
+		Scene.Tap(GameObject.Find("EndWindow/ConsumeWindow/UseButton"));
+		Assert.Equal(100, hero.hp);
+		Assert.Equal(0, PlayerPrefs.GetInt("RestorePotion.count"));
+		Assert.False(end.Find("ConsumeWindow").gameObject.activeSelf);
+		Shoot(at.x, at.y);
+		Host.Run(5);
+
+		Assert.Equal(1, global.kills);
+		Assert.True(end.Find("NavigationWindow").gameObject.activeSelf);
+		Assert.Equal("Victory!", Text("EndWindow/NavigationWindow/ds/ResultLabel"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void WithNoRestorePotionLeftTheConsumeWindowsButtonSpendsNothingAndTheHeroStaysDead()
+	{
+		Level();
+		Host.Frame();
+		hero.ReceiveDamage(100);
+		Host.Frame();
+
+		Scene.Tap(GameObject.Find("EndWindow/ConsumeWindow/UseButton"));
+		Shoot(0, 3);
+
+		Assert.True(hero.IsDead);
+		Assert.Equal(0, PlayerPrefs.GetInt("RestorePotion.count"));
+		Assert.False(GameObject.Find("EndWindow").transform.Find("ConsumeWindow").gameObject.activeSelf);
+		Assert.Null(GameObject.Find("SimpleArrow"));
 		Assert.Empty(Host.errors);
 	}
 }
