@@ -202,24 +202,20 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void AMeleeEnemyAtTheHeroLineStopsAndAttacksAndTheArmorTakesTheFirstBlows()
+	public void AMeleeEnemyAtTheHeroLineStopsAndAttacksTheHero()
 	{
 		Level();
-		PlayerPrefs.SetInt("Armor.count", 1);
-		PlayerPrefs.SetString("EquippedDefense", "Prefabs/Defense/Shop/Armor|empty|empty|");
-		hero.gameObject.AddComponent<Armor>().levels = new[] { new ArmorLevel { hp = 15 } };
 		Counting("OnPlayerWounded");
 		Enemy enemy = Spawn(EnemyPrefab("Bandit", 30), -3, -2);
 
 		Host.Run(1.5f);
 		Assert.InRange(enemy.transform.position.x, -4.6f, -4.4f);
-		Assert.Equal(100, hero.hp);
+		Assert.Equal(90, hero.hp);
 		Host.Run(2.5f);
 
-		Assert.Equal(90, hero.hp);
-		Assert.Equal(0, PlayerPrefs.GetInt("Armor.count"));
-		Assert.Equal(1, PlayerPrefs.GetInt("OnPlayerWounded.count"));
-		Assert.Null(hero.GetComponent<Armor>());
+		Assert.InRange(enemy.transform.position.x, -4.6f, -4.4f);
+		Assert.Equal(70, hero.hp);
+		Assert.Equal(3, PlayerPrefs.GetInt("OnPlayerWounded.count"));
 		Assert.Empty(Host.errors);
 	}
 

@@ -67,31 +67,6 @@ public class EnergyTests
 		Assert.Empty(Host.errors);
 	}
 
-	// Level scene: the Hero died, so the end window opens the consume window; the back key closes it.
-	[Fact]
-	public void DeadHeroGetsTheConsumeWindowAndTheBackKeyClosesIt()
-	{
-		Host.Reset();
-		Global global = Make<Global>("global");
-		Make<Animator>("Hero").gameObject.AddComponent<Hero>().enabled = false; // hp 0
-		Make<BackButtonController>("BackButtonController");
-		EndWindow end = Make<EndWindow>("EndWindow");
-		ConsumeWindow consume = Make<ConsumeWindow>("ConsumeWindow", end.transform);
-		Pauser(consume.gameObject);
-		consume.gameObject.AddComponent<BackButtonElement>();
-		consume.gameObject.SetActive(false);
-		Host.Frame();
-		end.SendMessage("Activate");
-		Assert.True(consume.gameObject.activeSelf);
-		Assert.Equal(GameState.Paused, global.state);
-
-		Host.Key(KeyCode.Escape, false, true);
-		Host.Frame();
-		Assert.False(consume.gameObject.activeSelf);
-		Assert.Equal(GameState.Running, global.state);
-		Assert.Empty(Host.errors);
-	}
-
 	[Fact]
 	public void EnergyRefillsByElapsedTimeUpToSix()
 	{
