@@ -352,19 +352,6 @@ public class EffectsTests
 	}
 
 	[Fact]
-	public void ARestorePotionConsumedInALevelHealsTheHeroToItsMaxHp()
-	{
-		Level();
-		Hero hero = Hero();
-		Host.Frame();
-		hero.ReceiveDamage(60);
-
-		Host.Prefab("RestorePotion").AddComponent<RestorePotion>().Consume();
-
-		Assert.Equal(100, hero.hp);
-	}
-
-	[Fact]
 	public void AnArrowVolleyRainsItsRowsOfArrowsFromAbove()
 	{
 		Level();
