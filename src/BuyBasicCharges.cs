@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Buys a pack of ten charges for item at chargePackCost gold: "&lt;name&gt;.charges" for a weapon,
-/// "&lt;name&gt;.count" otherwise.
+/// "&lt;name&gt;.count" otherwise; fewer, at the same price each, where countLimit stops at less.
 /// </summary>
 public class BuyBasicCharges : Activatable
 {
@@ -14,15 +14,22 @@ public class BuyBasicCharges : Activatable
 		// A pack that costs nothing is a weapon with unlimited charges: there is nothing to buy.
 		if (item && chargePackCost > 0)
 		{
+			// Only as many as countLimit (0: no limit) leaves room for are added and paid for.
+			int count = 10;
+			if (item.countLimit > 0)
+				count = Mathf.Min(10, item.countLimit - PlayerPrefs.GetInt(item.transform.name + (item is Weapon ? ".charges" : ".count")));
+			if (count <= 0)
+				return;
+			float cost = chargePackCost * count / 10;
 			float gold = PlayerPrefs.GetFloat("gold");
-			if (gold < chargePackCost)
+			if (gold < cost)
 			{
 				GameObject.Find("TooltipProcessor").GetComponent<TooltipProcessor>().ShowMessage();
 				return;
 			}
-			PlayerPrefs.SetFloat("gold", gold - chargePackCost);
-			WalletReport.WalletWithdraw("BuyCharges", chargePackCost, "Shop", item.name);
-			InGameAdd.Add(item.transform, 10);
+			PlayerPrefs.SetFloat("gold", gold - cost);
+			WalletReport.WalletWithdraw("BuyCharges", cost, "Shop", item.name);
+			InGameAdd.Add(item.transform, count);
 
 			// The row is the button's parent, or one level higher when it sits under "Unlocked".
 			Transform row = transform.parent.name == "Unlocked" ? transform.parent.parent : transform.parent;

@@ -133,6 +133,7 @@ public class ItemDisplay : MonoBehaviour
         }
 		
 		buyButton.gameObject.SetActive(true);
+		upgradeButton.gameObject.SetActive(true);
 		unlockButton.gameObject.SetActive(true);
 		foreach (Transform obj in upgradeProgress)
 		{

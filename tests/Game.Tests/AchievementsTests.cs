@@ -35,7 +35,7 @@ public class AchievementsTests
 		return new AchievementBounty { type = type, count = count };
 	}
 
-	static AchievementsViewPopup Popup()
+	internal static AchievementsViewPopup Popup()
 	{
 		GameObject obj = new GameObject("AchievementsPopup");
 		obj.AddComponent<Animator>();

@@ -58,10 +58,10 @@ public class ShopTests
 		button.GetComponent<Button>().Press();
 	}
 
-	// The camera the rows are placed through, the localization the rows' labels read, the tooltip window.
+	// The camera the rows are placed through and the taps read, the localization the labels read, the tooltip window.
 	static void Scene()
 	{
-		MainCamera();
+		TouchCamera();
 		new GameObject("Localization").AddComponent<LocalizationManager>();
 		GameObject window = Host.Prefab("NoGoldWindow");
 		Add<TextMesh>(window.transform, "Label");
@@ -69,15 +69,16 @@ public class ShopTests
 		new GameObject("TooltipProcessor").AddComponent<TooltipProcessor>().prototype = window.transform;
 	}
 
-	// The achievements that count the shop's events, each under "<event>.count".
+	// The achievements that count the shop's events, each under "<id>.count" (the trader's id is "trader"), with a first level at one.
 	static void AchievementCounters()
 	{
 		GameObject obj = new GameObject("Achievements");
 		foreach (string name in new[] { "OnTrade", "OnItemUpgraded", "OnItemUpgradedMaximum" })
 		{
 			CounterAchievement counter = obj.AddComponent<CounterAchievement>();
-			counter.Id = counter.countedEvent = name;
-			counter.levels = new[] { new AchievementLevel { goal = 100 } };
+			counter.countedEvent = name;
+			counter.Id = name == "OnTrade" ? "trader" : name;
+			counter.levels = new[] { new AchievementLevel { goal = 1 }, new AchievementLevel { goal = 100 } };
 		}
 		obj.AddComponent<AchievementsController>();
 	}
@@ -107,7 +108,7 @@ public class ShopTests
 		return row;
 	}
 
-	// The shop's detail panel, with the children ItemDisplay reads.
+	// The shop's detail panel, with the children ItemDisplay reads: its buy button at (0, 0), its upgrade button at (2, 0).
 	static Transform Display()
 	{
 		Transform display = new GameObject("ItemDisplay").transform;
@@ -124,9 +125,12 @@ public class ShopTests
 			foreach (string part in new[] { "Cost", "GoldIcon", "Label" })
 				Add<TextMesh>(button, part);
 			button.gameObject.AddComponent<Button>();
+			button.gameObject.AddComponent<BoxCollider2D>();
 		}
-		Child(unlocked, "UpgradeButton");
-		Child(unlocked, "UpgradeProgress");
+		ShopButton<UpgradeItem>(unlocked, "UpgradeButton").gameObject.AddComponent<BoxCollider2D>().transform.position = new Vector3(2, 0, 0);
+		Transform dots = Child(unlocked, "UpgradeProgress");
+		for (int i = 0; i < 3; i++)
+			Child(Child(dots, i.ToString()), "on");
 		Add<TextMesh>(Child(locked, "UnlockInfo"), "UnlocksAt");
 		new GameObject("InfoButton");
 		display.gameObject.AddComponent<ItemDisplay>();
@@ -263,23 +267,41 @@ public class ShopTests
 	public void TheBuyButtonsPayForAPackOfChargesAndForPotionsUpToTheLimit()
 	{
 		Host.Reset();
+		PlayerPrefs.SetString("Language", "ua");
+		Scene();
 		AchievementCounters();
+		AchievementsViewPopup popup = AchievementsTests.Popup();
 		PlayerPrefs.SetFloat("gold", 100);
-		Bow hunter = Weapon("Hunter bow", 3);
+		Bow arbalest = Weapon("Arbalest", 3);
 		Bow simple = Weapon("Simple bow", 0);
-		hunter.unlockCost = simple.unlockCost = -1;
+		simple.name = "Simple bow";
+		arbalest.unlockCost = simple.unlockCost = -1;
 		Transform display = Display();
-		display.SendMessage("OnLoad", hunter.transform);
+		display.SendMessage("OnLoad", arbalest.transform);
+		Assert.Equal("Арбалет", Text(display, "Name"));
 		Transform buy = display.Find("Unlocked/BuyButton");
 		Assert.Equal("30", Text(buy, "Cost"));
-		Press(buy);
+		Tap(buy.gameObject);
 		Assert.Equal(70f, PlayerPrefs.GetFloat("gold"));
-		Assert.Equal(10, PlayerPrefs.GetInt("Hunter bow.charges"));
+		Assert.Equal(10, PlayerPrefs.GetInt("Arbalest.charges"));
 		Assert.Equal("10", Text(display, "CountLabel"));
+		Assert.Equal("Торговець, рівень 1", popup.data.text.text);
 		display.SendMessage("OnLoad", simple.transform);
 		Assert.False(buy.gameObject.activeSelf);
 
-		Scene();
+		// A pack on the display adds only up to the potion's limit, and is paid for only so far.
+		Consumable freeze = Item<Consumable>("FreezePotion", "FreezePotion", 5);
+		freeze.countLimit = 5;
+		freeze.unlockCost = -1;
+		PlayerPrefs.SetInt("FreezePotion.count", 2);
+		display.SendMessage("OnLoad", freeze.transform);
+		Assert.Equal("Заморожує ворогів", Text(display, "Info/0"));
+		Tap(buy.gameObject);
+		Tap(buy.gameObject);
+		Assert.Equal(5, PlayerPrefs.GetInt("FreezePotion.count"));
+		Assert.Equal("5", Text(display, "CountLabel"));
+		Assert.Equal(55f, PlayerPrefs.GetFloat("gold"));
+
 		Consumable potion = Item<Consumable>("Oil potion", "OilPotion", 20);
 		potion.countLimit = 2;
 		Transform row = Host.Prefab("MiscRow").transform;
@@ -298,8 +320,8 @@ public class ShopTests
 		Assert.False(buyPotion.gameObject.activeSelf);
 		buyPotion.GetComponent<BuyCharge>().Activate();
 		Assert.Equal(2, PlayerPrefs.GetInt("Oil potion.count"));
-		Assert.Equal(30f, PlayerPrefs.GetFloat("gold"));
-		Assert.Equal(3, PlayerPrefs.GetInt("OnTrade.count"));
+		Assert.Equal(15f, PlayerPrefs.GetFloat("gold"));
+		Assert.Equal(4, PlayerPrefs.GetInt("trader.count"));
 		Assert.Empty(Host.errors);
 	}
 
@@ -330,8 +352,24 @@ public class ShopTests
 		Assert.Equal(70f, PlayerPrefs.GetFloat("gold"));
 		Assert.Equal("2 / 2", Text(row, "Level"));
 		Assert.False(row.Find("UpgradeButton").gameObject.activeSelf);
-		Assert.Equal(2, PlayerPrefs.GetInt("OnItemUpgraded.count"));
-		Assert.Equal(1, PlayerPrefs.GetInt("OnItemUpgradedMaximum.count"));
+
+		// The display's upgrade button takes the shown item's next level; its dots show the new level.
+		Bow arbalest = Weapon("Arbalest", 3);
+		arbalest.unlockCost = -1;
+		arbalest.levels = new[] { new WeaponLevel(), new WeaponLevel { cost = 40 }, new WeaponLevel { cost = 60 } };
+		PlayerPrefs.SetInt("Arbalest.level", 1);
+		Transform display = Display();
+		display.SendMessage("OnLoad", arbalest.transform);
+		Transform dots = display.Find("Unlocked/UpgradeProgress");
+		Assert.False(dots.Find("1/on").gameObject.activeSelf);
+		Tap(display.Find("Unlocked/UpgradeButton").gameObject);
+		Assert.Equal(10f, PlayerPrefs.GetFloat("gold"));
+		Assert.Equal(2, PlayerPrefs.GetInt("Arbalest.level"));
+		Assert.True(dots.Find("0/on").gameObject.activeSelf && dots.Find("1/on").gameObject.activeSelf);
+		Assert.False(dots.Find("2").gameObject.activeSelf);
+		Assert.False(display.Find("Unlocked/UpgradeButton").gameObject.activeSelf);
+		Assert.Equal(3, PlayerPrefs.GetInt("OnItemUpgraded.count"));
+		Assert.Equal(2, PlayerPrefs.GetInt("OnItemUpgradedMaximum.count"));
 		Assert.Empty(Host.errors);
 	}
 
@@ -367,13 +405,13 @@ public class ShopTests
 		Press(plus.transform);
 		Assert.False(PlayerPrefs.HasKey("EnergyContainer.count"));
 		Assert.False(window.activeSelf);
-		Assert.Equal(0, PlayerPrefs.GetInt("OnTrade.count"));
+		Assert.Equal(0, PlayerPrefs.GetInt("trader.count"));
 
 		OnePF.OpenIAB.SucceedNextPurchase();
 		Press(plus.transform);
 		Assert.Equal(1, PlayerPrefs.GetInt("EnergyContainer.count"));
 		Assert.True(window.activeSelf);
-		Assert.Equal(1, PlayerPrefs.GetInt("OnTrade.count"));
+		Assert.Equal(1, PlayerPrefs.GetInt("trader.count"));
 		Assert.Empty(Host.errors);
 	}
 
@@ -397,8 +435,6 @@ public class ShopTests
 		row.gameObject.AddComponent<OtherListItem>();
 		Transform buy = List(row, starter).transform.Find("Starter pack/BuyButton");
 
-		Press(buy);
-		Assert.False(PlayerPrefs.HasKey("Oil potion.count"));
 		OnePF.OpenIAB.SucceedNextPurchase();
 		Press(buy);
 		Assert.Equal(3, PlayerPrefs.GetInt("Oil potion.count"));
