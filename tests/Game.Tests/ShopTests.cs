@@ -332,7 +332,7 @@ public class ShopTests
 		Scene();
 		AchievementCounters();
 		PlayerPrefs.SetFloat("gold", 200);
-		Bow bow = Weapon("Long bow", 3);
+		Bow bow = Weapon("ThrowingKnives", 3);
 		bow.levels = new[] { new WeaponLevel(), new WeaponLevel { cost = 50 }, new WeaponLevel { cost = 80 } };
 		Transform row = Host.Prefab("UpgradeRow").transform;
 		Add<TextMesh>(row, "Name").gameObject.AddComponent<Localization>();
@@ -340,12 +340,12 @@ public class ShopTests
 		Add<TextMesh>(row, "Level");
 		ShopButton<UpgradeItem>(row, "UpgradeButton");
 		row.gameObject.AddComponent<UpgradeListItem>();
-		row = List(row, bow).transform.Find("Long bow");
+		row = List(row, bow).transform.Find("ThrowingKnives");
 		Assert.Equal("0 / 2", Text(row, "Level"));
 
 		Press(row.Find("UpgradeButton"));
 		Assert.Equal(150f, PlayerPrefs.GetFloat("gold"));
-		Assert.Equal(1, PlayerPrefs.GetInt("Long bow.level"));
+		Assert.Equal(1, PlayerPrefs.GetInt("ThrowingKnives.level"));
 		Assert.Equal("1 / 2", Text(row, "Level"));
 		Assert.Equal("80", Text(row, "UpgradeButton/CostLabel"));
 		Press(row.Find("UpgradeButton"));
@@ -353,12 +353,14 @@ public class ShopTests
 		Assert.Equal("2 / 2", Text(row, "Level"));
 		Assert.False(row.Find("UpgradeButton").gameObject.activeSelf);
 
-		// The display's upgrade button takes the shown item's next level; its dots show the new level.
+		// The display's upgrade button, hidden for an item at its top level, takes the next shown item's next level; its dots show the new level.
 		Bow arbalest = Weapon("Arbalest", 3);
-		arbalest.unlockCost = -1;
+		arbalest.unlockCost = bow.unlockCost = -1;
 		arbalest.levels = new[] { new WeaponLevel(), new WeaponLevel { cost = 40 }, new WeaponLevel { cost = 60 } };
 		PlayerPrefs.SetInt("Arbalest.level", 1);
 		Transform display = Display();
+		display.SendMessage("OnLoad", bow.transform);
+		Assert.False(display.Find("Unlocked/UpgradeButton").gameObject.activeSelf);
 		display.SendMessage("OnLoad", arbalest.transform);
 		Transform dots = display.Find("Unlocked/UpgradeProgress");
 		Assert.False(dots.Find("1/on").gameObject.activeSelf);
