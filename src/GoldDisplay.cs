@@ -1,18 +1,5 @@
-using UnityEngine;
-
 /// <summary>
-/// Keeps its TextMesh showing the stored gold; NavigationWindow removes it at the level's end.
+/// The first commit's AllGoldDisplay under the name NavigationWindow removes at the level's end.
 /// </summary>
-public class GoldDisplay : MonoBehaviour {
-	private TextMesh textMesh;
-
-	void Start () {
-		textMesh = GetComponent<TextMesh>();
-	}
-
-	void Update () {
-		if (textMesh) {
-			textMesh.text = PlayerPrefs.GetFloat("gold").ToString();
-		}
-	}
+public class GoldDisplay : AllGoldDisplay {
 }
