@@ -1,7 +1,7 @@
 namespace IAB
 {
-	public enum AndroidMarketType
-	{
-		GooglePlay, YandexMarket
-	}
+    public enum AndroidMarketType
+    {
+        GooglePlay, YandexMarket
+    }
 }

@@ -1,7 +1,7 @@
 namespace IAB
 {
-	public enum IABInitState
-	{
-		Completed, Failed
-	}
+    public enum IABInitState
+    {
+        Completed, Failed
+    }
 }

@@ -1,7 +1,7 @@
 namespace IAB
 {
-	public enum PurchaseState
-	{
-		Completed, Failed
-	}
+    public enum PurchaseState
+    {
+        Completed, Failed
+    }
 }
