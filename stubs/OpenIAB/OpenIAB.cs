@@ -1,12 +1,9 @@
 // Stand-in for the OpenIAB plugin's OnePF.OpenIAB: billing is supported, nothing is bought, purchases fail (unpaid)
 // unless a test has called SucceedNextPurchase().
-using System.Collections.Generic;
-
 namespace OnePF
 {
 	public static class OpenIAB
 	{
-		static readonly Dictionary<string, string> skuMap = new Dictionary<string, string>();
 		internal static bool succeedNext;
 
 		// Test hook only: the next purchaseProduct succeeds once.
@@ -14,7 +11,7 @@ namespace OnePF
 
 		public static void init(Options options) { OpenIABEventManager.RaiseBillingSupported(); }
 
-		public static void mapSku(string sku, string storeName, string storeSku) { skuMap[storeName + "/" + sku] = storeSku; }
+		public static void mapSku(string sku, string storeName, string storeSku) { }
 
 		// The inventory holds nothing bought.
 		public static void queryInventory(string[] skus) { }

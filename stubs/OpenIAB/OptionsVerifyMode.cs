@@ -3,8 +3,6 @@ namespace OnePF
 {
 	public enum OptionsVerifyMode
 	{
-		VERIFY_EVERYTHING = 0,
-		VERIFY_SKIP = 1,
-		VERIFY_ONLY_KNOWN = 2
+		VERIFY_EVERYTHING = 0
 	}
 }

@@ -1,11 +1,7 @@
-// Stand-in for the game's Playscape popup manager (PopupManagerButton): popups are recorded, no ad is shown.
-using System.Collections.Generic;
-
+// Stand-in for the game's Playscape popup manager (PopupManagerButton): no popup or ad is shown.
 public class PopupManagerButton
 {
 	public static readonly PopupManagerButton Instance = new PopupManagerButton();
 
-	public readonly List<string> popups = new List<string>();
-
-	public void ShowPopup(string popupId, string textKey, int n) { popups.Add(popupId + " " + textKey + " " + n); }
+	public void ShowPopup(string popupId, string textKey, int n) { }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 		public void Play() { isPlaying = true; }
 		public void Pause() { isPlaying = false; }
 		public void UnPause() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 		public void PlayOneShot(AudioClip clip) { oneShots.Add(clip); }
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.FullScreenMovieControlMode.
 namespace UnityEngine
 {
-	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+	public enum FullScreenMovieControlMode { Hidden = 3 }
 }

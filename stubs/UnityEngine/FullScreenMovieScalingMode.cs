@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.FullScreenMovieScalingMode.
 namespace UnityEngine
 {
-	public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
+	public enum FullScreenMovieScalingMode { AspectFill = 2 }
 }

@@ -51,12 +51,9 @@ namespace UnityEngine
 			Application.targetFrameRate = -1;
 			Application.openedURLs.Clear();
 			Handheld.vibrations = 0;
-			Handheld.movies.Clear();
 			GUI.color = Color.white;
 			OnePF.OpenIAB.succeedNext = false;
 			Playscape.Analytics.Report.Instance.reports.Clear();
-			WalletReport.reports.Clear();
-			PopupManagerButton.Instance.popups.Clear();
 			AdsPlayscape.Instance.ResetGoldX2();
 			pendingLevel = null;
 			fixedTime = 0f;
@@ -219,13 +216,6 @@ namespace UnityEngine
 
 		public static void Touch(TouchPhase phase, Vector2 screenPosition) =>
 			Input.touches.Add(new Touch { phase = phase, position = screenPosition });
-
-		public static void Mouse(Vector3 screenPosition, bool down, bool up)
-		{
-			Input.mouse = screenPosition;
-			Input.mouseDown = down;
-			Input.mouseUp = up;
-		}
 
 		public static void Key(KeyCode key, bool held, bool up)
 		{

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Input: the touches, mouse and keys the host set for this frame (Host.Touch/Mouse/Key).
+// Stand-in for Unity's UnityEngine.Input: the touches and keys the host set for this frame (Host.Touch/Key).
 using System.Collections.Generic;
 
 namespace UnityEngine

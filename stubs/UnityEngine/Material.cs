@@ -8,7 +8,6 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public Texture mainTexture;
 		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
 		public Material() { }
 
@@ -18,11 +17,10 @@ namespace UnityEngine
 			color = source.color;
 			mainTexture = source.mainTexture;
 			floats = new Dictionary<string, float>(source.floats);
-			colors = new Dictionary<string, Color>(source.colors);
 		}
 
 		public void SetFloat(string name, float value) { floats[name] = value; }
 		public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
-		public void SetColor(string name, Color value) { if (name == "_Color") color = value; colors[name] = value; }
+		public void SetColor(string name, Color value) { if (name == "_Color") color = value; }
 	}
 }

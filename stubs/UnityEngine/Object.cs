@@ -45,7 +45,6 @@ namespace UnityEngine
 
 		public static void DestroyImmediate(Object obj) => Host.DestroyNow(obj, true);
 
-		public static Object Instantiate(Object original) => Copy(original, false, Vector3.zero, Quaternion.identity);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Copy(original, true, position, rotation);
 		public static T Instantiate<T>(T original) where T : Object => (T)Copy(original, false, Vector3.zero, Quaternion.identity);
 

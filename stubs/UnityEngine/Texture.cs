@@ -1,8 +1,7 @@
-// Stand-in for Unity's UnityEngine.Texture: an image asset (nothing is loaded), with its size.
+// Stand-in for Unity's UnityEngine.Texture: an image asset (nothing is loaded).
 namespace UnityEngine
 {
 	public class Texture : Object
 	{
-		public int width, height;
 	}
 }

@@ -31,8 +31,6 @@ namespace UnityEngine
 			set => lr = parentT == null ? Normal(value) : Quaternion.Inverse(parentT.rotation) * Normal(value);
 		}
 
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-
 		internal Vector3 lossyScale => parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls);
 		internal Transform root => parentT == null ? this : parentT.root;
 

@@ -34,7 +34,5 @@ namespace UnityEngine
 				return request.IsCompletedSuccessfully ? null : request.Exception?.GetBaseException().Message ?? "Request failed";
 			}
 		}
-
-		public string text => request != null && request.IsCompletedSuccessfully ? request.Result : "";
 	}
 }

@@ -4,6 +4,5 @@ namespace UnityEngine.SocialPlatforms
 	public interface IAchievement
 	{
 		string id { get; set; }
-		double percentCompleted { get; set; }
 	}
 }

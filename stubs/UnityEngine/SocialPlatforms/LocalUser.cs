@@ -1,12 +1,8 @@
 // Stand-in for Unity's UnityEngine.SocialPlatforms.Impl.LocalUser: there is no platform, so the player is never signed in.
-using System;
-
 namespace UnityEngine.SocialPlatforms.Impl
 {
 	public class LocalUser : ILocalUser
 	{
 		public bool authenticated => false;
-
-		public void Authenticate(Action<bool> callback) { callback?.Invoke(false); }
 	}
 }

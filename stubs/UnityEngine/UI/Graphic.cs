@@ -3,8 +3,6 @@ namespace UnityEngine.UI
 {
 	public abstract class Graphic : MonoBehaviour
 	{
-		public Color color = Color.white;
-
 		public RectTransform rectTransform => GetComponent<RectTransform>();
 	}
 }
