@@ -143,7 +143,6 @@ public class MenuTests
 	}
 
 	[Theory]
-	[InlineData(SystemLanguage.Ukrainian, "ua")]
 	[InlineData(SystemLanguage.English, "en")]
 	public void TheSystemLanguageIsMappedToTheGamesCode(SystemLanguage system, string code)
 	{

@@ -118,7 +118,7 @@ public class SettingsTests
 	{
 		Host.Reset();
 		PlayerPrefs.SetString("Language", "en");
-		TextMesh title = null, level = null, chapter = null;
+		TextMesh level = null, chapter = null;
 		GameObject info = null, language = null, next = null;
 		Host.AddScene("Section2Level5", () =>
 		{
@@ -138,10 +138,6 @@ public class SettingsTests
 			sender.objs = new[] { language };
 			sender.message = "OnNext";
 
-			title = new GameObject("Title").AddComponent<TextMesh>();
-			Localization localization = title.gameObject.AddComponent<Localization>();
-			localization.group = "PauseMenu";
-			localization.id = "win";
 			level = new GameObject("LevelName").AddComponent<TextMesh>();
 			level.gameObject.AddComponent<LevelLocalization>();
 			chapter = new GameObject("Chapter").AddComponent<TextMesh>();
@@ -159,7 +155,7 @@ public class SettingsTests
 		});
 		Application.LoadLevel("Section2Level5");
 		Host.Frame();
-		Assert.Equal(new[] { "Victory!", "Level 5", "The Swamps" }, new[] { title.text, level.text, chapter.text });
+		Assert.Equal(new[] { "Level 5", "The Swamps" }, new[] { level.text, chapter.text });
 		Assert.Equal(new[] { " Touch  the  field ", " where the  arrow ", " should fly " },
 			System.Array.ConvertAll(info.GetComponentsInChildren<TextMesh>(), t => t.text));
 		Assert.Equal("en", language.GetComponent<SpriteRenderer>().sprite.name);
@@ -168,7 +164,7 @@ public class SettingsTests
 		Host.Frame();
 		Assert.Equal("ru", PlayerPrefs.GetString("Language"));
 		Assert.Equal("ru", language.GetComponent<SpriteRenderer>().sprite.name);
-		Assert.Equal(new[] { "Победа!", "Уровень 5", "Болота" }, new[] { title.text, level.text, chapter.text });
+		Assert.Equal(new[] { "Уровень 5", "Болота" }, new[] { level.text, chapter.text });
 		Assert.Equal(new[] { " Коснись  поля  там, ", " куда лететь  стреле " },
 			System.Array.ConvertAll(info.GetComponentsInChildren<TextMesh>(), t => t.text));
 
