@@ -167,7 +167,7 @@ public class EndlessSpawner : MonoBehaviour {
 							tmpEnemy.SetMaxHp(tmpEnemy.hp);
 							// Only enemies that already ran Start get their speed reapplied in
 							// screen terms here.
-							if ( tmpEnemy.started ) tmpEnemy.SetSpeed( tmpEnemy.speed * Screen.width * (GameObject.Find("global").GetComponent<Global>().cellSize / 100) );
+							if ( tmpEnemy.started ) tmpEnemy.SetSpeed( tmpEnemy.speed );
 						
 						} else {
 							tf = typeSpawner.Spawn();

@@ -564,7 +564,7 @@ public class Enemy : GameCharacter, IEnemy
 				break;
 			case MovementType.Flying:
 				// 0.05 - Погрешность расстояния до точки маршрута
-				if (Vector3.Distance(transform.position, waypoint) > 0.05f)
+				if (Vector3.Distance(transform.position, waypoint) < 0.05f)
 				{
 					Fly();
 				}

@@ -91,10 +91,10 @@ public class ThrowingObjs : SocketWeapon {
                 shell.transform.position = this.transform.position;
                 shell.transform.LookAt(lp);
                 chargePower = 1;
+                cooldown_timer = cooldown;
 
 				Fire(shell.transform, this.transform.position, this.chargePrototype, this.GetDamage());//FIRING!
 
-                cooldown_timer = cooldown;
                 Destroy(shell.gameObject);
                 # endregion
 

@@ -249,6 +249,40 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void AFanOfKnivesThrowsAllItsKnivesAndTheNextFanWaitsOutTheCooldown()
+	{
+		Level();
+		PlayerPrefs.SetInt("Knives.charges", 10);
+		GameObject.Find("Hero/Weapon/Simple bow").SetActive(false);
+		// The knives as the weapon prefab holds them: a fan of three, 1.2 s apart, their charges and Quiver.
+		GameObject knives = Child(hero.gameObject, "Weapon/Knives", 0.5f, 0.5f);
+		knives.layer = 8;
+		ThrowingObjs throwing = knives.AddComponent<ThrowingObjs>();
+		throwing.levels = new[] { new ThrowingWeaponLevel { minDamage = 5, maxDamage = 5 } };
+		throwing.cooldown = 1.2f;
+		throwing.attackSpeed = 15;
+		throwing.chargePrototype = arrow;
+		throwing.chargesSet = new[] { arrow };
+		Quiver quiver = knives.AddComponent<Quiver>();
+		quiver.maxAmmo = quiver.currentAmmo = 3;
+		Host.Run(1.2f);
+
+		Tap(0, 3);
+		Host.Frame();
+		Assert.Equal(3, global.shotsCount);
+		Host.Run(0.2f);
+		Tap(0, 3);
+		Host.Frame();
+		Assert.Equal(3, global.shotsCount);
+		Host.Run(1);
+		Tap(0, 3);
+		Host.Frame();
+
+		Assert.Equal(6, global.shotsCount);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
 	public void AnArrowThatHitsAnEnemyDamagesItSticksInItAndCountsTheHit()
 	{
 		Level();
@@ -539,6 +573,28 @@ public class BattleTests
 		Assert.Equal("Bandit", spawned.transform.name);
 		Assert.Equal(0, spawned.goldReward);
 		Assert.Equal(30, spawned.GetMaxHp());
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void EndlessModeGivesAReusedEnemyTheSpeedOfAFreshOne()
+	{
+		Level();
+		GameObject endless = new GameObject("SpawnControl");
+		endless.AddComponent<LayerMultiplier>();
+		endless.AddComponent<EndlessSpawner>().spawners = new System.Collections.Generic.List<EnemyTypeSpawner> {
+			new EnemyTypeSpawner { prototype = EnemyPrefab("Bandit", 10).transform, spawnCount = 1, levelNameToComplete = "", spawnDelay = 5,
+				upgradesCollection = new System.Collections.Generic.List<EnemyParams>() } };
+		Host.Frame();
+		Enemy fresh = endless.transform.GetChild(0).GetComponent<Enemy>();
+		Host.Frame();
+		float speed = fresh.speed;
+
+		fresh.ReceiveDamage(10);
+		Host.Run(5);
+
+		Assert.Equal(fresh, endless.transform.GetChild(0).GetComponent<Enemy>());
+		Assert.Equal(speed, fresh.speed, 5);
 		Assert.Empty(Host.errors);
 	}
 

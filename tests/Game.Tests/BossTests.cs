@@ -129,6 +129,30 @@ public class BossTests
 	}
 
 	[Fact]
+	public void AFlyingEnemyKeepsItsCourseUntilItReachesItsWaypoint()
+	{
+		Level();
+		Enemy crow = Prefab<Enemy>("Crow", 10);
+		crow.movementType = MovementType.Flying;
+		crow.flightRadius = 10;
+		crow = Spawn(crow, 2, 2);
+		Rigidbody2D body = crow.GetComponent<Rigidbody2D>();
+		Host.Run(0.1f);
+
+		// two seconds: a new course at each waypoint reached, not one a frame
+		int turns = 0;
+		for (int i = 0; i < 120; i++)
+		{
+			Vector2 velocity = body.velocity;
+			Host.Frame();
+			if (body.velocity != velocity)
+				turns++;
+		}
+		Assert.InRange(turns, 1, 4);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
 	public void TheArcherTowerRaisesAnArcherShootsAVolleyLowersItAndShootsALongerVolleyNext()
 	{
 		Level();
