@@ -136,7 +136,7 @@ public static class LevelScene
 	}
 
 	// Children by path ("a/b"), made where missing; the last is placed at (x, y) in its parent.
-	static GameObject Child(GameObject parent, string path, float x, float y)
+	public static GameObject Child(GameObject parent, string path, float x = 0, float y = 0)
 	{
 		foreach (string name in path.Split('/'))
 		{

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Xunit;
-using static Scene;
+using static LevelScene;
 
 /// <summary>
 /// The battle's jobs in a level scene: aim and shoot, hits, enemies and bosses, rewards, waves, the level's result, the
@@ -87,11 +87,11 @@ public class BattleTests
 	}
 
 	// As the spawners place an enemy: a copy named after its prefab.
-	static Enemy Spawn(Enemy prefab, float x, float y)
+	internal static T Spawn<T>(T prefab, float x, float y) where T : Component
 	{
 		Transform enemy = (Transform)Object.Instantiate(prefab.transform, new Vector3(x, y, 0), Quaternion.identity);
 		enemy.name = prefab.transform.name;
-		return enemy.GetComponent<Enemy>();
+		return enemy.GetComponent<T>();
 	}
 
 	// A dropped coin's prefab: tapped, it adds its gold and flies to the gold display.
@@ -109,27 +109,8 @@ public class BattleTests
 		return button;
 	}
 
-	// Children by path ("a/b"), made where missing; the last is placed at (x, y) in its parent.
-	internal static GameObject Child(GameObject parent, string path, float x = 0, float y = 0)
-	{
-		foreach (string name in path.Split('/'))
-		{
-			Transform found = parent.transform.Find(name);
-			if (!found)
-			{
-				found = new GameObject(name).transform;
-				found.SetParent(parent.transform);
-				found.localPosition = Vector3.zero;
-			}
-			parent = found.gameObject;
-		}
-		if (x != 0 || y != 0)
-			parent.transform.localPosition = new Vector3(x, y, 0);
-		return parent;
-	}
-
 	// The scene's achievements, counting the events of one name under "<name>.count".
-	static void Counting(string eventName)
+	internal static void Counting(string eventName)
 	{
 		GameObject obj = new GameObject("Achievements");
 		Achievements.CounterAchievement counter = obj.AddComponent<Achievements.CounterAchievement>();
@@ -484,7 +465,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void EndlessModeSpawnsFreshEnemiesWithoutRewardAndOnlyFromSpawnersWhoseLevelHasStars()
+	public void EndlessModeSpawnsEnemiesWithoutRewardOnlyFromSpawnersWhoseLevelHasStarsAndReusesTheKilledAsFast()
 	{
 		Level();
 		GameObject endless = new GameObject("SpawnControl");
@@ -503,28 +484,13 @@ public class BattleTests
 		Assert.Equal("Bandit", spawned.transform.name);
 		Assert.Equal(0, spawned.goldReward);
 		Assert.Equal(30, spawned.GetMaxHp());
-		Assert.Empty(Host.errors);
-	}
-
-	[Fact]
-	public void EndlessModeGivesAReusedEnemyTheSpeedOfAFreshOne()
-	{
-		Level();
-		GameObject endless = new GameObject("SpawnControl");
-		endless.AddComponent<LayerMultiplier>();
-		endless.AddComponent<EndlessSpawner>().spawners = new System.Collections.Generic.List<EnemyTypeSpawner> {
-			new EnemyTypeSpawner { prototype = EnemyPrefab("Bandit", 10).transform, spawnCount = 1, levelNameToComplete = "", spawnDelay = 5,
-				upgradesCollection = new System.Collections.Generic.List<EnemyParams>() } };
+		// A killed one is reused at the next spawn, as fast as a fresh one.
 		Host.Frame();
-		Enemy fresh = endless.transform.GetChild(0).GetComponent<Enemy>();
-		Host.Frame();
-		float speed = fresh.speed;
-
-		fresh.ReceiveDamage(10);
-		Host.Run(5);
-
-		Assert.Equal(fresh, endless.transform.GetChild(0).GetComponent<Enemy>());
-		Assert.Equal(speed, fresh.speed, 5);
+		float speed = spawned.speed;
+		spawned.ReceiveDamage(30);
+		Host.Run(10);
+		Assert.False(spawned.IsDead);
+		Assert.Equal(speed, spawned.speed, 5);
 		Assert.Empty(Host.errors);
 	}
 

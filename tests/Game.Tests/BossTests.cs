@@ -1,6 +1,7 @@
 using UnityEngine;
 using Xunit;
 using static BattleTests;
+using static LevelScene;
 
 /// <summary>
 /// Job 4's special enemies in a level scene: the Vampire and its Bats, the lone Bat, the ArcherTower and the Pig.
@@ -31,14 +32,6 @@ public class BossTests
 	static ParticleSystem Particles(string name)
 	{
 		return Host.Prefab(name).AddComponent<ParticleSystem>();
-	}
-
-	// As the spawners place an enemy: a copy named after its prefab.
-	static T Spawn<T>(T prefab, float x, float y) where T : Component
-	{
-		Transform enemy = (Transform)Object.Instantiate(prefab.transform, new Vector3(x, y, 0), Quaternion.identity);
-		enemy.name = prefab.transform.name;
-		return enemy.GetComponent<T>();
 	}
 
 	static Vampire VampirePrefab(float hp)
@@ -183,11 +176,7 @@ public class BossTests
 	public void AKilledPigReportsOneGhostHunted()
 	{
 		Level();
-		GameObject achievements = new GameObject("Achievements");
-		Achievements.CounterAchievement counter = achievements.AddComponent<Achievements.CounterAchievement>();
-		counter.Id = counter.countedEvent = "OnGhostHunted";
-		counter.levels = new[] { new Achievements.AchievementLevel { goal = 10 } };
-		achievements.AddComponent<Achievements.AchievementsController>();
+		Counting("OnGhostHunted");
 		Enemy prefab = Prefab<Enemy>("Pig", 10);
 		prefab.gameObject.AddComponent<Pig>().enemy = prefab;
 		Enemy pig = Spawn(prefab, 0, -2);
