@@ -8,10 +8,7 @@ public static class LevelScene
 {
 	public static void Build()
 	{
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.transform.position = new Vector3(0, 0, -10);
-		camera.AddComponent<Camera>().orthographicSize = 5;
+		Scenes.Camera();
 		new GameObject("TouchHandler").AddComponent<TouchHandler>();
 		new GameObject("fps").AddComponent<fps>();
 		new GameObject("Localization").AddComponent<LocalizationManager>();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using static LevelScene;
 
 /// <summary>
 /// The menu and map scenes as the game's scene files hold them, built from the project's own components.
@@ -52,19 +53,14 @@ public static class Scenes
 		}
 	}
 
-	static void Camera()
+	// The main camera: orthographic, 5 units up and down from the middle.
+	public static Camera Camera()
 	{
 		GameObject camera = new GameObject("Main Camera");
 		camera.tag = "MainCamera";
 		camera.transform.position = new Vector3(0, 0, -10);
-		camera.AddComponent<Camera>().orthographicSize = 5;
-	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.SetParent(parent.transform);
-		child.transform.localPosition = Vector3.zero;
-		return child;
+		Camera view = camera.AddComponent<Camera>();
+		view.orthographicSize = 5;
+		return view;
 	}
 }

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Xunit;
-using static Scene;
+using static LevelScene;
 
 /// <summary>
 /// Status effects, equipped defences and traps, and items cast by dragging, on a level scene.
@@ -26,18 +26,10 @@ public class EffectsTests
 	static void Scene()
 	{
 		global = new GameObject("global").AddComponent<Global>();
-		MainCamera();
+		Scenes.Camera();
 		new GameObject("fps").AddComponent<fps>();
 		new GameObject("GameSound").AddComponent<GameSound>();
 		enemies = new GameObject("Enemies");
-	}
-
-	internal static GameObject Child(GameObject parent, string name)
-	{
-		GameObject child = new GameObject(name);
-		child.transform.SetParent(parent.transform);
-		child.transform.localPosition = Vector3.zero;
-		return child;
 	}
 
 	// An enemy standing at x on the ground line (y -2.8, where thrown items land), its collider on

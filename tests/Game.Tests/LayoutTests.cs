@@ -46,7 +46,7 @@ public class LayoutTests
 	public void TheScreenIsLaidOutByPercentagesAndPixels()
 	{
 		Host.Reset();
-		MainCamera();
+		Scenes.Camera();
 		Background();
 		GameObject panel = Sprite("Panel");
 		Place(panel, 75, 25);
@@ -91,7 +91,7 @@ public class LayoutTests
 	{
 		Host.Reset();
 		Host.SetScreen(1280, 960);
-		MainCamera();
+		Scenes.Camera();
 		Background();
 		GameObject logo = Sprite("Logo");
 		logo.transform.localScale = new Vector3(2, 2, 1);
@@ -117,7 +117,7 @@ public class LayoutTests
 	public void APercentageRelativeToAnotherObjectIsTakenOfItsRectangleFromItsTopLeft()
 	{
 		Host.Reset();
-		MainCamera();
+		Scenes.Camera();
 		GameObject window = Sprite("Window", null, 2, 1);
 		window.transform.localScale = new Vector3(4, 2, 1);
 		GameObject close = Obj("Close"), ok = Obj("Ok");
@@ -165,7 +165,7 @@ public class LayoutTests
 	public void TheBackgroundLoopsWithItsCopyUntilAButtonStopsItAndTheMovingObjectsStopWhilePaused()
 	{
 		Host.Reset();
-		MainCamera();
+		Scenes.Camera();
 		GameObject sky = Obj("Sky");
 		GameObject clouds = Sprite("Clouds", sky);
 		Place(clouds, 50, 50);
@@ -263,7 +263,7 @@ public class LayoutTests
 	public void AWindowRisesFadingInAndFallsBackHidingItselfAndGivingBackTheObjectsItHid()
 	{
 		Host.Reset();
-		MainCamera();
+		Scenes.Camera();
 		GameObject hud = Obj("HUD");
 		GameObject window = Obj("Window", null, 0, -10);
 		window.SetActive(false);
@@ -358,7 +358,7 @@ public class LayoutTests
 	public void PickupsFlyAndFadeAndTheParticlesLightsAndCameraShakeRunTheirCourse()
 	{
 		Host.Reset();
-		MainCamera();
+		Scenes.Camera();
 		GameObject popup = Sprite("Popup");
 		DropAnimation drop = popup.AddComponent<DropAnimation>();
 		drop.fadeSpeed = 0.25f;

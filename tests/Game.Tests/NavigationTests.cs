@@ -12,7 +12,7 @@ public class NavigationTests
 	// The map scene "Section1": links Level1..3 at x -4, 3 and 9, each with its score board and completed mark.
 	static void Map()
 	{
-		Camera camera = MainCamera();
+		Camera camera = Scenes.Camera();
 		Child(null, "MinPoint", -2);
 		Child(null, "MaxPoint", 6);
 		GameObject levels = Child(null, "Levels");
@@ -243,7 +243,7 @@ public class NavigationTests
 	public void DraggingTheMapMovesTheCameraWhichGlidesOnWithinItsBoundsWhileTheLevelsArePaused()
 	{
 		Host.Reset();
-		Camera camera = MainCamera();
+		Camera camera = Scenes.Camera();
 		Child(camera.gameObject, "MinPoint", -20);
 		Child(camera.gameObject, "MaxPoint", 2);
 		GameObject area = Child(camera.gameObject, "SlideArea");

@@ -13,18 +13,10 @@ static class Scene
 		return child;
 	}
 
-	public static Camera MainCamera()
-	{
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.transform.position = new Vector3(0, 0, -10);
-		return camera.AddComponent<Camera>();
-	}
-
 	// The main camera and the TouchHandler that reads the taps.
 	public static void TouchCamera()
 	{
-		MainCamera();
+		Scenes.Camera();
 		new GameObject("TouchHandler").AddComponent<TouchHandler>();
 	}
 

@@ -33,7 +33,7 @@ public class TrapsTests
 		float[] values = { 0.6f, 0.3f, 0 };
 		for (int i = 0; i < 3; i++)
 		{
-			GameObject state = EffectsTests.Child(visuals, "State" + i);
+			GameObject state = LevelScene.Child(visuals, "State" + i);
 			states.states[i] = state.AddComponent<ItemStateWithValue>();
 			((ItemStateWithValue)states.states[i]).value = values[i];
 		}
@@ -183,7 +183,7 @@ public class TrapsTests
 
 	static Oil Oil(GameObject parent)
 	{
-		Oil oil = EffectsTests.Child(parent, "Oil").AddComponent<Oil>();
+		Oil oil = LevelScene.Child(parent, "Oil").AddComponent<Oil>();
 		oil.levels = new[] { new OilLevel { totalTime = 10 } };
 		oil.unholyEnemies = new Transform[0];
 		oil.ignitePrototype = EffectsTests.Burn(Host.Prefab("Fire")).transform;
@@ -228,7 +228,7 @@ public class TrapsTests
 		PuddlesController puddles = puddle.AddComponent<PuddlesController>();
 		puddles.puddles = new GameObject[4];
 		for (int i = 0; i < 4; i++)
-			puddles.puddles[i] = EffectsTests.Child(puddle, ((PuddleState)i).ToString());
+			puddles.puddles[i] = LevelScene.Child(puddle, ((PuddleState)i).ToString());
 		pool.state = PuddleState.CleanDay;
 		pool.levels = new[] { new PoolLevel { hp = 2, slowFactor = 2, prototype = puddle } };
 		pool.oilPoolPrototype = oilItem;
@@ -259,8 +259,8 @@ public class TrapsTests
 		Rot rot = new GameObject("Rot").AddComponent<Rot>();
 		rot.transform.position = new Vector3(0, -2.8f, 0);
 		rot.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
-		EffectsTests.Child(rot.gameObject, "Sprite").AddComponent<SpriteRenderer>();
-		GameObject gas = EffectsTests.Child(rot.gameObject, "Gas");
+		LevelScene.Child(rot.gameObject, "Sprite").AddComponent<SpriteRenderer>();
+		GameObject gas = LevelScene.Child(rot.gameObject, "Gas");
 		gas.AddComponent<SpriteRenderer>();
 		gas.AddComponent<SpriteSizing>();
 		ParticleSystem particles = gas.AddComponent<ParticleSystem>();
@@ -292,7 +292,7 @@ public class TrapsTests
 	{
 		EffectsTests.Level();
 		Hero hero = EffectsTests.Hero();
-		GameObject plate = EffectsTests.Child(hero.gameObject, "Plate");
+		GameObject plate = LevelScene.Child(hero.gameObject, "Plate");
 		plate.SetActive(false);
 		Armor armor = hero.gameObject.AddComponent<Armor>();
 		armor.armorItemObj = Owned("Armor", 1).gameObject;
