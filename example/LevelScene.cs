@@ -111,7 +111,7 @@ public static class LevelScene
 	}
 
 	// The bandit prefab: a body that walks left, "Sprite" with the Animator and collider, "hpBar"; back to the pool when gone.
-	static Transform Bandit()
+	public static Transform Bandit()
 	{
 		GameObject obj = Host.Prefab("Bandit");
 		GameObject sprite = Child(obj, "Sprite", 0, 0);

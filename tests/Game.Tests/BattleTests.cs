@@ -53,18 +53,15 @@ public class BattleTests
 		return bow;
 	}
 
-	// An enemy prefab: its body, "Sprite" with the Animator and collider, "Weapon", "hpBar"; a melee walker of 10
-	// damage worth 5 gold that goes back to the pool (ObjType.Bandit_1) when gone.
+	// The level's bandit prefab under another name and hp, with a "Weapon" shooting the SimpleArrow.
 	static Enemy EnemyPrefab(string name, float hp)
 	{
-		Enemy enemy = EnemyBody<Enemy>(name, hp);
-		Child(enemy.gameObject, "hpBar", 0, 1.2f);
-		enemy.speed = 1;
-		enemy.goldReward = 5;
-		enemy.damage = 10;
-		enemy.attackAnimationDelay = 0.2f;
-		enemy.returnToPool = true;
-		enemy.type = ObjType.Bandit_1;
+		Enemy enemy = LevelScene.Bandit().GetComponent<Enemy>();
+		enemy.name = name;
+		enemy.hp = hp;
+		Child(enemy.gameObject, "Weapon");
+		enemy.chargePrototype = arrow;
+		enemy.chargeSpeed = 10;
 		return enemy;
 	}
 
