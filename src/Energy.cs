@@ -43,7 +43,7 @@ public static class Energy {
 			// Below 1, energy refills 1 per 6 minutes; above that, 1 per 10 minutes, up to 6.
 			if ( value < 6 ) {
 				double restored = 0;
-				double timeToRestore = currentTime - prevTime;
+				double timeToRestore = Math.Max(0, currentTime - prevTime);
 				if ( value < 1 ) {
 					restored = timeToRestore / (minToRestoreMainSector*60);
 					value += restored;

@@ -365,7 +365,6 @@ public class ItemDisplay : MonoBehaviour
 			if (lockedObj.gameObject.activeInHierarchy) lockedObj.gameObject.SetActive(false);
 			unlockedObj.gameObject.SetActive(true);
 			
-			// This result is overridden at line 376, which always shows the equip button.
 			if (item.categoryName != "DefaultWeapon" && item.categoryName != "Other")
 			{
 				equipButton.gameObject.SetActive(true);
@@ -409,7 +408,7 @@ public class ItemDisplay : MonoBehaviour
 			
 			OnLevelUpdate();
 		}
-		equipButton.gameObject.SetActive(true);
+		if (locked) equipButton.gameObject.SetActive(false);
 		equipButton.SendMessage("OnSetItem", item, SendMessageOptions.DontRequireReceiver);
 		image.SendMessage("OnSetItem", item, SendMessageOptions.DontRequireReceiver);
 

@@ -35,9 +35,8 @@ public class PrintLocalText : MonoBehaviour {
 		if(!started)
 			Start();
 
-		// Update only runs if Start found the Localization object, otherwise localManager is null
-		// here.
-		if(prevLang != localManager.currentLanguage)
+		// Without a Localization object in the scene there is no text to follow.
+		if(localManager && prevLang != localManager.currentLanguage)
 		{
 			ClearText();
 			UpdateText();

@@ -76,6 +76,8 @@ public class EnergyTests
 		Assert.Equal(1.5, Energy.Value, 2); // 1 per 6 minutes below 1, then 1 per 10 minutes
 		SetEnergy(0, 2 * 60 * 60);
 		Assert.Equal(6, Energy.Value);
+		SetEnergy(3, -60 * 60); // the clock was set back an hour since the last check
+		Assert.Equal(3, Energy.Value, 2);
 	}
 
 	[Fact]

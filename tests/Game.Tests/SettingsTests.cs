@@ -114,6 +114,16 @@ public class SettingsTests
 	}
 
 	[Fact]
+	public void ALocalTextInASceneWithoutLocalizationShowsNothingAndRaisesNoError()
+	{
+		Host.Reset();
+		PrintLocalText print = new GameObject("Info").AddComponent<PrintLocalText>();
+		Host.Run(0.1f);
+		Assert.Equal(0, print.transform.childCount);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
 	public void TheLanguageListChangesTheLanguageAndEveryLocalizedTextFollows()
 	{
 		Host.Reset();

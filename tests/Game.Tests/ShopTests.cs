@@ -275,6 +275,7 @@ public class ShopTests
 		Bow arbalest = Weapon("Arbalest", 3);
 		Bow simple = Weapon("Simple bow", 0);
 		simple.name = "Simple bow";
+		simple.categoryName = "DefaultWeapon";
 		arbalest.unlockCost = simple.unlockCost = -1;
 		Transform display = Display();
 		display.SendMessage("OnLoad", arbalest.transform);
@@ -288,6 +289,7 @@ public class ShopTests
 		Assert.Equal("Торговець, рівень 1", popup.data.text.text);
 		display.SendMessage("OnLoad", simple.transform);
 		Assert.False(buy.gameObject.activeSelf);
+		Assert.False(display.Find("EquipButton").gameObject.activeSelf); // the default weapon is never equipped by hand
 
 		// A pack on the display adds only up to the potion's limit, and is paid for only so far.
 		Consumable freeze = Item<Consumable>("FreezePotion", "FreezePotion", 5);
