@@ -14,8 +14,8 @@ public class BackButton : MonoBehaviour {
 		if (paused) {
 			return;
 		}
-	    // GetKey is true on every frame the key is held, so this can fire repeatedly.
-	    if (Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape))
+	    // GetKeyUp is true only on the frame the key is let go, so a held key acts once.
+	    if (Application.platform == RuntimePlatform.Android && Input.GetKeyUp(KeyCode.Escape))
 	    {
 			foreach (Activatable act in transform.GetComponents<Activatable>())
             {

@@ -88,7 +88,7 @@ public class BackButtonController : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the top entry is removed; an object disabled out of order stays in the stack.
+    /// An object disabled out of order is taken out from under the entries above it.
     /// </summary>
     public void RemoveFromStack(GameObject GO)
     {
@@ -97,6 +97,13 @@ public class BackButtonController : MonoBehaviour
             if (backBtnStack.Peek() == GO)
             {
                 backBtnStack.Pop();     
+            }
+            else
+            {
+                List<GameObject> rest = new List<GameObject>(backBtnStack);
+                rest.Remove(GO);
+                rest.Reverse();
+                backBtnStack = new Stack<GameObject>(rest);
             }
         }
     }

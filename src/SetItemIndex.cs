@@ -35,7 +35,7 @@ public class SetItemIndex : Activatable
 			}
 			else
 			{
-				// Other buttons send itemIndex as a step for the panel to move by, then the centre
+				// Other buttons send itemIndex as a step for the panel to move by, then the selected
 				// socket is pressed.
 				target.SendMessage("OnSetIndexAndPress", itemIndex, SendMessageOptions.DontRequireReceiver);
 			}

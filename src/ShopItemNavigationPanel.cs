@@ -248,8 +248,9 @@ public class ShopItemNavigationPanel : MonoBehaviour
 	void OnSetIndexAndPress(int value)
 	{
 		OnSetIndex(value);
-		// After moving, the centre socket "0" is the one pressed.
-		Transform socket = GetSocketByIndex(0);
+		// After moving, the selected socket is the one pressed: the centre "0" once a longer list
+		// has recentred, the highlighted one in a list of seven or fewer.
+		Transform socket = selectedSocket;
 		if (socket != null)
 		{
 			Button button = socket.GetComponentInChildren<Button>();

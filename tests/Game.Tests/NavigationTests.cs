@@ -123,13 +123,23 @@ public class NavigationTests
 		toMap.AddComponent<Button>();
 		toMap.AddComponent<LoadLevel>().levelName = "Map";
 		toMap.AddComponent<BackButtonElement>().firstElement = true;
-		GameObject shop = Child(null, "Shop");
-		shop.SetActive(false);
-		shop.AddComponent<BackButtonElement>();
-		shop.AddComponent<ObjSwitcher>().objsToDeactivate = new[] { shop.transform };
-		shop.GetComponent<ObjSwitcher>().objsToActivate = new Transform[0];
+		System.Func<string, GameObject> window = name =>
+		{
+			GameObject w = Child(null, name);
+			w.SetActive(false);
+			w.AddComponent<BackButtonElement>();
+			w.AddComponent<ObjSwitcher>().objsToDeactivate = new[] { w.transform };
+			w.GetComponent<ObjSwitcher>().objsToActivate = new Transform[0];
+			return w;
+		};
+		GameObject shop = window("Shop"), bag = window("Bag");
 		Host.Frame();
 
+		// The lower window closed before the upper one leaves no entry behind.
+		shop.SetActive(true);
+		bag.SetActive(true);
+		shop.SetActive(false);
+		bag.SetActive(false);
 		shop.SetActive(true);
 		Escape();
 		Assert.False(shop.activeSelf);
@@ -154,13 +164,14 @@ public class NavigationTests
 		Host.Frame();
 
 		pause.Pause();
-		Host.Key(KeyCode.Escape, true, false);
-		Host.Frame();
+		Escape();
 		Assert.Empty(Application.openedURLs);
 
 		pause.UnPause();
 		Host.Key(KeyCode.Escape, true, false);
 		Host.Frame();
+		Assert.Empty(Application.openedURLs); // a held key acts once, when it is let go
+		Escape();
 		Assert.Equal(new[] { "market://details" }, Application.openedURLs);
 		Assert.Equal("Map", Application.loadedLevelName);
 	}

@@ -181,6 +181,17 @@ public class ShopTests
 		Press(sockets.Find("1/ImageButton"));
 		Assert.Equal("Longbow", Text(display, "Name"));
 		Assert.Equal("0", Text(display, "CountLabel"));
+
+		// A step button moves the highlight and presses the socket it lands on.
+		SetItemIndex step = new GameObject("Step").AddComponent<SetItemIndex>();
+		step.gameObject.AddComponent<Button>();
+		step.target = panel;
+		step.isOnPanelButton = false;
+		step.itemIndex = 1;
+		Press(step.transform);
+		Assert.Equal("Hunterbow", Text(display, "Name"));
+		Press(step.transform);
+		Assert.Equal("Longbow", Text(display, "Name"));
 		Assert.Empty(Host.errors);
 	}
 
