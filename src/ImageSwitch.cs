@@ -70,7 +70,7 @@ public class ImageSwitch : Activatable {
 			else if(clickAfterAnimation)
 			{
 				changedSprite.sprite = normal;
-				changedSprite.color = clickedColor;
+				changedSprite.color = new Color(clickedColor.r, clickedColor.g, clickedColor.b, 0);
 			}
 		}
 		

@@ -86,6 +86,8 @@ public class InventoryListItem : ListItem
 
                     Destroy(imageObj.GetComponent<BoxCollider2D>());
                     imageObj.gameObject.AddComponent<BoxCollider2D>();
+
+                    countLabel = transform.FindChild("CountLabel").GetComponent<TextMesh>();
                 }
 				}
             }

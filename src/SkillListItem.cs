@@ -121,8 +121,9 @@ public class SkillListItem : ListItem
 
         transform.FindChild("Unlocked").FindChild("LevelLabel").GetComponent<TextMesh>().text = level + " / " + maxLevel;
 
-        // Example: level 1 of 4 gives 0.25, so the bar receives 0.75.
-        float percent = (float)level / (float)maxLevel;
+        // Example: level 1 of 4 gives 0.25, so the bar receives 0.75. With no levels above 0 the
+        // bar gets 1.
+        float percent = maxLevel > 0 ? (float)level / (float)maxLevel : 0;
         transform.FindChild("ProgressBar").GetComponent<PartTransparency>().percent = 1 - percent;
     }
 

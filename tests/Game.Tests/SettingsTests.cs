@@ -114,6 +114,20 @@ public class SettingsTests
 	}
 
 	[Fact]
+	public void AnAnimatedSwitchThatFadesAClickColourInStartsWithTheOverlayHidden()
+	{
+		Host.Reset();
+		GameObject button = new GameObject("Play");
+		button.AddComponent<SpriteRenderer>();
+		ImageSwitch image = button.AddComponent<ImageSwitch>();
+		image.animated = image.clickAfterAnimation = true;
+		image.clickedColor = new Color(1, 0.5f, 0.5f, 1);
+		Host.Frame();
+		Assert.Equal(0f, GameObject.FindGameObjectWithTag("Optional").GetComponent<SpriteRenderer>().color.a);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
 	public void ALocalTextInASceneWithoutLocalizationShowsNothingAndRaisesNoError()
 	{
 		Host.Reset();

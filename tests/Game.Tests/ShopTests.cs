@@ -388,6 +388,38 @@ public class ShopTests
 		Assert.Empty(Host.errors);
 	}
 
+	[Fact]
+	public void ASkillWithoutLevelsShowsAFullBarAndAnInventoryCellUnlockedInPlayShowsItsCharges()
+	{
+		Host.Reset();
+		new GameObject("Localization").AddComponent<LocalizationManager>();
+		Transform skill = new GameObject("SkillRow").transform;
+		Add<SpriteRenderer>(skill, "SkillImage");
+		Add<TextMesh>(skill, "SkillName").gameObject.AddComponent<Localization>();
+		Child(skill, "Locked");
+		Add<TextMesh>(Child(skill, "Unlocked"), "LevelLabel");
+		Child(skill.Find("Unlocked"), "UpgradeButton");
+		Add<SpriteRenderer>(skill, "ProgressBar").gameObject.AddComponent<PartTransparency>();
+		Consumable oil = Item<Consumable>("Oil potion", "OilPotion", 20);
+		PlayerPrefs.SetInt("Oil potion.locked", 0);
+		skill.gameObject.AddComponent<SkillListItem>().LoadItem(oil.transform);
+		Assert.Equal(1f, skill.Find("ProgressBar").GetComponent<PartTransparency>().percent);
+
+		Transform cell = new GameObject("Cell").transform;
+		Add<BoxCollider2D>(cell, "Image").gameObject.AddComponent<SpriteRenderer>();
+		Add<TextMesh>(cell, "CountLabel");
+		Child(cell, "CountImage");
+		InventoryListItem slot = cell.gameObject.AddComponent<InventoryListItem>();
+		slot.item = Weapon("Long bow", 3);
+		slot.noItemList = true;
+		Host.Frame();
+		PlayerPrefs.SetInt("Long bow.locked", 0);
+		PlayerPrefs.SetInt("Long bow.charges", 5);
+		Host.Frame();
+		Assert.Equal("5", Text(cell, "CountLabel"));
+		Assert.Empty(Host.errors);
+	}
+
 	static void IABController()
 	{
 		GameObject iab = new GameObject("IABController");
