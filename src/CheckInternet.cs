@@ -17,6 +17,8 @@ public class CheckInternet : MonoBehaviour
 
     private Action<bool> AfterInternetChecked;
 
+    private IEnumerator ping;
+
 	void Awake()
 	{
 		instance = this;
@@ -66,7 +68,7 @@ public class CheckInternet : MonoBehaviour
     {
         // Callbacks accumulate, so several callers share the next result.
         AfterInternetChecked += OnInternetChecked;
-        StopCoroutine(PingConnectionAddress());
-        StartCoroutine(PingConnectionAddress());
+        if (ping != null) StopCoroutine(ping);
+        StartCoroutine(ping = PingConnectionAddress());
     }
 }

@@ -33,8 +33,8 @@ public class DropToInventory : MonoBehaviour, IDropZone {
 						print("full inventory");
 						return;
 					} else { // add
-						// Duplicate check is a substring match against the whole stored string.
-						if ( !itemsStr.Contains(obj.name) ) {
+						// An item is a duplicate only when its whole path is already an entry.
+						if ( System.Array.IndexOf(itemsIndex, sectionPaths[sectionIndex]+"/"+obj.name) < 0 ) {
 							itemsStr += sectionPaths[sectionIndex]+"/"+obj.name+"|";
 							PlayerPrefs.SetString(inventorySections[sectionIndex], itemsStr);
 						}

@@ -23,7 +23,7 @@ public class EnergyBar : MonoBehaviour {
 	
 	void Update () {
 		_delay -= Time.deltaTime;
-		if ( _delay <= 0 ) {
+		if ( _delay <= 0 && bar ) {
 			_delay = delay;
 			CheckEnergy();
 		}

@@ -222,12 +222,11 @@ public class ImageSwitch : Activatable {
 		{
 			if(isRadioButton)
 			{
-				// In radio mode every ImageSwitch under the parent is cleared, this one included,
-				// so the switch ends inactive while its activation animation still runs.
+				// In radio mode every other ImageSwitch under the parent is cleared.
 				ImageSwitch[] switches = transform.parent.GetComponentsInChildren<ImageSwitch>();
 				for(int i=0; i < switches.Length; i++)
 				{
-					switches[i].isActive = false;
+					if(switches[i] != this) switches[i].isActive = false;
 				}
 			
 			}

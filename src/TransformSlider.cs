@@ -42,9 +42,9 @@ public class TransformSlider : MonoBehaviour
         else
         {
             // With no MinPoint the lower bound is effectively unlimited; int.MinValue keeps every
-            // comparison true.
+            // comparison true (int.MaxValue in list mode, whose end-item tests are turned round).
             minX = int.MinValue;
-            minY = int.MinValue;
+            minY = isChild ? int.MaxValue : int.MinValue;
         }
         if (obj.transform.FindChild("MaxPoint"))
         {
@@ -59,7 +59,7 @@ public class TransformSlider : MonoBehaviour
         else
         {
             maxX = int.MaxValue;
-            maxY = int.MaxValue;
+            maxY = isChild ? int.MinValue : int.MaxValue;
         }
     }
 

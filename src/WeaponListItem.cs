@@ -121,7 +121,7 @@ public class WeaponListItem : ListItem
 						{
 							// The "onlybuy" text is split on '|' into up to two lines, each moved
 							// down by 2 units to fill the space left by the hidden header label.
-							string[] onlyBuyTexts = lm.Text("GameMenu", "onlybuy").Split(new char[] {'|'}, System.StringSplitOptions.RemoveEmptyEntries);
+							string[] onlyBuyTexts = (lm.Text("GameMenu", "onlybuy") ?? "").Split(new char[] {'|'}, System.StringSplitOptions.RemoveEmptyEntries);
 							for (int i = 0; i < onlyBuyTexts.Length && i < 2; i++)
 							{
 								TextMesh label = transform.FindChild("Locked").FindChild("UnlockLabel" + (i+1)).GetComponent<TextMesh>();

@@ -130,7 +130,7 @@ namespace Achievements
 			
 			for( int i = 0; i < words.Length; ++i )
 			{
-			    if (line.Length + words[i].Length < data.textWidthLimit) {
+			    if (line.Length == 0 || line.Length + words[i].Length < data.textWidthLimit) {
 			        line.Append (words [i]);
 			    } else {
             		sb.Append (line.ToString ());
