@@ -2,8 +2,8 @@ using Achievements;
 using UnityEngine;
 
 /// <summary>
-/// Scales sprites to the screen. Backgrounds stretch on about 16:9 screens; elsewhere they fit the
-/// width and get black bars.
+/// Scales sprites to the screen. Backgrounds stretch on about 16:9 and wider screens; narrower ones fit
+/// the width and get black bars.
 /// </summary>
 public class AdaptImage : MonoBehaviour {
 
@@ -36,9 +36,9 @@ public class AdaptImage : MonoBehaviour {
                 var spriteBounds = spriteRenderer.bounds;
 
                 var globalScale = (float)Screen.width/Screen.height;
-                // Aspect between 1.7 and 1.8, for example 1920/1080 = 1.78, is stretched to fill;
-                // other ratios keep proportions.
-                if ((globalScale >= 1.7f) && (globalScale <= 1.8f))
+                // Aspect 1.7 and above, for example 1920/1080 = 1.78 or 2160/1080 = 2, is stretched to
+                // fill; narrower ratios keep proportions.
+                if (globalScale >= 1.7f)
                 {
                     SetFullSize(spriteBounds);
                 }

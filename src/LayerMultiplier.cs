@@ -18,6 +18,7 @@ class MyComparer : IComparer<Transform>
 public class LayerMultiplier : MonoBehaviour 
 {
 	private int childCount;
+	private Dictionary<Transform, int> offsets = new Dictionary<Transform, int>();
 
 	void Start()
 	{
@@ -69,14 +70,20 @@ public class LayerMultiplier : MonoBehaviour
 		Sort(children);
 
 		for(int i = 0; i < children.Length; i++)
+		{
+			// The offset a child got from an earlier sort is taken back before the new one is added.
+			int offset;
+			offsets.TryGetValue(children[i], out offset);
 			foreach(SpriteRenderer s in children[i].GetComponentsInChildren<SpriteRenderer>())
 			{
-				s.sortingOrder += 20 * i;
+				s.sortingOrder += 20 * i - offset;
 				// Children below the hero move to the FrontEnemies layer.
 				if(children[i].transform.position.y < hero.position.y)
 					s.sortingLayerName = "FrontEnemies";
 				else
 					s.sortingLayerName = "Enemies";
 			}
+			offsets[children[i]] = 20 * i;
+		}
 	}
 }

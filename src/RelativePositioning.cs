@@ -107,7 +107,7 @@ public class RelativePositioning : MonoBehaviour
                         // y counts from the top (0 is the top edge, 100 the bottom), hence 100 -
                         // y. The screen z of 10 + z * 0.1 keeps the point in front of the camera
                         // and lets z nudge depth in steps of 0.1.
-                        pos = new Vector3(rectRelativePos.x + _rect.width * (x / 100), (_rect.height - billetHeight * 2) * ((100 - y) / 100) + billetHeight + rectRelativePos.y, 10 + z * 0.1f);
+                        pos = new Vector3(rectRelativePos.x + _rect.width * (x / 100), rectRelativePos.y + _rect.height * ((100 - y) / 100), 10 + z * 0.1f);
                     }
                     else
                     {
@@ -261,7 +261,7 @@ public class RelativePositioning : MonoBehaviour
 				// = 75.
 				y = (relativePosition.y / Screen.height * 100 - 100) * -1;
 
-				z = relativePosition.z;
+				z = (relativePosition.z - 10) * 10;
 				
 				_x = x;
 				_y = y;
@@ -291,7 +291,13 @@ public class RelativePositioning : MonoBehaviour
                 }
                 else
                 {
-                    pos = new Vector3(Screen.width * (x / 100), Screen.height * ((100 - y) / 100), 10 + z * 0.1f);
+                    // In play mode y maps into the band between the bars, as in Start.
+                    float billetHeight = 0;
+                    if (Application.isPlaying && GameObject.Find("Billet") && name != "Billet" && name != "Background" && allowBillets)
+                    {
+                        billetHeight = BoundsToScreenRect(GameObject.Find("Billet").transform.GetComponent<SpriteRenderer>().bounds).height;
+                    }
+                    pos = new Vector3(Screen.width * (x / 100), (Screen.height - billetHeight * 2) * ((100 - y) / 100) + billetHeight, 10 + z * 0.1f);
                 }
 
                 pos = Camera.main.ScreenToWorldPoint(pos);

@@ -77,8 +77,8 @@ public class WordWrapper : MonoBehaviour
 			{
 				lines ++;
 				if (result == string.Empty) result = c;
-				else result = indents + result + indents + c;
-				cSum = c.Length;
+				else result = result + indents + c;
+				cSum = c.Length + 1;
 			}
 		}		
 		

@@ -111,6 +111,28 @@ public class LayoutTests
 		free.Start();
 		AssertAt(0, 3.75f, top);
 		AssertAt(6.667f, -5, bottom);
+
+		// One that keeps its component stays between the bars, and a percentage of another object is of its own rectangle.
+		GameObject kept = Obj("Kept"), window = Sprite("Window", null, 2, 1), ok = Obj("Ok");
+		Place(kept, 50, 0).destroyOnStart = false;
+		window.transform.localScale = new Vector3(4, 2, 1);
+		Place(ok, 100, 100).relativeObject = window;
+		Host.Frame();
+		AssertAt(0, 3.75f, kept);
+		AssertAt(4, 0, ok);
+	}
+
+	[Fact]
+	public void OnAScreenWiderThan16By9TheBackgroundStretchesAndNoBarsAreMade()
+	{
+		Host.Reset();
+		Host.SetScreen(1440, 720);
+		Scenes.Camera();
+		Background();
+		Host.Frame();
+		Assert.Equal(1.25f, GameObject.Find("Background").transform.localScale.x, 3);
+		Assert.Equal(1.111f, GameObject.Find("Background").transform.localScale.y, 3);
+		Assert.Empty(GameObject.FindGameObjectsWithTag("Billet"));
 	}
 
 	[Fact]
@@ -158,7 +180,8 @@ public class LayoutTests
 		SpriteRenderer top = Sprite("Top", enemies, 0, 2).GetComponent<SpriteRenderer>();
 		Host.Frame();
 		Assert.Equal(("Enemies", 0), (top.sortingLayerName, top.sortingOrder));
-		Assert.Equal("FrontEnemies", front.sortingLayerName);
+		Assert.Equal(("Enemies", 20), (back.sortingLayerName, back.sortingOrder));
+		Assert.Equal(("FrontEnemies", 40), (front.sortingLayerName, front.sortingOrder));
 	}
 
 	[Fact]
@@ -342,7 +365,7 @@ public class LayoutTests
 		Assert.Equal(1.1f, copy.position.x, 3);
 		title.SetActive(false);
 		Assert.False(copy.gameObject.activeSelf);
-		Assert.EndsWith("abcd efgh\nij", info.GetComponent<TextMesh>().text);
+		Assert.Equal("abcd efgh\nij", info.GetComponent<TextMesh>().text);
 
 		flag.SendMessage("OnPrev");
 		Assert.Equal(list.sprites[2], flag.GetComponent<SpriteRenderer>().sprite);
