@@ -9,6 +9,8 @@ public class DialogController : MonoBehaviour
     public DialogSettingsData settings;
     public DialogVisibilityData visibility;
 
+    private float grownHeight;
+
     public void SetData(Sprite icon, string text, AudioClip audioClip)
     {
         data.icon.sprite = icon;
@@ -18,9 +20,9 @@ public class DialogController : MonoBehaviour
 
     public float GetVisibilityTime()
     {
-        // Integer division: with 10 symbols per segment, 25 characters give 2 segments, not 2.5,
-        // and text shorter than one segment gives zero time.
-        float segments = data.text.text.Length / visibility.segmentSymbolsCount;
+        // A started segment counts whole: with 10 symbols per segment, 25 characters give 3
+        // segments, and text shorter than one segment gives one.
+        float segments = (data.text.text.Length + visibility.segmentSymbolsCount - 1) / visibility.segmentSymbolsCount;
         return segments * visibility.segmentVisibilityTime;
     }
 
@@ -29,9 +31,9 @@ public class DialogController : MonoBehaviour
         Vector2 point;
         if (settings.definedPositions.Length > 0)
         {
-            // The int overload of Random.Range excludes its maximum, so the last defined position
-            // is never picked; with a single position the range is (0, 0) and returns 0.
-            point = settings.definedPositions[UnityEngine.Random.Range(0, settings.definedPositions.Length - 1)];
+            // The int overload of Random.Range excludes its maximum, so any defined position can
+            // be picked.
+            point = settings.definedPositions[UnityEngine.Random.Range(0, settings.definedPositions.Length)];
         } 
         else
         {
@@ -47,6 +49,7 @@ public class DialogController : MonoBehaviour
         if (data.text.cachedTextGenerator.characterCountVisible < data.text.cachedTextGenerator.characterCount - 1)
         {  
             data.dialogImage.rectTransform.sizeDelta += new Vector2(0, settings.heightStep);  
+            grownHeight += settings.heightStep;
         }
 
         // Runs every frame once shown; isHiden keeps Hide from running again.
@@ -92,6 +95,9 @@ public class DialogController : MonoBehaviour
     {
         settings.isShowed = false;
         settings.isHiden = false;
+        // The background grown for the last text shrinks back to its first size.
+        data.dialogImage.rectTransform.sizeDelta -= new Vector2(0, grownHeight);
+        grownHeight = 0;
         GetComponent<RectTransform>().anchoredPosition = GetDefinedPosition();
         gameObject.SetActive(false);
     }

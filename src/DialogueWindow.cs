@@ -80,7 +80,7 @@ public class DialogueWindow : MonoBehaviour {
 	private void OnSetWindowOrientation(WindowOrientation orintation) {
 		if (orintation == WindowOrientation.Right) {
 			for (int i = 0; i < lineCount; i ++) {
-				Transform line = transform.FindChild("Line" + i.ToString());
+				Transform line = transform.FindChild("Text").FindChild("Line" + i.ToString());
 				if (line) {
 					line.GetComponent<TextMesh>().anchor = TextAnchor.MiddleRight;
 					// The X scale is flipped for the right orientation, with the anchor set to

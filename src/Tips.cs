@@ -102,8 +102,12 @@ public class Tips : MonoBehaviour {
 	}
 	
 	private void Clear(){
+		if (infoTemplate == null){
+			return;
+		}
 		// Only children whose name contains "Line" are removed. Destroy is deferred to the end of
-		// the frame.
+		// the frame. The template is hidden, as the next tip may use the other one.
+		infoTemplate.gameObject.SetActive(false);
 		foreach (Transform line in infoTemplate){
 			if (line.name.Contains("Line")){
 				Destroy(line.gameObject);

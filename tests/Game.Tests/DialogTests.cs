@@ -92,9 +92,12 @@ public class DialogTests
 		Assert.True(GameObject.Find("DialogManager/Back").activeSelf);
 		Assert.Equal(new[] { "The orcs are coming! Hold the wall, archer." }, Shown());
 
+		// A silent replica stays one second for each started 20 letters: 43 letters, three seconds.
 		Host.Run(2f);
+		Assert.Equal(new[] { "The orcs are coming! Hold the wall, archer." }, Shown());
+		Host.Run(1f);
 		Assert.Equal(new[] { "Shoot them before they come." }, Shown());
-		Host.Run(1.5f);
+		Host.Run(2f);
 		Assert.Empty(Shown());
 		Assert.False(manager.DialogueOpened);
 		Assert.Equal(GameState.Running, Global.Instance.state);
@@ -140,12 +143,12 @@ public class DialogTests
 		DialogManager manager = Dialogs(Dialog(0, "", 2), Dialog(-1, "boss", 1));
 		Host.Frame();
 		manager.SendMessage("OnEvent", "boss");
-		Host.Run(2.1f);
+		Host.Run(3.1f);
 		Assert.Equal(new[] { "Shoot them before they come." }, Shown());
-		Host.Run(1.1f);
+		Host.Run(2.1f);
 		Assert.Equal(new[] { "The orcs are coming! Hold the wall, archer." }, Shown());
 		Assert.Equal(GameState.Paused, Global.Instance.state);
-		Host.Run(2.1f);
+		Host.Run(3.1f);
 		Assert.False(manager.DialogueOpened);
 		Assert.Equal(GameState.Running, Global.Instance.state);
 		Assert.Empty(manager.dialogs);
@@ -184,6 +187,8 @@ public class DialogTests
 		Assert.Equal("Knight", window.transform.FindChild("Portrait").GetComponent<SpriteRenderer>().sprite.name);
 		Assert.Equal(28f, midSize.height);
 		Assert.Equal(73.5f, bot.y);
+		window.SendMessage("OnSetWindowOrientation", WindowOrientation.Right);
+		Assert.Equal(TextAnchor.MiddleRight, text.transform.FindChild("Line0").GetComponent<TextMesh>().anchor);
 		Assert.Empty(Host.errors);
 	}
 
@@ -273,7 +278,7 @@ public class DialogTests
 		Host.Frame();
 
 		local.GetComponent<Button>().Press();
-		Host.Run(1.9f);
+		Host.Run(2.9f);
 		Assert.Empty(GameObject.Find("GUI").GetComponentsInChildren<Tooltip>());
 		Host.Run(0.3f);
 		Tooltip tooltip = GameObject.Find("GUI").GetComponentInChildren<Tooltip>();
@@ -343,10 +348,12 @@ public class DialogTests
 		Level();
 		GameObject tips = new GameObject("Tips");
 		GameObject tip = Child(tips, "Tip");
-		GameObject text = Child(tip, "mode0");
+		GameObject text = Child(tip, "mode0"), pictured = Child(tip, "mode1");
+		Child(pictured, "Image").AddComponent<SpriteRenderer>();
 		text.SetActive(false);
+		pictured.SetActive(false);
 		Tips component = tips.AddComponent<Tips>();
-		component.tips = new[] { new Tip { tipTextId = "aim" } };
+		component.tips = new[] { new Tip { tipTextId = "aim" }, new Tip { tipTextId = "aim", image = new Sprite() } };
 		component.textPrototype = TextLine(70);
 		component.symbolsLimit = 20;
 		Localization title = new GameObject("Title").AddComponent<Localization>();
@@ -360,8 +367,10 @@ public class DialogTests
 
 		PlayerPrefs.SetString("Language", "ru");
 		Host.Frame();
+		// This time the tip with the picture comes up, and only its template is shown.
+		Assert.False(text.activeSelf);
 		Assert.Equal(new[] { "Коснись поля там,", " куда лететь стреле" },
-			System.Array.ConvertAll(text.GetComponentsInChildren<TextMesh>(), t => t.text));
+			System.Array.ConvertAll(pictured.GetComponentsInChildren<TextMesh>(), t => t.text));
 	}
 
 	[Fact]
