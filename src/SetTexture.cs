@@ -12,6 +12,7 @@ public class SetTexture : MonoBehaviour
 		// null renderer.
 		if (texture == null || renderer == null)
 		{
+			enabled = false;
 			Destroy(this);
 		}
 	}

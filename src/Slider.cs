@@ -101,7 +101,7 @@ public class Slider : MonoBehaviour {
 			{
 				transform.position = endPoint.position;
 			}
-			if(transform.position.x>startPoint.position.x)
+			if(transform.position.y>startPoint.position.y)
 			{
 				transform.position = startPoint.position;
 			}

@@ -82,9 +82,12 @@ public class SpriteSizing : MonoBehaviour {
 				DoSize();
 			}
 
-			// _scale records the global factor already applied, so the factor is multiplied in
-			// only once per change.
+			// _scale records the global factor already applied; it is divided out first, so the
+			// new factor replaces the old one.
 			if(globalScaling && global && _scale != global.scale){
+				if(_scale != 0f){
+					transform.localScale = transform.localScale / _scale;
+				}
 				SetGlobalScale();
 			}
 
