@@ -62,6 +62,7 @@ public class ColdSnapEffect : MonoBehaviour {
 				{
 					if(character.transform.name == invulnerableEnemy.name)
 					{
+						character.speed = speed;
 						Destroy(gameObject);
 						return;
 					}

@@ -197,12 +197,12 @@ public class PoisonousCloud : MonoBehaviour {
         float savedSpeed = enemyColliderTemp.characterCollider.character.speed;
         float newSpeed = savedSpeed / levels[currentLevel].slowFactor;
         enemyColliderTemp.characterCollider.character.speed = newSpeed;
-        enemyColliderTemp.tempValue = Mathf.Abs(newSpeed - savedSpeed);
+        enemyColliderTemp.tempValue = savedSpeed - newSpeed;
     }
 
     void RestoreSpeed(CharacterColliderTemp enemyColliderTemp)
     {
-        float savedSpeed = enemyColliderTemp.characterCollider.character.speed - enemyColliderTemp.tempValue;
+        float savedSpeed = enemyColliderTemp.characterCollider.character.speed + enemyColliderTemp.tempValue;
         enemyColliderTemp.characterCollider.character.speed = savedSpeed;
         enemyColliderTemp.tempValue = 0;
     }
@@ -210,7 +210,7 @@ public class PoisonousCloud : MonoBehaviour {
 	
 	    void CheckEnemies()
     {
-        for (int i = 0; i < savedEnemies.Count; i++)
+        for (int i = savedEnemies.Count - 1; i >= 0; i--)
         {
             if (savedEnemies[i].characterCollider.character.IsDead
                 || !savedEnemies[i].characterCollider.character)

@@ -250,7 +250,7 @@ public class EffectsTests
 		Level();
 		Enemy frozen = Enemy("Orc", 0, 100);
 		Enemy immune = Enemy("Ghost", 0.5f, 100);
-		frozen.ai = immune.ai = true;
+		frozen.ai = true;
 		Host.Frame();
 		float speed = frozen.speed;
 		GameObject potion = Potion(DamageType.Physic, effects => Freeze(effects, 2).invulnerableEnemies = new[] { immune.transform });
@@ -273,17 +273,13 @@ public class EffectsTests
 		Assert.True(frozen.transform.position.x < x);
 	}
 
-	[Fact]
-	public void APoisonCloudSlowsAndDamagesWhoIsInsideUntilItFades()
+	// A potion whose inactive "AreaEffects" hold a poison cloud (4 a second for 3 s, halving the
+	// speed, one cell), with the ground it lands on.
+	static GameObject CloudPotion()
 	{
-		Level();
-		Enemy inside = Enemy("Orc", 0, 100);
-		Enemy outside = Enemy("Troll", 4, 100);
 		GameObject ground = new GameObject("Ground");
 		ground.transform.position = new Vector3(0, -3, 0);
 		ground.AddComponent<BoxCollider2D>().size = new Vector2(30, 0.4f);
-		Host.Frame();
-		float speed = inside.speed;
 		GameObject potion = Potion(DamageType.Physic, effects => { });
 		GameObject area = Child(potion, "AreaEffects");
 		GameObject cloudObject = Child(area, "Cloud");
@@ -293,8 +289,19 @@ public class EffectsTests
 		cloudObject.AddComponent<SpriteSizing>();
 		PoisonousCloud cloud = cloudObject.AddComponent<PoisonousCloud>();
 		cloud.levels = new[] { new PoisonousCloudLevel { dps = 4, time = 3, slowFactor = 2, cellRadius = 1 } };
+		return potion;
+	}
 
-		Throw(potion, 1.5f);
+	[Fact]
+	public void APoisonCloudSlowsAndDamagesWhoIsInsideUntilItFades()
+	{
+		Level();
+		Enemy inside = Enemy("Orc", 0, 100);
+		Enemy outside = Enemy("Troll", 4, 100);
+		Host.Frame();
+		float speed = inside.speed;
+
+		Throw(CloudPotion(), 1.5f);
 		Host.Run(0.1f);
 
 		Assert.Equal(speed / 2, inside.speed);
@@ -306,6 +313,23 @@ public class EffectsTests
 		Assert.Equal(100, outside.hp);
 		Host.Run(2);
 		Assert.Null(GameObject.Find("Cloud"));
+	}
+
+	[Fact]
+	public void AnEnemyWalkingAwayGetsBackItsSpeedWhenTheCloudFades()
+	{
+		Level();
+		Enemy enemy = Enemy("Orc", 0, 100);
+		enemy.speed = -1;
+		Host.Frame();
+		float speed = enemy.speed;
+
+		Throw(CloudPotion(), 1.5f);
+		Host.Run(0.1f);
+
+		Assert.Equal(speed / 2, enemy.speed);
+		Host.Run(3.5f);
+		Assert.Equal(speed, enemy.speed);
 	}
 
 	[Fact]
