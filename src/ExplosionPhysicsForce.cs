@@ -33,7 +33,7 @@ public class ExplosionPhysicsForce : MonoBehaviour
         Destroy(transform.parent.GetComponent<SpriteRenderer>());
         Destroy(transform.parent.GetComponent<Animator>());
         
-        transform.parent.rotation = new Quaternion(0, 0, 0, 0);
+        transform.parent.rotation = Quaternion.identity;
 
         // calculate radius in pixels
         float r = GameObject.Find("global").GetComponent<Global>().cellSize;        
