@@ -106,10 +106,12 @@ Global global;
 	
 	// Update is called once per frame
 	void Update () {
-    // Start is retried until the global object is found.
+    // The global object is looked up again until it is found; nothing runs until then.
     if(global==null)
 	{
-	  Start();
+	  if(!GameObject.Find("global"))
+	  return;
+	  global = GameObject.Find("global").GetComponent<Global>();
 	}
 	// Saves the hp fraction once when the game ends, so the next level starts from it.
 	if(global.state==GameState.Ended && !savedState)
@@ -157,12 +159,12 @@ Global global;
     }
 
     /// <summary>
-    /// Using the puddle up spends one oil and unequips it when none remain.
+    /// Using up an oiled puddle spends one oil and unequips it when none remain.
     /// </summary>
     void CleanOil()
     {
         int count = PlayerPrefs.GetInt(oilPoolPrototype.name + ".count");
-        if (count > 0)
+        if (count > 0 && isOiled)
         {
             count--;
             PlayerPrefs.SetInt(oilPoolPrototype.name + ".count", count);
@@ -226,7 +228,7 @@ Global global;
 
     void CheckEnemies()
     {
-        for (int i = 0; i < savedEnemies.Count; i++)
+        for (int i = savedEnemies.Count - 1; i >= 0; i--)
         {
             if (savedEnemies[i].enemyCollider.enemy.IsDead || !savedEnemies[i].enemyCollider.enemy)
             {
@@ -327,13 +329,13 @@ Global global;
         float savedSpeed = enemyColliderTemp.enemyCollider.enemy.speed;
         float newSpeed = savedSpeed / levels[currentLevel].slowFactor;
         enemyColliderTemp.enemyCollider.enemy.speed = newSpeed;
-        enemyColliderTemp.tempValue = Mathf.Abs(newSpeed - savedSpeed);
+        enemyColliderTemp.tempValue = savedSpeed - newSpeed;
     }
 
     void RestoreSpeed(EnemyColliderTemp enemyColliderTemp)
     {
         // Adds back the recorded loss rather than resetting, so other speed changes stay intact.
-        float savedSpeed = enemyColliderTemp.enemyCollider.enemy.speed - enemyColliderTemp.tempValue;
+        float savedSpeed = enemyColliderTemp.enemyCollider.enemy.speed + enemyColliderTemp.tempValue;
         enemyColliderTemp.enemyCollider.enemy.speed = savedSpeed;
         enemyColliderTemp.tempValue = 0;
     }
@@ -361,7 +363,7 @@ Global global;
 
     /// <summary>
     /// Uses up one puddle: lowers stock, unequips at zero, clears saved hp, frees slowed enemies
-    /// and spends the oil.
+    /// and spends the oil if it was oiled.
     /// </summary>
     void DestroySelf()
     {

@@ -216,14 +216,12 @@ public class TrapsTests
 		Equipped(false);
 	}
 
-	[Fact]
-	public void TheOiledPoolSlowsAndOilsTheEnemiesInItAndWearsOutWhileOccupied()
+	// A puddle of 2 hp halving the speed of the enemies in it; one oil is owned, not equipped.
+	static Pool Pool()
 	{
-		EffectsTests.Level();
 		Transform oilItem = Owned("OilPool", 1);
 		Pool pool = Trap("Pool").AddComponent<Pool>();
 		pool.shopObj = Owned("Pool", 1).gameObject;
-		PlayerPrefs.SetString("EquippedDefense", "Prefabs/Defense/Shop/Pool|Prefabs/Defense/Shop/OilPool|empty|");
 		GameObject puddle = Host.Prefab("Puddle");
 		PuddlesController puddles = puddle.AddComponent<PuddlesController>();
 		puddles.puddles = new GameObject[4];
@@ -233,6 +231,15 @@ public class TrapsTests
 		pool.levels = new[] { new PoolLevel { hp = 2, slowFactor = 2, prototype = puddle } };
 		pool.oilPoolPrototype = oilItem;
 		pool.oilDripPrototype = Oil(Host.Prefab("Drip")).transform;
+		return pool;
+	}
+
+	[Fact]
+	public void TheOiledPoolSlowsAndOilsTheEnemiesInItAndWearsOutWhileOccupied()
+	{
+		EffectsTests.Level();
+		Pool pool = Pool();
+		PlayerPrefs.SetString("EquippedDefense", "Prefabs/Defense/Shop/Pool|Prefabs/Defense/Shop/OilPool|empty|");
 		Enemy enemy = EffectsTests.Enemy("Orc", 0, 100);
 		Host.Frame();
 		float speed = enemy.speed;
@@ -250,6 +257,44 @@ public class TrapsTests
 		Assert.Equal(0, PlayerPrefs.GetInt("Pool.count"));
 		Assert.Equal(0, PlayerPrefs.GetInt("OilPool.count"));
 		Assert.Equal("empty|empty|empty|", PlayerPrefs.GetString("EquippedDefense"));
+	}
+
+	[Fact]
+	public void APoolWithTheOilNotEquippedLeavesTheOilAndGivesAnEnemyWalkingAwayItsSpeedBack()
+	{
+		EffectsTests.Level();
+		Pool pool = Pool();
+		Enemy enemy = EffectsTests.Enemy("Orc", 0, 100);
+		enemy.speed = -1;
+		Host.Frame();
+		float speed = enemy.speed;
+
+		Host.Run(0.1f);
+		Assert.Equal(speed / 2, enemy.speed);
+		Assert.Null(enemy.transform.FindChild("Oil"));
+		Host.Run(2.2f);
+
+		Assert.False(pool.gameObject.activeSelf);
+		Assert.Equal(speed, enemy.speed);
+		Assert.Equal(1, PlayerPrefs.GetInt("OilPool.count"));
+	}
+
+	[Fact]
+	public void APoolStartedBeforeTheGlobalObjectWaitsForItWithOnePuddleAndThenSlows()
+	{
+		EffectsTests.Level();
+		EffectsTests.global.gameObject.SetActive(false);
+		Pool pool = Pool();
+		Host.Run(0.1f);
+		EffectsTests.global.gameObject.SetActive(true);
+		Enemy enemy = EffectsTests.Enemy("Orc", 0, 100);
+		Host.Frame();
+		float speed = enemy.speed;
+		Host.Run(0.1f);
+
+		Assert.Equal(1, pool.transform.childCount);
+		Assert.Equal(speed / 2, enemy.speed);
+		Assert.Empty(Host.errors);
 	}
 
 	[Fact]
