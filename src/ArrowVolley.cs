@@ -85,6 +85,7 @@ public class ArrowVolley : MonoBehaviour
 			} else {
 				Destroy (this.gameObject);
 				Destroy(weapon.gameObject);
+				Destroy(fromSkyCharge.gameObject);
 			}
 		} else {
 			_delay -= Time.deltaTime;
@@ -106,7 +107,7 @@ public class ArrowVolley : MonoBehaviour
 		for (int i = 0; i < levels[currentLevel].volleyColumns; i++) {
 			// Columns centre on the middle one via integer division: 5 columns give offsets -2..2
 			// times the spacing.
-			float lp_x = x + Screen.width * (levels[currentLevel].offset / 100f) * (i - levels[currentLevel].volleyColumns / 2) - 5;
+			float lp_x = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width * x, 0, 0)).x + Screen.width * (levels[currentLevel].offset / 100f) * (i - levels[currentLevel].volleyColumns / 2) - 5;
 			// Spawns between 1 and 1.7 screen heights up, so arrows enter from off-screen at
 			// staggered heights.
 			float lp_y = Camera.main.ScreenToWorldPoint(new Vector3(0, UnityEngine.Random.Range(1f,1.7f) * Screen.height, 0)).y;
@@ -121,7 +122,7 @@ public class ArrowVolley : MonoBehaviour
 			
 			shell.transform.LookAt(pos_look);
 
-			fromSkyCharge = (Instantiate(this.transform) as Transform);
+			Transform fromSkyCharge = (Instantiate(this.transform) as Transform);
 
 			if (levels.Length > 0)
 			{

@@ -380,17 +380,33 @@ public class EffectsTests
 		arrow.levels = new[] { new Level() };
 		arrow.maxCellsRange = 100;
 		arrow.speed = 1;
-		volley.AddComponent<ArrowVolley>().levels = new[] { new VolleyLevel { minDamage = 10, maxDamage = 10, volleyColumns = 3, volleyRows = 2 } };
+		volley.AddComponent<ArrowVolley>().levels = new[] { new VolleyLevel { minDamage = 10, maxDamage = 10, volleyColumns = 3, volleyRows = 4 } };
 		GameObject button = ItemButton(volley, 1);
+		// Where each arrow is first seen: in the sky, in the frame its row is released.
+		System.Collections.Generic.Dictionary<Collider2D, float> starts = new System.Collections.Generic.Dictionary<Collider2D, float>();
+		System.Action<float> run = seconds => {
+			for (float t = 0; t < seconds; t += 1 / 60f)
+			{
+				Host.Frame();
+				foreach (Collider2D shot in Physics2D.OverlapCircleAll(Vector2.zero, 100))
+					if (shot.GetComponent<Charge>() && shot.transform.position.y > 0 && !starts.ContainsKey(shot))
+						starts[shot] = shot.transform.position.x;
+			}
+		};
 
 		Drag(button, 2, -2.8f);
-		Host.Run(0.6f);
+		run(0.6f);
 
 		int falling = 0;
 		foreach (Collider2D shot in Physics2D.OverlapCircleAll(Vector2.zero, 100))
 			if (shot.GetComponent<Charge>() && shot.GetComponent<Charge>().minDamage >= 10 && shot.transform.position.y > 0 && shot.GetComponent<Rigidbody2D>().velocity.y < 0)
 				falling++;
 		Assert.Equal(2 * 3, falling);
+		run(1.5f);
+		Assert.Equal(4 * 3, starts.Count);
+		Assert.True(System.Linq.Enumerable.Max(starts.Values) - System.Linq.Enumerable.Min(starts.Values) > 4);
+		foreach (Collider2D shot in Physics2D.OverlapCircleAll(Vector2.zero, 100))
+			Assert.False(shot.GetComponent<Charge>() && shot.GetComponent<Rigidbody2D>().velocity == Vector2.zero);
 		Assert.Empty(Host.errors);
 	}
 
