@@ -29,7 +29,7 @@ public class ThrowableObj : MonoBehaviour {
 	{
         timeSinceCasted += Time.deltaTime;
 
-        if(!visible && timeSinceCasted > 1)
+        if(!visible && timeSinceCasted > 0)
         {
             transform.GetComponent<SpriteRenderer>().color = Color.white;
             visible = true;

@@ -347,7 +347,9 @@ public class EffectsTests
 		Assert.Equal(-6, potion.position.x);
 		Assert.True(potion.position.y > -2.8f);
 		Assert.Equal(new Vector3(-4, -4.3f, 0), button.transform.position);
-		Host.Run(1);
+		Host.Run(0.4f);
+		Assert.Equal(Color.white, potion.GetComponent<SpriteRenderer>().color);
+		Host.Run(0.6f);
 		Assert.True(enemy.hp <= 70 && Burning(enemy));
 		Assert.Empty(Host.errors);
 	}
