@@ -39,11 +39,13 @@ public class Armor : MonoBehaviour
         // No owned armour, or not equipped, removes only this component, leaving the GameObject.
         if (count <= 0)
         {
+            enabled = false;
             Destroy (this);
             return;
         }
 
         if (!CheckEquipped.IsEquipped ("Prefabs/Defense/Shop/Armor", "EquippedDefense")) {
+            enabled = false;
             Destroy (this);
             return;
         }
@@ -68,8 +70,8 @@ public class Armor : MonoBehaviour
             hp = maxHp;
         }
 
-        // Looked up last; Update depends on it, and the early Destroy paths above never reach
-        // Update.
+        // Looked up last; Update depends on it, and the early Destroy paths above disable this
+        // component so they never reach Update.
         global = GameObject.Find("global").GetComponent<Global>();
     }
 
