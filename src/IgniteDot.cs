@@ -43,7 +43,7 @@ public class IgniteDot : MonoBehaviour {
 
             // Offers this burn to every effect on every sibling of the burning object. Oil there
             // reacts by spawning a copy of it.
-            if (transform.parent.parent)
+            if (transform.parent && transform.parent.parent)
             {
                 foreach (Transform t in transform.parent.parent)
                 {

@@ -76,6 +76,7 @@ public class Oil : MonoBehaviour
         if (_totalTime <= 0 || character == null || character.hp <= 0)
         {
             Destroy(gameObject);
+            return;
         }
 
         if (isUnholy)

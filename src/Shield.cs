@@ -29,7 +29,7 @@ public class Shield : MonoBehaviour
     private Global global;
     private bool savedState;
 
-    private float prevHPpercent;
+    private float prevHPpercent = 1;
 
     /// <summary>
     /// Fraction of hits left, 1 when full and 0 when broken.
@@ -276,8 +276,8 @@ public class Shield : MonoBehaviour
 
     /// <summary>
     /// Picks the state with the lowest hpLimit at or above the current fraction, and swaps the
-    /// sprite only when that differs from the state before the hit. On load prevHPpercent is 0, so
-    /// the saved state is shown.
+    /// sprite only when that differs from the state before the hit. On load prevHPpercent is 1, as
+    /// when full, so a saved state below full is shown.
     /// </summary>
     private void CheckState()
     {

@@ -222,7 +222,7 @@ public class Spikes : MonoBehaviour
     /// </summary>
     private void CheckEnemies()
     {
-        for (int i = 0; i < savedEnemies.Count; i++)
+        for (int i = savedEnemies.Count - 1; i >= 0; i--)
         {
             if (savedEnemies[i].enemy.IsDead || !savedEnemies[i].enemy)
             {

@@ -112,7 +112,7 @@ public class SpikesController : MonoBehaviour {
 
 
 		// savedState limits the save to once per ended round.
-		if(global.state == GameState.Ended && !savedState){
+		if(global && global.state == GameState.Ended && !savedState){
 			
 			string state = string.Empty;
 			Spikes[] spikes = transform.GetComponentsInChildren<Spikes>();

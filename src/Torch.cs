@@ -32,7 +32,7 @@ public class Torch : MonoBehaviour
         this.savedEnemies = new List<Enemy>();
 
         // Without levels the torch is disabled. A saved level outside the array falls back to 0.
-        if(this.levels != null)
+        if(this.levels != null && this.levels.Length > 0)
         {
             if(PlayerPrefs.HasKey(this.itemReference.name + ".level"))
             {
