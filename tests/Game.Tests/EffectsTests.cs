@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static LevelScene;
@@ -320,7 +322,7 @@ public class EffectsTests
 	{
 		Level();
 		Enemy enemy = Enemy("Orc", 0, 100);
-		enemy.speed = -1;
+		enemy.speed = -1; // its speed after Start is above 0: it walks to the right
 		Host.Frame();
 		float speed = enemy.speed;
 
@@ -385,7 +387,7 @@ public class EffectsTests
 		volley.AddComponent<ArrowVolley>().levels = new[] { new VolleyLevel { minDamage = 10, maxDamage = 10, volleyColumns = 3, volleyRows = 4 } };
 		GameObject button = ItemButton(volley, 1);
 		// Where each arrow is first seen: in the sky, in the frame its row is released.
-		System.Collections.Generic.Dictionary<Collider2D, float> starts = new System.Collections.Generic.Dictionary<Collider2D, float>();
+		Dictionary<Collider2D, float> starts = new Dictionary<Collider2D, float>();
 		System.Action<float> run = seconds => {
 			for (float t = 0; t < seconds; t += 1 / 60f)
 			{
@@ -406,7 +408,7 @@ public class EffectsTests
 		Assert.Equal(2 * 3, falling);
 		run(1.5f);
 		Assert.Equal(4 * 3, starts.Count);
-		Assert.True(System.Linq.Enumerable.Max(starts.Values) - System.Linq.Enumerable.Min(starts.Values) > 4);
+		Assert.True(starts.Values.Max() - starts.Values.Min() > 4);
 		foreach (Collider2D shot in Physics2D.OverlapCircleAll(Vector2.zero, 100))
 			Assert.False(shot.GetComponent<Charge>() && shot.GetComponent<Rigidbody2D>().velocity == Vector2.zero);
 		Assert.Empty(Host.errors);

@@ -265,7 +265,7 @@ public class TrapsTests
 		EffectsTests.Level();
 		Pool pool = Pool();
 		Enemy enemy = EffectsTests.Enemy("Orc", 0, 100);
-		enemy.speed = -1;
+		enemy.speed = -1; // its speed after Start is above 0: it walks to the right
 		Host.Frame();
 		float speed = enemy.speed;
 
