@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static LevelScene;
@@ -250,7 +252,7 @@ public class EffectsTests
 		Level();
 		Enemy frozen = Enemy("Orc", 0, 100);
 		Enemy immune = Enemy("Ghost", 0.5f, 100);
-		frozen.ai = immune.ai = true;
+		frozen.ai = true;
 		Host.Frame();
 		float speed = frozen.speed;
 		GameObject potion = Potion(DamageType.Physic, effects => Freeze(effects, 2).invulnerableEnemies = new[] { immune.transform });
@@ -273,17 +275,13 @@ public class EffectsTests
 		Assert.True(frozen.transform.position.x < x);
 	}
 
-	[Fact]
-	public void APoisonCloudSlowsAndDamagesWhoIsInsideUntilItFades()
+	// A potion whose inactive "AreaEffects" hold a poison cloud (4 a second for 3 s, halving the
+	// speed, one cell), with the ground it lands on.
+	static GameObject CloudPotion()
 	{
-		Level();
-		Enemy inside = Enemy("Orc", 0, 100);
-		Enemy outside = Enemy("Troll", 4, 100);
 		GameObject ground = new GameObject("Ground");
 		ground.transform.position = new Vector3(0, -3, 0);
 		ground.AddComponent<BoxCollider2D>().size = new Vector2(30, 0.4f);
-		Host.Frame();
-		float speed = inside.speed;
 		GameObject potion = Potion(DamageType.Physic, effects => { });
 		GameObject area = Child(potion, "AreaEffects");
 		GameObject cloudObject = Child(area, "Cloud");
@@ -293,8 +291,19 @@ public class EffectsTests
 		cloudObject.AddComponent<SpriteSizing>();
 		PoisonousCloud cloud = cloudObject.AddComponent<PoisonousCloud>();
 		cloud.levels = new[] { new PoisonousCloudLevel { dps = 4, time = 3, slowFactor = 2, cellRadius = 1 } };
+		return potion;
+	}
 
-		Throw(potion, 1.5f);
+	[Fact]
+	public void APoisonCloudSlowsAndDamagesWhoIsInsideUntilItFades()
+	{
+		Level();
+		Enemy inside = Enemy("Orc", 0, 100);
+		Enemy outside = Enemy("Troll", 4, 100);
+		Host.Frame();
+		float speed = inside.speed;
+
+		Throw(CloudPotion(), 1.5f);
 		Host.Run(0.1f);
 
 		Assert.Equal(speed / 2, inside.speed);
@@ -306,6 +315,23 @@ public class EffectsTests
 		Assert.Equal(100, outside.hp);
 		Host.Run(2);
 		Assert.Null(GameObject.Find("Cloud"));
+	}
+
+	[Fact]
+	public void AnEnemyWalkingAwayGetsBackItsSpeedWhenTheCloudFades()
+	{
+		Level();
+		Enemy enemy = Enemy("Orc", 0, 100);
+		enemy.speed = -1; // its speed after Start is above 0: it walks to the right
+		Host.Frame();
+		float speed = enemy.speed;
+
+		Throw(CloudPotion(), 1.5f);
+		Host.Run(0.1f);
+
+		Assert.Equal(speed / 2, enemy.speed);
+		Host.Run(3.5f);
+		Assert.Equal(speed, enemy.speed);
 	}
 
 	[Fact]
@@ -323,7 +349,9 @@ public class EffectsTests
 		Assert.Equal(-6, potion.position.x);
 		Assert.True(potion.position.y > -2.8f);
 		Assert.Equal(new Vector3(-4, -4.3f, 0), button.transform.position);
-		Host.Run(1);
+		Host.Run(0.4f);
+		Assert.Equal(Color.white, potion.GetComponent<SpriteRenderer>().color);
+		Host.Run(0.6f);
 		Assert.True(enemy.hp <= 70 && Burning(enemy));
 		Assert.Empty(Host.errors);
 	}
@@ -356,17 +384,33 @@ public class EffectsTests
 		arrow.levels = new[] { new Level() };
 		arrow.maxCellsRange = 100;
 		arrow.speed = 1;
-		volley.AddComponent<ArrowVolley>().levels = new[] { new VolleyLevel { minDamage = 10, maxDamage = 10, volleyColumns = 3, volleyRows = 2 } };
+		volley.AddComponent<ArrowVolley>().levels = new[] { new VolleyLevel { minDamage = 10, maxDamage = 10, volleyColumns = 3, volleyRows = 4 } };
 		GameObject button = ItemButton(volley, 1);
+		// Where each arrow is first seen: in the sky, in the frame its row is released.
+		Dictionary<Collider2D, float> starts = new Dictionary<Collider2D, float>();
+		System.Action<float> run = seconds => {
+			for (float t = 0; t < seconds; t += 1 / 60f)
+			{
+				Host.Frame();
+				foreach (Collider2D shot in Physics2D.OverlapCircleAll(Vector2.zero, 100))
+					if (shot.GetComponent<Charge>() && shot.transform.position.y > 0 && !starts.ContainsKey(shot))
+						starts[shot] = shot.transform.position.x;
+			}
+		};
 
 		Drag(button, 2, -2.8f);
-		Host.Run(0.6f);
+		run(0.6f);
 
 		int falling = 0;
 		foreach (Collider2D shot in Physics2D.OverlapCircleAll(Vector2.zero, 100))
 			if (shot.GetComponent<Charge>() && shot.GetComponent<Charge>().minDamage >= 10 && shot.transform.position.y > 0 && shot.GetComponent<Rigidbody2D>().velocity.y < 0)
 				falling++;
 		Assert.Equal(2 * 3, falling);
+		run(1.5f);
+		Assert.Equal(4 * 3, starts.Count);
+		Assert.True(starts.Values.Max() - starts.Values.Min() > 4);
+		foreach (Collider2D shot in Physics2D.OverlapCircleAll(Vector2.zero, 100))
+			Assert.False(shot.GetComponent<Charge>() && shot.GetComponent<Rigidbody2D>().velocity == Vector2.zero);
 		Assert.Empty(Host.errors);
 	}
 
