@@ -17,7 +17,7 @@ public class EndWindow : MonoBehaviour {
 
 	void Update () {
 		if ( paused ) return;
-		// An activation requested while paused is retried every frame after resume.
+		// An activation requested while paused runs once after resume.
 		if ( inQueue ) Activate();
 	}
 
@@ -31,6 +31,7 @@ public class EndWindow : MonoBehaviour {
 			inQueue = true;
 			return;
 		}
+		inQueue = false;
 		GameObject hero = GameObject.Find("Hero");
 		if ( hero ) {
 			// A dead hero always gets the consume window; the navigation window opens at most

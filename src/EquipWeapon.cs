@@ -138,7 +138,7 @@ public class EquipWeapon : Activatable {
     {
 		// With temporary items, counts are reset each time the key is built; the bow named "Simple
 		// bow" gets -1, all others 0.
-		if (Global.Instance.useTempItems)
+		if (Global.Instance.useTempItems && itemRef != null && itemRef.item != null)
 		{
 			if (itemRef.item.GetComponent<Weapon>())
 			{

@@ -105,9 +105,9 @@ public abstract class GameCharacter : MonoBehaviour, ICharacter
 		if (anim)
 			anim.enabled = false;
 
-		// This runs in addition to the null-checked anim above and throws when there is no
-		// Animator child.
-		transform.GetComponentInChildren<Animator>().enabled = false;
+		// This runs in addition to the anim above, for an Animator child found now.
+		if (transform.GetComponentInChildren<Animator>())
+			transform.GetComponentInChildren<Animator>().enabled = false;
 	}
 
 	protected virtual void OnResume()
@@ -117,7 +117,8 @@ public abstract class GameCharacter : MonoBehaviour, ICharacter
 		if (anim)
 			anim.enabled = true;
 
-		transform.GetComponentInChildren<Animator>().enabled = true;
+		if (transform.GetComponentInChildren<Animator>())
+			transform.GetComponentInChildren<Animator>().enabled = true;
 	}
 
 	public virtual void Die() {

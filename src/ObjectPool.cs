@@ -42,7 +42,7 @@ public class ObjectPool : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns null when the queue is empty. The pool never grows.
+	/// Returns null when the queue is empty or no pool has the type. The pool never grows.
 	/// </summary>
 	public GameObject GetObj(ObjType type)
 	{
@@ -52,7 +52,9 @@ public class ObjectPool : MonoBehaviour
 			Queue<GameObject> queue = null;
 
 			// If several pools share a type, the last one is used.
-			queue = Array.FindLast(pools, p => p.type == type).queue;
+			PoolQueue pool = Array.FindLast(pools, p => p.type == type);
+			if(pool != null)
+				queue = pool.queue;
 
 			if(queue != null && queue.Count > 0)
 			{

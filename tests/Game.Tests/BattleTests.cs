@@ -683,4 +683,72 @@ public class BattleTests
 		Assert.Null(GameObject.Find("SimpleArrow"));
 		Assert.Empty(Host.errors);
 	}
+
+	[Fact]
+	public void ACriticalHitWhereThePoolHoldsNoCriticalTextStillCountsTheHeadShot()
+	{
+		Level();
+		ObjectPool pool = GameObject.Find("ObjectPool").GetComponent<ObjectPool>();
+		pool.pools = System.Array.FindAll(pool.pools, p => p.type != ObjType.CriticalShotText);
+		Counting("OnHeadShot");
+		Enemy enemy = Spawn(EnemyPrefab("Bandit", 30), 0, -2);
+		Host.Frame();
+
+		enemy.ReceiveDamage(10, true);
+
+		Assert.Equal(20, enemy.hp);
+		Assert.Equal(1, PlayerPrefs.GetInt("OnHeadShot.count"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void WithTemporaryItemsAnEmptyWeaponSlotStarts()
+	{
+		Level();
+		global.useTempItems = true;
+		GameObject slot = Child(GameObject.Find("GUI"), "WeaponSlot", -4, 4);
+		slot.AddComponent<ItemReference>();
+		slot.AddComponent<EquipWeapon>();
+
+		Host.Frame();
+
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void AHeroWithoutAnAnimatorIsPausedAndResumed()
+	{
+		Level();
+		Object.DestroyImmediate(hero.transform.Find("Sprite").GetComponent<Animator>());
+		PauseObjects pauser = new GameObject("PauseWindow").AddComponent<PauseObjects>();
+		Host.Frame();
+
+		pauser.Pause();
+		pauser.UnPause();
+
+		Assert.Equal(GameState.Running, global.state);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheConsumeWindowAskedForDuringAPauseOpensOnceAfterTheResume()
+	{
+		Level();
+		Host.Frame();
+		GameObject end = GameObject.Find("EndWindow");
+		Transform consume = end.transform.Find("ConsumeWindow");
+		end.SendMessage("OnPause");
+		hero.ReceiveDamage(100);
+		Host.Frame();
+		Assert.False(consume.gameObject.activeSelf);
+		end.SendMessage("OnResume");
+		Host.Frame();
+		Assert.True(consume.gameObject.activeSelf);
+
+		Scene.Tap(GameObject.Find("EndWindow/ConsumeWindow/UseButton"));
+		Host.Frame();
+
+		Assert.False(consume.gameObject.activeSelf);
+		Assert.Empty(Host.errors);
+	}
 }
