@@ -33,7 +33,7 @@ public class Enemy : GameCharacter, IEnemy
     /// </summary>
     public float attackCooldown;
     /// <summary>
-    /// For flying enemies Start turns this from a percent into pixels. ReleaseCharge then uses it
+    /// For flying enemies Start turns this from a percent into a fraction. ReleaseCharge uses it
     /// as a fraction of the target height.
     /// </summary>
     public float attackDeflection;
@@ -107,7 +107,7 @@ public class Enemy : GameCharacter, IEnemy
 	public bool ai = true;
     /// <summary>
     /// Counts down only when screenLimit is off. At zero the enemy is pooled or deactivated,
-    /// whether or not it is still alive.
+    /// whether or not it is still alive; ReturnToPool sets it back.
     /// </summary>
     protected float lifeTime = 120; // Уничтожить врага по истечении времени жизни
     public bool dropItems = true;
@@ -174,10 +174,10 @@ public class Enemy : GameCharacter, IEnemy
 		base.Start();
 		if (movementType == MovementType.Flying)
 		{
-			// Percent-to-pixel conversion runs on every Start call. A pooled enemy whose Start
-			// runs again would scale an already-scaled value a second time.
+			// The percent conversions run on every Start call. A pooled enemy whose Start runs
+			// again would scale an already-scaled value a second time.
 			flightRadius = Screen.width * (flightRadius / 100f);
-			attackDeflection = Screen.width * (attackDeflection / 100f);
+			attackDeflection = attackDeflection / 100f;
 		}
 
 		if (transform.FindChild("Weapon"))
@@ -520,6 +520,8 @@ public class Enemy : GameCharacter, IEnemy
 		rememberedSpeed = startSpeed;
 		speed = startSpeed;
 		hp = GetMaxHp();
+		// A reused enemy lives its full lifetime again.
+		lifeTime = 120;
 
 		if (loopTranslate)
 		{
@@ -803,6 +805,10 @@ public class Enemy : GameCharacter, IEnemy
 
 	private void Release()
 	{
+		// Reset only now, as the enemy walks on until here: a reused one walks to its attack
+		// point again.
+		reachedAttackPoint = false;
+		Stoped = false;
 		gameObject.SetActive(false);
 		PoolControl.ReleaseObject(type, gameObject);
 	}

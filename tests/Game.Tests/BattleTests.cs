@@ -751,4 +751,55 @@ public class BattleTests
 		Assert.False(consume.gameObject.activeSelf);
 		Assert.Empty(Host.errors);
 	}
+
+	// The endless mode's spawner, reusing the pooled enemies of one prefab, a spawn each delay.
+	static Enemy Endless(Enemy prefab, float delay)
+	{
+		GameObject endless = new GameObject("SpawnControl");
+		endless.AddComponent<LayerMultiplier>();
+		endless.AddComponent<EndlessSpawner>().spawners = new System.Collections.Generic.List<EnemyTypeSpawner> {
+			new EnemyTypeSpawner { prototype = prefab.transform, spawnCount = 1, levelNameToComplete = "", spawnDelay = delay,
+				upgradesCollection = new System.Collections.Generic.List<EnemyParams>() } };
+		Host.Frame();
+		return endless.GetComponentInChildren<Enemy>();
+	}
+
+	[Fact]
+	public void AnEnemyPooledAtTheEndOfItsLifetimeLivesItAgainWhenReused()
+	{
+		Level();
+		Enemy prefab = EnemyPrefab("Bandit", 10);
+		prefab.screenLimit = false;
+		prefab.ai = false;
+		Enemy enemy = Endless(prefab, 125);
+
+		Host.Run(121);
+		Assert.False(enemy.gameObject.activeSelf);
+		Host.Run(5);
+
+		Assert.True(enemy.gameObject.activeSelf);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ARangedEnemyKilledAtItsAttackPointWalksInAgainWhenReused()
+	{
+		Level();
+		Enemy prefab = EnemyPrefab("Archer", 30);
+		prefab.attackType = AttackType.Ranged;
+		prefab.attackCellStart = 2;
+		// heavy enough that the killing hit hardly pushes it
+		prefab.GetComponent<Rigidbody2D>().mass = 100;
+		Enemy archer = Endless(prefab, 12);
+		Host.Run(7);
+		archer.ReceiveDamage(30);
+		Host.Run(5.1f);
+		Assert.False(archer.IsDead);
+		float x = archer.transform.position.x;
+
+		Host.Run(1);
+
+		Assert.True(archer.transform.position.x < x - 0.5f);
+		Assert.Empty(Host.errors);
+	}
 }

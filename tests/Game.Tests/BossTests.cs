@@ -146,6 +146,23 @@ public class BossTests
 	}
 
 	[Fact]
+	public void AFlyingArchersShotsSpreadByItsDeflectionPercentAndHitTheHero()
+	{
+		Level();
+		Enemy crow = Prefab<Enemy>("Crow", 10);
+		crow.movementType = MovementType.Flying;
+		crow.flightRadius = 10;
+		crow.attackType = AttackType.Ranged;
+		crow.attackDeflection = 10;
+		Spawn(crow, 2, 2);
+
+		Host.Run(3.5f);
+
+		Assert.Equal(90, hero.hp);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
 	public void TheArcherTowerRaisesAnArcherShootsAVolleyLowersItAndShootsALongerVolleyNext()
 	{
 		Level();
