@@ -171,13 +171,12 @@ public class Bat : Enemy
 	}
 
 	/// <summary>
-	/// Message form taking target and speed; target is assigned after LookAt, so the look uses the
-	/// earlier target.
+	/// Message form taking target and speed.
 	/// </summary>
 	private void OnAssemble (object[] args)
 	{
 		Start ();
-		transform.LookAt (target);
+		transform.LookAt ((Vector2)args[0]);
 		this.GetComponent<Rigidbody2D> ().velocity = transform.TransformDirection (new Vector3 (0f, 0f, Mathf.Abs ((float)args[1]) * 100));
 		transform.rotation = new Quaternion (0, 0, 0, 1);
 		prevPos = transform.position;

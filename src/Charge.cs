@@ -218,7 +218,7 @@ public class Charge : Item {
 						// A negative x scale means the target is mirrored, so the rotation is
 						// flipped to match.
 						if (newScale.x < 0)
-							transform.rotation = new Quaternion(transform.rotation.x, transform.rotation.y, -transform.rotation.z, -1f);
+							transform.rotation = new Quaternion(transform.rotation.x, transform.rotation.y, -transform.rotation.z, transform.rotation.w);
 
 						if (transform.GetComponent<SpriteRenderer>() && col.GetComponent<SpriteRenderer>()) {
 							transform.GetComponent<SpriteRenderer>().sortingLayerName = col.GetComponent<SpriteRenderer>().sortingLayerName;
@@ -301,7 +301,7 @@ public class Charge : Item {
 							transform.localScale = newScale;
 
 							if (newScale.x < 0)
-								transform.rotation = new Quaternion(transform.rotation.x, transform.rotation.y, -transform.rotation.z, -1f);
+								transform.rotation = new Quaternion(transform.rotation.x, transform.rotation.y, -transform.rotation.z, transform.rotation.w);
 
 							if (col.GetComponent<SpriteRenderer>()) {
 								transform.GetComponent<SpriteRenderer>().sortingLayerName = col.GetComponent<SpriteRenderer>().sortingLayerName;

@@ -81,7 +81,7 @@ public class PotionThrowEvent : MonoBehaviour
 			{
 				if(toolTip == null)
 				{
-					locked = PlayerPrefs.GetInt(blastPotionLockedKey);
+					locked = PlayerPrefs.GetInt(blastPotionLockedKey, 1);
 					toolTipShown = false;
 				}
 			}

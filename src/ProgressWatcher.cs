@@ -41,6 +41,10 @@ public class ProgressWatcher : MonoBehaviour {
 			distanceCalculated = true;
 		}
 
+		// In mode 0 the target is the count of creatures the SpawnControl has spawned.
+		if(spawnControl)
+			newReleasedEnemies = GetProgress() * startCount;
+
 		// The shown count creeps toward the target by 0.1 per frame, so the marker slides instead
 		// of jumping.
 		if(currReleasedEnemies != newReleasedEnemies)
@@ -120,6 +124,9 @@ public class ProgressWatcher : MonoBehaviour {
 				spawnControl = GameObject.Find("SpawnControl").GetComponent<SpawnControl>();
 			else
 				transform.parent.gameObject.SetActive(false);
+			if(spawnControl)
+				foreach(var w in spawnControl.waves)
+					startCount += w.totalCreatures;
 			break;
 		case 1:
 

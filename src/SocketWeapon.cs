@@ -76,13 +76,13 @@ public class SocketWeapon : Weapon
 			clone.velocity = location.TransformDirection(new Vector3(0, 0, attackSpeed * chargePower));
 			Vector2 forceValue = clone.velocity;
 			// Keeps a shot from leaving nearly still: if the x speed is under 75% of attackSpeed
-			// and y under 10, the larger axis is forced to attackSpeed. Example: attackSpeed 20,
-			// velocity (5, 3) becomes (20, 3).
+			// and y under 10, the larger axis is forced to attackSpeed in its own direction. Example:
+			// attackSpeed 20, velocity (5, 3) becomes (20, 3), and (-3, -5) becomes (-3, -20).
 			if (Mathf.Abs(forceValue.x) < attackSpeed * 0.75f && Mathf.Abs(forceValue.y) < 10){
-				if (forceValue.x > forceValue.y) {
-					forceValue.x = attackSpeed;
+				if (Mathf.Abs(forceValue.x) > Mathf.Abs(forceValue.y)) {
+					forceValue.x = forceValue.x < 0 ? -attackSpeed : attackSpeed;
 				} else {
-					forceValue.y = attackSpeed;
+					forceValue.y = forceValue.y < 0 ? -attackSpeed : attackSpeed;
 				}
 				clone.velocity = forceValue;
 			}

@@ -427,13 +427,10 @@ public class BattleTests
 		Assert.Empty(Host.errors);
 	}
 
-	[Fact]
-	public void NearDeathThePotionEventKeepsTheHeroAliveScoresThrowsThePotionAndLoadsTheNextScene()
+	// The hero's near-death event: below 30% hp it throws the BlastPotion and loads Level2 a second later.
+	static void PotionEvent()
 	{
-		Level();
 		Host.AddScene("Level2", () => new GameObject("Level2 marker"));
-		PlayerPrefs.SetInt("BlastPotion.locked", 0);
-		PlayerPrefs.SetInt("BlastPotion.count", 2);
 		GameObject potion = Host.Prefab("BlastPotion");
 		potion.AddComponent<SpriteRenderer>();
 		potion.AddComponent<Charge>();
@@ -443,6 +440,15 @@ public class BattleTests
 		potionEvent.levelName = "Level2";
 		potionEvent.timeToProceed = 1;
 		Host.Frame();
+	}
+
+	[Fact]
+	public void NearDeathThePotionEventKeepsTheHeroAliveScoresThrowsThePotionAndLoadsTheNextScene()
+	{
+		Level();
+		PlayerPrefs.SetInt("BlastPotion.locked", 0);
+		PlayerPrefs.SetInt("BlastPotion.count", 2);
+		PotionEvent();
 
 		hero.ReceiveDamage(75);
 		Host.Frame();
@@ -458,6 +464,27 @@ public class BattleTests
 
 		Assert.Equal("Level2", Application.loadedLevelName);
 		Assert.Equal(1, PlayerPrefs.GetInt("BlastPotion.count"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ThePotionEventThrowsNothingWhenTheUnlockTooltipClosesWithThePotionNeverUnlocked()
+	{
+		Level();
+		PotionEvent();
+		hero.ReceiveDamage(75);
+		Host.Frame();
+		GameObject tooltip = new GameObject("UnlockTooltip");
+		tooltip.tag = "UnlockTooltip";
+		Host.Frame();
+		Object.DestroyImmediate(tooltip);
+		Host.Frame();
+
+		hero.SendMessage("OnResume");
+		Host.Run(1.1f);
+
+		Assert.Null(GameObject.Find("BlastPotion"));
+		Assert.Equal("Level1", Application.loadedLevelName);
 		Assert.Empty(Host.errors);
 	}
 
@@ -801,5 +828,53 @@ public class BattleTests
 
 		Assert.True(archer.transform.position.x < x - 0.5f);
 		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheProgressMarkerMovesWithTheCreaturesTheWavesHaveSpawned()
+	{
+		Level();
+		GameObject bar = new GameObject("ProgressBar");
+		ProgressWatcher marker = Child(bar, "Marker", 4, 4).AddComponent<ProgressWatcher>();
+		marker.endPoint = Child(bar, "End", -4, 4).transform;
+		Waves(new WaveSpawner { totalCreatures = 2, prototypes = new[] { EnemyPrefab("Bandit", 10).transform }, lineCount = 1, spawnDelay = 0.5f, sequence = new SequenceFragment[0] });
+
+		Host.Run(1.5f);
+
+		Assert.Equal(-4, marker.transform.position.x, 3);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ASlowShotAimedSteeplyDownAndLeftIsSpedUpAlongItsAim()
+	{
+		Level();
+		hero.GetComponentInChildren<Bow>().attackSpeed = 5;
+
+		Shoot(-7.5f, -4.5f);
+		Host.Frame();
+
+		Vector2 velocity = GameObject.Find("SimpleArrow").GetComponent<Rigidbody2D>().velocity;
+		Assert.Equal(-1.9f, velocity.x, 1);
+		Assert.Equal(-6, velocity.y, 3);
+	}
+
+	[Fact]
+	public void AnArrowStuckInAMirroredEnemyTakesTheMirroredAngle()
+	{
+		Level();
+		Enemy prefab = EnemyPrefab("Bandit", 100);
+		prefab.ai = false;
+		GameObject head = Child(prefab.gameObject, "Sprite/Head", 0, 1.3f);
+		head.transform.localScale = new Vector3(-1, 1, 1);
+		head.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.4f);
+		Enemy enemy = Spawn(prefab, 0, -2);
+		Host.Frame();
+
+		Transform shot = (Transform)Object.Instantiate(arrow, new Vector3(0, -0.7f, 0), Quaternion.Euler(0, 0, -20));
+		Host.Frame();
+
+		Assert.Equal(enemy.transform.Find("Sprite/Head"), shot.parent);
+		Assert.Equal(0.342f, (shot.rotation * Vector3.right).y, 3);
 	}
 }

@@ -122,6 +122,21 @@ public class BossTests
 	}
 
 	[Fact]
+	public void ABatSentToAssembleAtAPointWithASpeedFliesToIt()
+	{
+		Level();
+		Bat bat = Spawn(BatPrefab(), 2, 2);
+		Host.Frame();
+
+		bat.SendMessage("OnAssemble", new object[] { new Vector2(6, 2), 0.01f });
+		Host.Run(1);
+
+		Assert.True(bat.gameObject.activeSelf);
+		Assert.InRange(bat.transform.position.x, 2.5f, 3.5f);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
 	public void AFlyingEnemyKeepsItsCourseUntilItReachesItsWaypoint()
 	{
 		Level();
