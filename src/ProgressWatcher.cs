@@ -151,8 +151,8 @@ public class ProgressWatcher : MonoBehaviour {
 
 	void OnReleaseEnemies(int count)
 	{
-		// This adds to the shown value, not the target, so releases that arrive mid-animation can
-		// lose part of the gap.
-		newReleasedEnemies = currReleasedEnemies + count;
+		// This adds to the target, so a release that arrives mid-animation keeps the gap still to
+		// be shown.
+		newReleasedEnemies = newReleasedEnemies + count;
 	}
 }

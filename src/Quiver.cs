@@ -88,6 +88,7 @@ public class Quiver : MonoBehaviour
 			{
 				reloading = false;
 				reloadDelayTimer = reloadDelay;
+				return;
 			}
 
 			reloadTimer-=Time.deltaTime;

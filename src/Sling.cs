@@ -63,7 +63,7 @@ public class Sling : SocketWeapon
 	/// </summary>
 	public override void Fire(Transform location)
 	{
-		if (audio != null)
+		if (audio != null && cooldown_timer >= cooldown)
 		{
 			audio.Play ();
 		}
@@ -82,7 +82,7 @@ public class Sling : SocketWeapon
 			Vector2 endPos = new Vector2(transform.position.x + 0.2f, 2f);
 			transform.LookAt(endPos);
 
-			Rigidbody2D clone = (Instantiate(chargePrototype, location.position, new Quaternion(0,0,0,0)) as Transform).GetComponent<Rigidbody2D>();
+			Rigidbody2D clone = (Instantiate(chargePrototype, location.position, Quaternion.identity) as Transform).GetComponent<Rigidbody2D>();
 			clone.name = chargePrototype.name;
 			clone.velocity = location.TransformDirection(new Vector3(0, 0, GetAttackSpeed()*chargePower*2));
 
@@ -136,7 +136,7 @@ public class Sling : SocketWeapon
 			clone.velocity = location.transform.TransformDirection(new Vector3(0, 0, GetAttackSpeed()*chargePower));
 			clone.gravityScale = 1;
 			clone.gameObject.GetComponent<Charge>().IgnoreSelfCollisions();
-			clone.transform.rotation = new Quaternion(0,0,0,0);
+			clone.transform.rotation = Quaternion.identity;
 			float damage = Random.Range(levels[currentLevel].minDamage, levels[currentLevel].maxDamage);
 			clone.GetComponent<Charge>().IncreasePower(damage);
 		}

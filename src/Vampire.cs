@@ -103,6 +103,7 @@ public class Vampire : Enemy {
                 else {
                     AssembleBats(new Vector2(10, 0), new Vector2(10, 3));
                     transmutationState = TransmutationState.Escaping;
+                    tempBatsCount = GetBatsCount();
                 }
                 transmuteAnimationProcess = false;
                 cloudAnimation.enableEmission = false;
@@ -175,7 +176,7 @@ public class Vampire : Enemy {
 
                     if (GetBatsCount() == 0) {
                         // The escape ends only when every bat has gone inactive; tempBatsCount
-                        // here still holds the value from the last reform.
+                        // holds the count of bats sent off when the escape began.
                         gameObject.SetActive(false);
                     }
                     break;

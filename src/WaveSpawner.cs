@@ -56,6 +56,7 @@ public class WaveSpawner {
                     // from the line lists.
                     if (!lines[i][j]) {
                         lines[i].RemoveAt(j);
+                        j--;
                     }
                 }
             }
