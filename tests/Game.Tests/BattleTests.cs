@@ -427,13 +427,10 @@ public class BattleTests
 		Assert.Empty(Host.errors);
 	}
 
-	[Fact]
-	public void NearDeathThePotionEventKeepsTheHeroAliveScoresThrowsThePotionAndLoadsTheNextScene()
+	// The hero's near-death event: below 30% hp it throws the BlastPotion and loads Level2 a second later.
+	static void PotionEvent()
 	{
-		Level();
 		Host.AddScene("Level2", () => new GameObject("Level2 marker"));
-		PlayerPrefs.SetInt("BlastPotion.locked", 0);
-		PlayerPrefs.SetInt("BlastPotion.count", 2);
 		GameObject potion = Host.Prefab("BlastPotion");
 		potion.AddComponent<SpriteRenderer>();
 		potion.AddComponent<Charge>();
@@ -443,6 +440,15 @@ public class BattleTests
 		potionEvent.levelName = "Level2";
 		potionEvent.timeToProceed = 1;
 		Host.Frame();
+	}
+
+	[Fact]
+	public void NearDeathThePotionEventKeepsTheHeroAliveScoresThrowsThePotionAndLoadsTheNextScene()
+	{
+		Level();
+		PlayerPrefs.SetInt("BlastPotion.locked", 0);
+		PlayerPrefs.SetInt("BlastPotion.count", 2);
+		PotionEvent();
 
 		hero.ReceiveDamage(75);
 		Host.Frame();
@@ -458,6 +464,27 @@ public class BattleTests
 
 		Assert.Equal("Level2", Application.loadedLevelName);
 		Assert.Equal(1, PlayerPrefs.GetInt("BlastPotion.count"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ThePotionEventThrowsNothingWhenTheUnlockTooltipClosesWithThePotionNeverUnlocked()
+	{
+		Level();
+		PotionEvent();
+		hero.ReceiveDamage(75);
+		Host.Frame();
+		GameObject tooltip = new GameObject("UnlockTooltip");
+		tooltip.tag = "UnlockTooltip";
+		Host.Frame();
+		Object.DestroyImmediate(tooltip);
+		Host.Frame();
+
+		hero.SendMessage("OnResume");
+		Host.Run(1.1f);
+
+		Assert.Null(GameObject.Find("BlastPotion"));
+		Assert.Equal("Level1", Application.loadedLevelName);
 		Assert.Empty(Host.errors);
 	}
 
@@ -682,5 +709,172 @@ public class BattleTests
 		Assert.False(GameObject.Find("EndWindow").transform.Find("ConsumeWindow").gameObject.activeSelf);
 		Assert.Null(GameObject.Find("SimpleArrow"));
 		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ACriticalHitWhereThePoolHoldsNoCriticalTextStillCountsTheHeadShot()
+	{
+		Level();
+		ObjectPool pool = GameObject.Find("ObjectPool").GetComponent<ObjectPool>();
+		pool.pools = System.Array.FindAll(pool.pools, p => p.type != ObjType.CriticalShotText);
+		Counting("OnHeadShot");
+		Enemy enemy = Spawn(EnemyPrefab("Bandit", 30), 0, -2);
+		Host.Frame();
+
+		enemy.ReceiveDamage(10, true);
+
+		Assert.Equal(20, enemy.hp);
+		Assert.Equal(1, PlayerPrefs.GetInt("OnHeadShot.count"));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void WithTemporaryItemsAnEmptyWeaponSlotStarts()
+	{
+		Level();
+		global.useTempItems = true;
+		GameObject slot = Child(GameObject.Find("GUI"), "WeaponSlot", -4, 4);
+		slot.AddComponent<ItemReference>();
+		slot.AddComponent<EquipWeapon>();
+
+		Host.Frame();
+
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void AHeroWithoutAnAnimatorIsPausedAndResumed()
+	{
+		Level();
+		Object.DestroyImmediate(hero.transform.Find("Sprite").GetComponent<Animator>());
+		PauseObjects pauser = new GameObject("PauseWindow").AddComponent<PauseObjects>();
+		Host.Frame();
+
+		pauser.Pause();
+		pauser.UnPause();
+
+		Assert.Equal(GameState.Running, global.state);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheConsumeWindowAskedForDuringAPauseOpensOnceAfterTheResume()
+	{
+		Level();
+		Host.Frame();
+		GameObject end = GameObject.Find("EndWindow");
+		Transform consume = end.transform.Find("ConsumeWindow");
+		end.SendMessage("OnPause");
+		hero.ReceiveDamage(100);
+		Host.Frame();
+		Assert.False(consume.gameObject.activeSelf);
+		end.SendMessage("OnResume");
+		Host.Frame();
+		Assert.True(consume.gameObject.activeSelf);
+
+		Scene.Tap(GameObject.Find("EndWindow/ConsumeWindow/UseButton"));
+		Host.Frame();
+
+		Assert.False(consume.gameObject.activeSelf);
+		Assert.Empty(Host.errors);
+	}
+
+	// The endless mode's spawner, reusing the pooled enemies of one prefab, a spawn each delay.
+	static Enemy Endless(Enemy prefab, float delay)
+	{
+		GameObject endless = new GameObject("SpawnControl");
+		endless.AddComponent<LayerMultiplier>();
+		endless.AddComponent<EndlessSpawner>().spawners = new System.Collections.Generic.List<EnemyTypeSpawner> {
+			new EnemyTypeSpawner { prototype = prefab.transform, spawnCount = 1, levelNameToComplete = "", spawnDelay = delay,
+				upgradesCollection = new System.Collections.Generic.List<EnemyParams>() } };
+		Host.Frame();
+		return endless.GetComponentInChildren<Enemy>();
+	}
+
+	[Fact]
+	public void AnEnemyPooledAtTheEndOfItsLifetimeLivesItAgainWhenReused()
+	{
+		Level();
+		Enemy prefab = EnemyPrefab("Bandit", 10);
+		prefab.screenLimit = false;
+		prefab.ai = false;
+		Enemy enemy = Endless(prefab, 125);
+
+		Host.Run(121);
+		Assert.False(enemy.gameObject.activeSelf);
+		Host.Run(5);
+
+		Assert.True(enemy.gameObject.activeSelf);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ARangedEnemyKilledAtItsAttackPointWalksInAgainWhenReused()
+	{
+		Level();
+		Enemy prefab = EnemyPrefab("Archer", 30);
+		prefab.attackType = AttackType.Ranged;
+		prefab.attackCellStart = 2;
+		// heavy enough that the killing hit hardly pushes it
+		prefab.GetComponent<Rigidbody2D>().mass = 100;
+		Enemy archer = Endless(prefab, 12);
+		Host.Run(7);
+		archer.ReceiveDamage(30);
+		Host.Run(5.1f);
+		Assert.False(archer.IsDead);
+		float x = archer.transform.position.x;
+
+		Host.Run(1);
+
+		Assert.True(archer.transform.position.x < x - 0.5f);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void TheProgressMarkerMovesWithTheCreaturesTheWavesHaveSpawned()
+	{
+		Level();
+		GameObject bar = new GameObject("ProgressBar");
+		ProgressWatcher marker = Child(bar, "Marker", 4, 4).AddComponent<ProgressWatcher>();
+		marker.endPoint = Child(bar, "End", -4, 4).transform;
+		Waves(new WaveSpawner { totalCreatures = 2, prototypes = new[] { EnemyPrefab("Bandit", 10).transform }, lineCount = 1, spawnDelay = 0.5f, sequence = new SequenceFragment[0] });
+
+		Host.Run(1.5f);
+
+		Assert.Equal(-4, marker.transform.position.x, 3);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void ASlowShotAimedSteeplyDownAndLeftIsSpedUpAlongItsAim()
+	{
+		Level();
+		hero.GetComponentInChildren<Bow>().attackSpeed = 5;
+
+		Shoot(-7.5f, -4.5f);
+		Host.Frame();
+
+		Vector2 velocity = GameObject.Find("SimpleArrow").GetComponent<Rigidbody2D>().velocity;
+		Assert.Equal(-1.9f, velocity.x, 1);
+		Assert.Equal(-6, velocity.y, 3);
+	}
+
+	[Fact]
+	public void AnArrowStuckInAMirroredEnemyTakesTheMirroredAngle()
+	{
+		Level();
+		Enemy prefab = EnemyPrefab("Bandit", 100);
+		prefab.ai = false;
+		GameObject head = Child(prefab.gameObject, "Sprite/Head", 0, 1.3f);
+		head.transform.localScale = new Vector3(-1, 1, 1);
+		head.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.4f);
+		Enemy enemy = Spawn(prefab, 0, -2);
+		Host.Frame();
+
+		Transform shot = (Transform)Object.Instantiate(arrow, new Vector3(0, -0.7f, 0), Quaternion.Euler(0, 0, -20));
+		Host.Frame();
+
+		Assert.Equal(enemy.transform.Find("Sprite/Head"), shot.parent);
+		Assert.Equal(0.342f, (shot.rotation * Vector3.right).y, 3);
 	}
 }

@@ -122,6 +122,21 @@ public class BossTests
 	}
 
 	[Fact]
+	public void ABatSentToAssembleAtAPointWithASpeedFliesToIt()
+	{
+		Level();
+		Bat bat = Spawn(BatPrefab(), 2, 2);
+		Host.Frame();
+
+		bat.SendMessage("OnAssemble", new object[] { new Vector2(6, 2), 0.01f });
+		Host.Run(1);
+
+		Assert.True(bat.gameObject.activeSelf);
+		Assert.InRange(bat.transform.position.x, 2.5f, 3.5f);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
 	public void AFlyingEnemyKeepsItsCourseUntilItReachesItsWaypoint()
 	{
 		Level();
@@ -142,6 +157,23 @@ public class BossTests
 				turns++;
 		}
 		Assert.InRange(turns, 1, 4);
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
+	public void AFlyingArchersShotsSpreadByItsDeflectionPercentAndHitTheHero()
+	{
+		Level();
+		Enemy crow = Prefab<Enemy>("Crow", 10);
+		crow.movementType = MovementType.Flying;
+		crow.flightRadius = 10;
+		crow.attackType = AttackType.Ranged;
+		crow.attackDeflection = 10;
+		Spawn(crow, 2, 2);
+
+		Host.Run(3.5f);
+
+		Assert.Equal(90, hero.hp);
 		Assert.Empty(Host.errors);
 	}
 
