@@ -131,9 +131,9 @@ public class Bat : Enemy
 
 	protected override void Fly ()
 	{
-		// kb keeps last frame's distance to the waypoint; if that grows, the bat was pushed off
-		// course and stops at its position.
-		float oldDist = kb;
+		// waypointDistance keeps last frame's distance to the waypoint; if that grows, the bat was
+		// pushed off course and stops at its position.
+		float oldDist = waypointDistance;
 		if (Vector3.Distance(transform.position, waypoint) < 0.05f)
 		{
 			base.Fly();
@@ -142,7 +142,7 @@ public class Bat : Enemy
 		{
 			waypoint = transform.position;
 		}
-		kb = Vector3.Distance(transform.position, waypoint);
+		waypointDistance = Vector3.Distance(transform.position, waypoint);
 	}
 	
 	private void FlyToHero()

@@ -120,7 +120,7 @@ public class Enemy : GameCharacter, IEnemy
     /// Distance to the waypoint on the previous frame. A larger distance now means the flight
     /// overshot the point.
     /// </summary>
-    protected float kb;
+    protected float waypointDistance;
 
     protected Animator animator;
     protected float cellSize;
@@ -570,11 +570,11 @@ public class Enemy : GameCharacter, IEnemy
 				{
 					Fly();
 				}
-				else if (Vector3.Distance(transform.position, waypoint) > kb)
+				else if (Vector3.Distance(transform.position, waypoint) > waypointDistance)
 				{
 					waypoint = transform.position;
 				}
-				kb = Vector3.Distance(transform.position, waypoint);
+				waypointDistance = Vector3.Distance(transform.position, waypoint);
 				break;
 		}
 	}
