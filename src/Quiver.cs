@@ -25,7 +25,7 @@ public class Quiver : MonoBehaviour
 	private bool paused;
 	private Global global;
 	private string keyPath;
-	private string keyPrefix;
+	private string keySuffix;
 
 	private SocketWeapon weapon;
 
@@ -39,10 +39,10 @@ public class Quiver : MonoBehaviour
 		global = GameObject.Find("global").GetComponent<Global>();
 		if (global.useTempItems) {
 			keyPath = transform.name + ".tempCharges";
-			keyPrefix = ".tempCount";
+			keySuffix = ".tempCount";
 		} else {
 			keyPath = transform.name + ".charges";
-			keyPrefix = ".count";
+			keySuffix = ".count";
 		}
 		// Loads count before the first Update so currentAmmo reflects saved charges immediately.
 		CheckCharges ();
@@ -166,9 +166,9 @@ public class Quiver : MonoBehaviour
 				}
 			}
 		} 
-		else if (PlayerPrefs.HasKey(weapon.chargePrototype.name + keyPrefix)) {
+		else if (PlayerPrefs.HasKey(weapon.chargePrototype.name + keySuffix)) {
 
-			count = PlayerPrefs.GetInt (weapon.chargePrototype.name + keyPrefix);
+			count = PlayerPrefs.GetInt (weapon.chargePrototype.name + keySuffix);
 			if (count<3 && count>=0) {
 				currentAmmo = count;
 			}
@@ -176,7 +176,7 @@ public class Quiver : MonoBehaviour
 			
 			count = 0;
 			if (autoDecreaseCount) {
-				PlayerPrefs.SetInt (weapon.chargePrototype.name + keyPrefix, count);
+				PlayerPrefs.SetInt (weapon.chargePrototype.name + keySuffix, count);
 			}
 		}
 	}
@@ -197,7 +197,7 @@ public class Quiver : MonoBehaviour
 			}
 		} else {
 			if (autoDecreaseCount) {
-				PlayerPrefs.SetInt (weapon.chargePrototype.name + keyPrefix, PlayerPrefs.GetInt (weapon.chargePrototype.name + keyPrefix) - 1);
+				PlayerPrefs.SetInt (weapon.chargePrototype.name + keySuffix, PlayerPrefs.GetInt (weapon.chargePrototype.name + keySuffix) - 1);
 			}
 		}
 	}

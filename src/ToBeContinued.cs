@@ -80,12 +80,12 @@ public class ToBeContinued : MonoBehaviour
 
             // Counts consecutive first-time clears. A replay neither raises nor resets it, unless
             // the hero dies.
-            var conversation = 0;
+            var survivalSeries = 0;
             if(PlayerPrefs.HasKey("SurvivalSeries"))
-                conversation = PlayerPrefs.GetInt("SurvivalSeries");
-            conversation++;
+                survivalSeries = PlayerPrefs.GetInt("SurvivalSeries");
+            survivalSeries++;
 
-            PlayerPrefs.SetInt("SurvivalSeries", conversation);
+            PlayerPrefs.SetInt("SurvivalSeries", survivalSeries);
         }
         else
         {
