@@ -234,15 +234,15 @@ public class Charge : Item {
 				var newDamage = GetDamage();
 
 				#region Special Damage
-				var flags = GetComponent<SpecialDamageMultiplier>();
+				var multipliers = GetComponent<SpecialDamageMultiplier>();
 				float specialDamage = 1;
-				if (flags) {
-					foreach (var flag in flags.specialEnemies) {
-						if (flag.key.name == target.transform.name) {
-							specialDamage = flag.value;
+				if (multipliers) {
+					foreach (var entry in multipliers.specialEnemies) {
+						if (entry.key.name == target.transform.name) {
+							specialDamage = entry.value;
 							// A multiplier for a specific enemy, matched by transform name; only
 							// the first match applies.
-							newDamage *= flag.value;
+							newDamage *= entry.value;
 							break;
 						}
 					}
@@ -253,7 +253,7 @@ public class Charge : Item {
 					// Hits on CharSupport deal damage only if the charge has armorPenetration.
 					if (col.gameObject.tag != "CharSupport" || armorPenetration) {
 						if (col.gameObject.tag == "CriticalPoint" && newDamage > 0) {
-							if (flags) {
+							if (multipliers) {
 								// Critical hits add bonusDamage times (multiplier minus 1) here,
 								// and ReceiveDamage adds bonusDamage once more. For example, with
 								// bonus 5 and multiplier 3 the total bonus is 10 + 5 = 15.
@@ -271,7 +271,7 @@ public class Charge : Item {
 					strikedEnemies.Add(target.transform);
 
 					if (col.gameObject.tag == "CriticalPoint" && newDamage > 0) {
-						if (flags) {
+						if (multipliers) {
 							newDamage += target.bonusDamage * (specialDamage - 1);
 						}
 						target.ReceiveDamage(newDamage, true);

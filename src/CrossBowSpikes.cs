@@ -23,8 +23,8 @@ public class CrossBowSpikes : MonoBehaviour {
 	void ReleaseSpikes()
 	{
         // Three world units to the right is the aim line, converted to screen space.
-        Vector3 screenPosition = transform.position + new Vector3(3, 0);		
-        Vector3 screenPoint = Camera.main.WorldToScreenPoint(screenPosition);
+        Vector3 aimPosition = transform.position + new Vector3(3, 0);		
+        Vector3 screenPoint = Camera.main.WorldToScreenPoint(aimPosition);
 
 
         float radius = Vector2.Distance(Camera.main.WorldToScreenPoint(transform.position), screenPoint);

@@ -40,21 +40,21 @@ public class SocketWeapon : Weapon
 	/// </summary>
 	public override float GetAttackSpeed()
 	{
-		float dist = 0;
+		float chargeSpeed = 0;
 
 		if (chargePrototype) {
-			dist = chargePrototype.GetComponent<Charge>().GetSpeed();
+			chargeSpeed = chargePrototype.GetComponent<Charge>().GetSpeed();
 		}
 
 		float cellSize = GameObject.Find("global").GetComponent<Global>().cellSize;
-		float speed = base.GetAttackSpeed() + dist * cellSize;
+		float speed = base.GetAttackSpeed() + chargeSpeed * cellSize;
 		Vector3 p1 = Camera.main.ScreenToWorldPoint(new Vector3(0, 0)); 
 		Vector3 p2 = Camera.main.ScreenToWorldPoint(new Vector3(1, 0));
-		float distOneCell = Vector3.Distance(p1,p2);
+		float distOnePixel = Vector3.Distance(p1,p2);
 		float fps = GameObject.Find("fps").GetComponent<fps>().framesPerSecond;
-		speed = speed * distOneCell / fps * -1;
+		speed = speed * distOnePixel / fps * -1;
 
-		return base.GetAttackSpeed() + dist;
+		return base.GetAttackSpeed() + chargeSpeed;
 	}
 
 	public override void Fire(Transform location)
