@@ -12,8 +12,8 @@ public class DropChance : MonoBehaviour {
 				dropChance = item.dropChance;
 				// Keeps the object only when the roll is 1 to dropChance-1; a roll of 0 always
 				// destroys it, so dropChance 100 gives 99 in 100.
-				int num = Random.Range(0, 100);
-				if ( num <= 0 || num >= dropChance ) { 
+				int roll = Random.Range(0, 100);
+				if ( roll <= 0 || roll >= dropChance ) { 
 					Destroy(gameObject);
 				}
 			}

@@ -15,10 +15,10 @@ public class EnemyPlatform : Enemy {
 		// A very long lifetime keeps the platform from expiring before its riders.
 		lifeTime = 99999;
 		enemies = new List<Enemy>();
-		foreach ( Enemy tf in transform.GetComponentsInChildren<Enemy>() ) {
-			if ( tf == this ) continue;
-			enemies.Add(tf);
-			Animator anim = tf.GetComponentInChildren<Animator>();
+		foreach ( Enemy rider in transform.GetComponentsInChildren<Enemy>() ) {
+			if ( rider == this ) continue;
+			enemies.Add(rider);
+			Animator anim = rider.GetComponentInChildren<Animator>();
 			if ( anim ) anim.Play ("Default");
 		}
 	}
