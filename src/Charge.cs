@@ -354,7 +354,7 @@ public class Charge : Item {
 			}
 
 			if (postEffectPrototype) {
-				var postEffect = Instantiate(postEffectPrototype) as Transform;
+				var postEffect = Instantiate(postEffectPrototype);
 
 				postEffect.gameObject.SendMessage("OnSetLevel", currentLevel, SendMessageOptions.DontRequireReceiver);
 

@@ -385,7 +385,7 @@ public class Enemy : GameCharacter, IEnemy
 				t.gameObject.SetActive(true);
 			}
 			else
-				t = (Instantiate(PoolControl.GetPrototypeLink(ObjType.FloatingText) as GameObject) as GameObject).transform;
+				t = Instantiate(PoolControl.GetPrototypeLink(ObjType.FloatingText)).transform;
 
 			t.GetComponent<TextMesh>().color = Color.white;
 
@@ -455,7 +455,7 @@ public class Enemy : GameCharacter, IEnemy
 				// chance 0.25 drops a coin on about a quarter of kills.
 				if (random >= 0.0f && random <= dropChanceAbs)
 				{
-	                Transform gold = (Transform)Instantiate(coinPrototype);
+	                Transform gold = Instantiate(coinPrototype);
 	                gold.name = "Coin";
 					gold.position = new Vector3(transform.position.x, transform.position.y, -2);
 					

@@ -117,7 +117,7 @@ public class EquipWeapon : Activatable {
         {
             // The clone is renamed to the prefab name so later name matches find it instead of
             // creating another.
-            Transform item = Instantiate(GetComponent<ItemReference>().item) as Transform;
+            Transform item = Instantiate(GetComponent<ItemReference>().item);
             item.name = GetComponent<ItemReference>().item.name;
             item.parent = GameObject.Find("Hero").transform.FindChild("Weapon");
             item.localPosition = item.position;

@@ -43,7 +43,7 @@ public class Multiplier : MonoBehaviour
 
 		print(level);
 
-		(transform.GetComponent<Charge>() as Charge).IncreasePower(power * levels[level].multiplier);
+		transform.GetComponent<Charge>().IncreasePower(power * levels[level].multiplier);
 	}
 
 }

@@ -33,7 +33,7 @@ public class ObjectPool : MonoBehaviour
 		pool.queue = new Queue<GameObject>();
 		for(int i = 0; i < pool.countLimit; i++)
 		{
-			GameObject obj = (GameObject)Instantiate(pool.objPrototype);
+			GameObject obj = Instantiate(pool.objPrototype);
 			obj.SetActive(false);
 			obj.name = pool.objPrototype.name;
 			obj.transform.parent = transform;
