@@ -379,7 +379,7 @@ public class PotionThrowEvent : MonoBehaviour
 		// A shotsCount of zero gives NaN or infinity here, and NaN never beats an old score.
 		float newScore
 			= (float)global.succsessShotsCount
-				/ (float)global.shotsCount
+				/ global.shotsCount
 				* 100;
 		
 		float oldScore

@@ -56,7 +56,7 @@ public class ThrowingObjs : SocketWeapon {
             
             Vector3 scrPos = Camera.main.WorldToScreenPoint(lookPosition);
 
-            float dist = Vector2.Distance((Vector2)Camera.main.WorldToScreenPoint(transform.position), (Vector2)scrPos);
+            float dist = Vector2.Distance(Camera.main.WorldToScreenPoint(transform.position), scrPos);
 
             // The fan widens with screen distance from the weapon: at dist 300 px and pixelRadius
             // 1, the ends are 101 px below and above the aim.
@@ -71,7 +71,7 @@ public class ThrowingObjs : SocketWeapon {
                 // With chargesCount 3, dist_rate runs 0, 0.5, 1 (bottom, middle, top); a single
                 // charge lands at the top end.
                 if (chargesCount == 1) dist_rate = 1f;
-                else dist_rate = (float)i / (float)(chargesCount - 1);
+                else dist_rate = (float)i / (chargesCount - 1);
 
                 // With no saved charges every shell goes to the middle (0.5), so only the centred
                 // throw happens before returning.

@@ -102,7 +102,7 @@ public class ToBeContinued : MonoBehaviour
 
         // Accuracy in percent, e.g. 3 hits of 4 shots gives 75. With shotsCount 0 the float
         // division yields NaN or infinity instead of throwing.
-        var score = (float)this.global.succsessShotsCount / (float)this.global.shotsCount * 100;
+        var score = (float)this.global.succsessShotsCount / this.global.shotsCount * 100;
         var oldScore = 0f;
         if(PlayerPrefs.HasKey(Application.loadedLevelName + ".score"))
         {
