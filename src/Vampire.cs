@@ -197,9 +197,9 @@ public class Vampire : Enemy {
             // below hpToEscape.
             if (hpAfterTransmute - hp >= hpToTransmute || hp <= hpToEscape) {
                 transmuteAnimationProcess = true;
-                Vector2 screenPos = (Vector2)Camera.main.WorldToScreenPoint(transform.position);
+                Vector2 screenPos = Camera.main.WorldToScreenPoint(transform.position);
                 // Screen pixels become percentages, e.g. x 480 on a 960-wide screen gives 50.
-                screenPos = new Vector2(screenPos.x / (float)Screen.width * 100, screenPos.y / (float)Screen.height * 100);
+                screenPos = new Vector2(screenPos.x / Screen.width * 100, screenPos.y / Screen.height * 100);
                 RelativePositioning r = gameObject.AddComponent<RelativePositioning>();
                 r.x = screenPos.x;
                 // Percentage y is flipped so 0 is the top, which matches the rise target of 30
@@ -291,7 +291,7 @@ public class Vampire : Enemy {
     /// </summary>
     void ReleaseBats() {
         for (int i = 0; i < batsCount; i++) {
-            Transform obj = Instantiate(batPrototype) as Transform;
+            Transform obj = Instantiate(batPrototype);
             obj.position = transform.position;
             obj.parent = batsContainer;
 
@@ -329,7 +329,7 @@ public class Vampire : Enemy {
     }
 
     Component InitCompontent(Component prototype) {
-        Component c = Instantiate(prototype) as Component;
+        Component c = Instantiate(prototype);
         c.transform.position = transform.position;
         c.transform.parent = transform;
         return c;

@@ -71,7 +71,7 @@ public class WaveSpawner {
         RefreshList();
         List<Transform> spawnedObjects = new List<Transform>();
         
-        Vector2 startScreenPosition = (Vector2)Camera.main.WorldToScreenPoint(startPos);
+        Vector2 startScreenPosition = Camera.main.WorldToScreenPoint(startPos);
 
         if (lines == null) {
             lines = new List<List<Transform>>();
@@ -106,7 +106,7 @@ public class WaveSpawner {
                
 
                 // if a creature in current line is still near start position, skip this line
-                Vector2 lastCreatureScreenPos = (Vector2)Camera.main.WorldToScreenPoint(lines[i][j].position);
+                Vector2 lastCreatureScreenPos = Camera.main.WorldToScreenPoint(lines[i][j].position);
                 float distance = Vector2.Distance(lastCreatureScreenPos, startScreenPosition);
                 
                 if (distance < minCellsToSpawn * cellSize) {
@@ -129,7 +129,7 @@ public class WaveSpawner {
 
                 // spawn character of current prototypeIndex
                 Transform spawnedObject;
-                spawnedObject = GameObject.Instantiate(prototypes[currentPrototypeIndex]) as Transform;
+                spawnedObject = GameObject.Instantiate(prototypes[currentPrototypeIndex]);
                 // Lines are stacked by scaling the start y, e.g. startPos.y 2 with lineOffset 1
                 // puts line 2 at y 6.
                 spawnedObject.position = new Vector3(startPos.x, startPos.y * (1 + i * lineOffset), startPos.z); 
