@@ -1,5 +1,5 @@
 /// <summary>
-/// The first commit's AllGoldDisplay under the name NavigationWindow removes at the level's end.
+/// AllGoldDisplay under the name that NavigationWindow removes at the level's end.
 /// </summary>
 public class GoldDisplay : AllGoldDisplay {
 }
