@@ -280,14 +280,11 @@ public class PotionThrowEvent : MonoBehaviour
 			global.goldReward = 0;
 		}
 		
-		float oldGold;
-		float newGold;
-		
 		// Define score
 		bool highscoreTrigger
 			= false;
 		
-		float oldGoldEarned
+		float goldEarned
 			= global.goldEarned;
 		
 		// Define stars
@@ -332,7 +329,7 @@ public class PotionThrowEvent : MonoBehaviour
 				== 1) {
 				PlayerPrefs.SetString("Section[1].progress", global.nextLevel);
 			}
-			oldGoldEarned
+			goldEarned
 				+= global.goldReward;
 			
 			PlayerPrefs
@@ -356,20 +353,14 @@ public class PotionThrowEvent : MonoBehaviour
 		float oldBalance
 			= PlayerPrefs.GetFloat("gold");
 		
-		oldGold
-			= oldBalance;
-		
-		newGold
-			= oldGoldEarned;
-		
 		PlayerPrefs
 			.SetFloat("gold", oldBalance
-				+ newGold
+				+ goldEarned
 				+ global.bonusGold);
 		
 		WalletReport.WalletDeposit(
 			"LevelEarned",
-			newGold + global.bonusGold,
+			goldEarned + global.bonusGold,
 			string.Empty,
 			string.Empty
 			);
