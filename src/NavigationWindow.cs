@@ -14,22 +14,22 @@ public class NavigationWindow : MonoBehaviour, IToggle {
 
     public void Start()
     {
-        string current_level;
+        string sectionName;
         // A scene named like "Section2Level5" gives "Section2"; names without that split fall back
         // to "Section1".
         var splitted_name = Application.loadedLevelName.Split(new string[] { "Level" }, System.StringSplitOptions.RemoveEmptyEntries);
 
         if (splitted_name.Length < 2)
-            current_level = "Section1";
+            sectionName = "Section1";
         else
-            current_level = splitted_name[0];
+            sectionName = splitted_name[0];
 
         if (autoChangeButtonsTarget  && transform.FindChild("ds").FindChild("MapButton").FindChild("Sprite").GetComponent<FinalLevelCheck>()==null)
         {
-            transform.FindChild("ds").FindChild("MapButton").FindChild("Sprite").GetComponent<LoadLevel>().levelName = current_level;
+            transform.FindChild("ds").FindChild("MapButton").FindChild("Sprite").GetComponent<LoadLevel>().levelName = sectionName;
         }
         
-        PlayerPrefs.SetString(current_level + ".lastLevelPlayed", Application.loadedLevelName);
+        PlayerPrefs.SetString(sectionName + ".lastLevelPlayed", Application.loadedLevelName);
         
         if (GameObject.Find("global") != null)
         {
