@@ -60,8 +60,8 @@ public class ThrowingObjs : SocketWeapon {
 
             // The fan widens with screen distance from the weapon: at dist 300 px and pixelRadius
             // 1, the ends are 101 px below and above the aim.
-            Vector3 rightVariant = new Vector3(scrPos.x, scrPos.y - (pixelRadius + dist / 3));
-            Vector3 leftVariant = new Vector3(scrPos.x, scrPos.y + (pixelRadius + dist / 3));
+            Vector3 bottomVariant = new Vector3(scrPos.x, scrPos.y - (pixelRadius + dist / 3));
+            Vector3 topVariant = new Vector3(scrPos.x, scrPos.y + (pixelRadius + dist / 3));
 
             for (int i = 0; i < chargesCount; i++)
             {
@@ -77,7 +77,7 @@ public class ThrowingObjs : SocketWeapon {
                 // throw happens before returning.
                 if (charges == 0) dist_rate = 0.5f;
 
-                float drop_y = Mathf.Lerp(rightVariant.y, leftVariant.y, dist_rate);
+                float drop_y = Mathf.Lerp(bottomVariant.y, topVariant.y, dist_rate);
                 
                 scrPos.y = drop_y;
 
