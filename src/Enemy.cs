@@ -827,10 +827,10 @@ public class Enemy : GameCharacter, IEnemy
 			bow.chargePrototype = chargePrototype;
 			bow.chargePower = 1;
 			bow.attackSpeed = chargeSpeed;
-			WeaponLevel l1 = new WeaponLevel();
-			l1.minDamage = _damage;
-			l1.maxDamage = _damage;
-			bow.levels = new WeaponLevel[] { l1 };
+			WeaponLevel level = new WeaponLevel();
+			level.minDamage = _damage;
+			level.maxDamage = _damage;
+			bow.levels = new WeaponLevel[] { level };
 
 			gun.transform.position = transform.FindChild("Weapon").position;
 
