@@ -87,12 +87,12 @@ public class ExplosionPhysicsForce : MonoBehaviour
             foreach (var h in hits)
             {
                 Vector3 c = Camera.main.WorldToScreenPoint(h.position);
-                var w = Vector3.Distance(p, c);
+                var distance = Vector3.Distance(p, c);
 
-                if(w < lDist)
+                if(distance < lDist)
                 {
                     target = h;
-                    lDist = w;
+                    lDist = distance;
                 }
             }
 
@@ -139,18 +139,18 @@ public class ExplosionPhysicsForce : MonoBehaviour
 
 						// An effect with the same name already on the enemy is refreshed instead
 						// of stacked, and the fresh copy is discarded.
-						bool F = false;
+						bool exists = false;
 						foreach(Transform t in e.transform)
 						{
 							if(t.name == nEffect.name)
 							{
-								F = true;
+								exists = true;
 								t.SendMessage("OnRefresh", SendMessageOptions.DontRequireReceiver);
 								break;
 							}
 						}
 						
-						if(!F)
+						if(!exists)
 						{
 							nEffect.parent = e.transform;
                             // Offsets the copy's position by the enemy's position, then moves it

@@ -74,7 +74,7 @@ public class Rot : MonoBehaviour
 
 		if(fading)
 		{
-			bool flag = false;
+			bool anyVisible = false;
 			foreach(var item in sprites)
 			{
 				Color color = item.color;
@@ -84,10 +84,10 @@ public class Rot : MonoBehaviour
 				item.color = color;
 				if(color.a > 0)
 				{
-					flag = true;
+					anyVisible = true;
 				}
 			}
-			if(!flag)
+			if(!anyVisible)
 			{
 				fading = false;	
 			}
