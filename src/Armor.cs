@@ -108,7 +108,7 @@ public class Armor : MonoBehaviour
     void SaveState()
     {       
         // Divides by maxHp, so a level whose hp is 0 yields a non-finite state.
-        float state = (float)hp / maxHp;
+        float state = hp / maxHp;
         PlayerPrefs.SetFloat(keyPath + ".state", state);
         savedState = true;
     }
@@ -178,6 +178,6 @@ public class Armor : MonoBehaviour
 
     public float GetState()
     {
-        return (float)hp / maxHp;
+        return hp / maxHp;
     }
 }

@@ -98,7 +98,7 @@ public class PoisonousCloud : MonoBehaviour {
 	SpriteSizing ss= GetComponent<SpriteSizing>();
 	// The visual width is cellRadius times the cell size.
 	ss.width=levels[currentLevel].cellRadius*global.cellSize;
-	  boxCollider =gameObject.AddComponent<BoxCollider2D>() as BoxCollider2D;
+	  boxCollider =gameObject.AddComponent<BoxCollider2D>();
 	 boxCollider.isTrigger=true;
 	 boxCollider.size = new Vector2(3,3);
 	 time = levels[currentLevel].time;
