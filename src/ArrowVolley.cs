@@ -65,7 +65,6 @@ public class ArrowVolley : MonoBehaviour
 			// Unlike the check above, this assumes at least one level exists.
 			rowsCount = levels [currentLevel].volleyRows;
 
-			var rb2d = GetComponent<Rigidbody2D>();
 			if (GetComponent<Rigidbody2D>())
 			{
 				GetComponent<Rigidbody2D>().gravityScale = 0;

@@ -242,7 +242,6 @@ public class Spikes : MonoBehaviour
     /// </summary>
     private void ReduceHP(float value)
     {
-        float startHPpercent = hp / _startHP;
         hp -= value;
         if (hitSound != null)
         {
