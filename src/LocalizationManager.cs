@@ -15,8 +15,6 @@ public class LocalizationManager : MonoBehaviour
 	private XmlDocument root;
 	private bool started = false;
 
-	private static Dictionary<string, int> ko;
-
 	public void Start()
 	{
 		currentLanguage = LangType.ru;
@@ -41,7 +39,7 @@ public class LocalizationManager : MonoBehaviour
 		root.XmlResolver = null;
 		root.LoadXml(Resources.Load<TextAsset>("Localization/Localization").text);
 		
-		string bundle = root.SelectSingleNode("Settings/"+"meta/language").InnerText;
+		string bundle = root.SelectSingleNode("Settings/meta/language").InnerText;
 		// isLoaded is true only for a "Multilingual" bundle. Otherwise every Text call reloads the
 		// document.
 		if(bundle != "Multilingual")
@@ -61,7 +59,7 @@ public class LocalizationManager : MonoBehaviour
 		
 	}
 	
-	public string Text(string levelName, string id)
+	public string Text(string group, string id)
 	{
 		try
 		{
@@ -71,7 +69,7 @@ public class LocalizationManager : MonoBehaviour
 			}
 			// An apostrophe in the group or id makes the XPath invalid. The exception is caught
 			// below and null is returned.
-			string xpathString = "Settings/group[@id='"+levelName+"']/string[@id='"+id+"']/text[@lang='"+currentLanguage.ToString()+"']";
+			string xpathString = "Settings/group[@id='"+group+"']/string[@id='"+id+"']/text[@lang='"+currentLanguage.ToString()+"']";
 			XmlNode node = root.SelectSingleNode(xpathString);
 			if (node != null)
 			{
