@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class ItemDisplay : MonoBehaviour
 {
-    private TextMesh name;
+    private TextMesh nameLabel;
 	private TextMesh nameBonus;
     private TextMesh countLabel;
 	private TextMesh otherItemInfo;
@@ -44,7 +44,7 @@ public class ItemDisplay : MonoBehaviour
 			localManager = GameObject.Find("Localization").GetComponent<LocalizationManager>();
 		}
 		
-        name = transform.FindChild("Name").GetComponent<TextMesh>();
+        nameLabel = transform.FindChild("Name").GetComponent<TextMesh>();
 		nameBonus = transform.FindChild("NameBonus").GetComponent<TextMesh>();
         image = transform.FindChild("Image").GetComponent<SpriteRenderer>();
 		info = transform.FindChild("Info");
@@ -61,9 +61,9 @@ public class ItemDisplay : MonoBehaviour
 		otherItemInfo = transform.FindChild("OtherItemInfo").GetComponent<TextMesh>();
 		// The wrap width comes from the Name object's WordWrapper when it has one. Otherwise the
 		// default of 10 is kept.
-		if (name.GetComponent<WordWrapper>())
+		if (nameLabel.GetComponent<WordWrapper>())
 		{
-			lineWidth = name.GetComponent<WordWrapper>().lineWidth;
+			lineWidth = nameLabel.GetComponent<WordWrapper>().lineWidth;
 		}
 		itemPackList = transform.FindChild("ItemPackList");
 		// The pack list starts hidden and is shown only while the scroll is open (see
@@ -190,7 +190,7 @@ public class ItemDisplay : MonoBehaviour
 	{
 		if (localManager)
 		{
-			name.text = WordWrapper.FormatText(localManager.Text("Items", item.name), lineWidth);
+			nameLabel.text = WordWrapper.FormatText(localManager.Text("Items", item.name), lineWidth);
 			
 			// Only "Other" items can show a bonus line. An item with no "<name>Bonus" entry gets
 			// its bonus label hidden.
@@ -210,7 +210,7 @@ public class ItemDisplay : MonoBehaviour
 			
 		}
 		else
-			name.text = item.name;
+			nameLabel.text = item.name;
 	}
 	
 	/// <summary>
@@ -591,14 +591,14 @@ public class ItemDisplay : MonoBehaviour
 	{
 		// Each child of itemPackList is a row of 6 slots. Entries beyond the last row are not
 		// shown.
-		int list = 0;
-		Transform itemList = itemPackList.GetChild(list);
+		int row = 0;
+		Transform rowObj = itemPackList.GetChild(row);
 		
 		int i = 0;
 		int j = 0;
 		while (i < itemPack.pack.Length)
 		{
-			Transform packItem = itemList.GetChild(j);
+			Transform packItem = rowObj.GetChild(j);
 			
 			packItem.gameObject.SetActive(true);
 			
@@ -607,18 +607,18 @@ public class ItemDisplay : MonoBehaviour
 			
 			// After every 6th entry (i = 5, 11, ...) the next row is used. j is set to -1 so the
 			// increment below brings it to 0.
-			if ((i + 1f) % 6 == 0)
+			if ((i + 1) % 6 == 0)
 			{
 				j = -1;
-				list ++;
+				row ++;
 				
-				if (itemPackList.childCount > list)
+				if (itemPackList.childCount > row)
 				{
-					itemList = itemPackList.GetChild(list);
+					rowObj = itemPackList.GetChild(row);
 				}
 				else
 				{
-					itemList = null;
+					rowObj = null;
 					break;
 				}
 			}
@@ -633,11 +633,11 @@ public class ItemDisplay : MonoBehaviour
 	/// </summary>
 	void ClearItemPackInfo()
 	{
-		foreach (Transform list in itemPackList)
+		foreach (Transform row in itemPackList)
 		{
-			foreach (Transform item in list)
+			foreach (Transform slot in row)
 			{
-				item.gameObject.SetActive(false);
+				slot.gameObject.SetActive(false);
 			}
 		}
 	}
