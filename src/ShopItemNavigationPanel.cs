@@ -148,18 +148,18 @@ public class ShopItemNavigationPanel : MonoBehaviour
 			if (selectedSocket)
 			{
 				selectedSocket.GetComponent<SpriteSizing>().width = 5;
-				var sSRenderer = selectedSocket.GetComponent<SpriteRenderer>();
-				Color sSRColor = sSRenderer.color;
-				sSRColor.a = 0.65f;
-				sSRenderer.color = sSRColor;
+				var selectedRenderer = selectedSocket.GetComponent<SpriteRenderer>();
+				Color selectedColor = selectedRenderer.color;
+				selectedColor.a = 0.65f;
+				selectedRenderer.color = selectedColor;
 
 			}
 
 			socket.GetComponent<SpriteSizing>().width = 6.5f;
-			var sRenderer = socket.GetComponent<SpriteRenderer>();
-			Color sRColor = sRenderer.color;
-			sRColor.a = 1f;
-			sRenderer.color = sRColor;
+			var socketRenderer = socket.GetComponent<SpriteRenderer>();
+			Color socketColor = socketRenderer.color;
+			socketColor.a = 1f;
+			socketRenderer.color = socketColor;
 
 			selectedSocket = socket;
 		}
@@ -306,11 +306,11 @@ public class ShopItemNavigationPanel : MonoBehaviour
 	/// </summary>
 	void FillSockets(int direction, int startIndex, int n)
 	{
-		int dir = 1;
+		int distance = 1;
 		int newIndex = startIndex + direction;
-		while (dir <= n)
+		while (distance <= n)
 		{
-			var currSocket = GetSocketByIndex(dir * direction);
+			var currSocket = GetSocketByIndex(distance * direction);
 
 			if (newIndex >= items.Length)
 			{
@@ -322,7 +322,7 @@ public class ShopItemNavigationPanel : MonoBehaviour
 			}
 			FillSocket(currSocket, newIndex);
 
-			dir++;
+			distance++;
 			newIndex += direction;
 		}
 	}
