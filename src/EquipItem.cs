@@ -16,7 +16,7 @@ public class EquipItem : Activatable
     private string inventoryKey;
     private string folderPath;
     private string itemPath;
-    private float _updateTimer;
+    private float updateTimer;
 
     bool equipped;
 
@@ -28,7 +28,7 @@ public class EquipItem : Activatable
         itemPath = folderPath + item.transform.name;
 
         UpdateLabel();
-        _updateTimer = updateInterval;
+        updateTimer = updateInterval;
 
         // Items that map to no inventory hide their button when disabledWhenUnused is set.
         if (inventoryKey == "Unused" && disabledWhenUnused)
@@ -296,17 +296,17 @@ public class EquipItem : Activatable
     /// </summary>
     void Update()
     {
-        if (_updateTimer > 0)
+        if (updateTimer > 0)
         {
-            _updateTimer -= Time.deltaTime;
+            updateTimer -= Time.deltaTime;
         }
         else
         {
-            _updateTimer = updateInterval;
-            var _eq = isEquipped(itemPath);
-            if (equipped != _eq)
+            updateTimer = updateInterval;
+            var nowEquipped = isEquipped(itemPath);
+            if (equipped != nowEquipped)
             {
-                equipped = _eq;
+                equipped = nowEquipped;
                 UpdateLabel();
             }
         }
