@@ -188,15 +188,15 @@ public class InGameUnlock : Activatable
 
                         contentArray[i] = prefabName;
 
-                        string chargesListString = string.Empty;
+                        string equippedList = string.Empty;
 
 
                         foreach (string item in contentArray)
                         {
-                            chargesListString = chargesListString + item + "|";
+                            equippedList = equippedList + item + "|";
                         }
 
-                        PlayerPrefs.SetString(key, chargesListString);
+                        PlayerPrefs.SetString(key, equippedList);
 
                         isEquip = true;
 
@@ -210,14 +210,14 @@ public class InGameUnlock : Activatable
                 // With no empty slot the first slot is overwritten.
                 contentArray[0] = prefabName;
 
-                string chargesListString = string.Empty;
+                string equippedList = string.Empty;
 
                 foreach (string item in contentArray)
                 {
-                    chargesListString = chargesListString + item + "|";
+                    equippedList = equippedList + item + "|";
                 }
 
-                PlayerPrefs.SetString(key, chargesListString);
+                PlayerPrefs.SetString(key, equippedList);
 
                 isEquip = true;
             }
