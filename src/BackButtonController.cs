@@ -34,12 +34,11 @@ public class BackButtonController : MonoBehaviour
     /// <summary>
     /// Only peeks; entries leave the stack when their object is disabled through RemoveFromStack.
     /// </summary>
-    GameObject Pop()
+    GameObject Peek()
     {
         if(backBtnStack.Count > 0)
         {
-            var top = backBtnStack.Peek();
-            return top;
+            return backBtnStack.Peek();
         }
         return null;
     }
@@ -56,7 +55,7 @@ public class BackButtonController : MonoBehaviour
         if (Input.GetKeyUp(KeyCode.Escape) && Time.unscaledTime > nextBackButtonTime)
         {
             nextBackButtonTime = Time.unscaledTime + backButtonPressRate;
-            GameObject obj = Pop();
+            GameObject obj = Peek();
 
             if (obj != null)
             {
