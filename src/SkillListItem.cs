@@ -123,7 +123,7 @@ public class SkillListItem : ListItem
 
         // Example: level 1 of 4 gives 0.25, so the bar receives 0.75. With no levels above 0 the
         // bar gets 1.
-        float percent = maxLevel > 0 ? (float)level / (float)maxLevel : 0;
+        float percent = maxLevel > 0 ? (float)level / maxLevel : 0;
         transform.FindChild("ProgressBar").GetComponent<PartTransparency>().percent = 1 - percent;
     }
 
