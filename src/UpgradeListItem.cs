@@ -93,11 +93,11 @@ public class UpgradeListItem : ListItem
             }
             else
             {
-                var bu = transform.FindChild("UpgradeButton").GetComponent<UpgradeItem>();
-                bu.itemName = item.transform.name;
-                bu.nextLevel = currentLevel + 1;
-                bu.cost = nextLevelCost;
-                bu.transform.FindChild("CostLabel").GetComponent<TextMesh>().text = nextLevelCost.ToString();
+                var upgradeButton = transform.FindChild("UpgradeButton").GetComponent<UpgradeItem>();
+                upgradeButton.itemName = item.transform.name;
+                upgradeButton.nextLevel = currentLevel + 1;
+                upgradeButton.cost = nextLevelCost;
+                upgradeButton.transform.FindChild("CostLabel").GetComponent<TextMesh>().text = nextLevelCost.ToString();
             }
         }
     }
