@@ -32,9 +32,9 @@ public class SlotDropZone : MonoBehaviour, IDropZone
         string itemName = "Prefabs/" + prefabFolder + "/" + obj.name;
         // If the item is already in any slot of this list, the drop is ignored, so an item is
         // equipped at most once per list.
-        foreach (string _itemName in slots)
+        foreach (string slot in slots)
         {
-            if (_itemName == itemName)
+            if (slot == itemName)
             {
                 return;
             }
