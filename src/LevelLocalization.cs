@@ -32,9 +32,7 @@ public class LevelLocalization : MonoBehaviour
 
 			TextMesh level = GetComponent<TextMesh>();
 			// Looks the text up in the "Levels" group by the scene name.
-			string txt2 = man.Text("Levels", Application.loadedLevelName);
-
-			level.text = txt2;
+			level.text = man.Text("Levels", Application.loadedLevelName);
 
 		}
 	}
