@@ -51,20 +51,20 @@ public class PrintLocalText : MonoBehaviour {
 
 		var words = texts.Split(new char[]{' '}, System.StringSplitOptions.RemoveEmptyEntries);
 		var result = new List<string>();
-		var str = 0;
+		var line = 0;
 		result.Add(string.Empty);
 		for(int i = 0; i < words.Length; ++i)
 		{
 			// Each word adds two spaces, so a line can pass symbolsLimit by about that much. A
 			// word longer than the limit still gets its own line.
-			if(result[str].Length + words[i].Length < symbolsLimit)
+			if(result[line].Length + words[i].Length < symbolsLimit)
 			{
 				//add word
-				result[str] += " " + words[i] + " ";
+				result[line] += " " + words[i] + " ";
 			}
 			else
 			{
-				str++;
+				line++;
 				result.Add(" " + words[i]);
 			}
 		}
@@ -72,22 +72,22 @@ public class PrintLocalText : MonoBehaviour {
 		var count = result.Count;
 		for(int i = 0; i < count; ++i)
 		{
-			var word = GameObject.Instantiate(textPrototype) as Transform;
-			var rel = word.GetComponent<RelativePositioning>();
+			var lineObj = GameObject.Instantiate(textPrototype) as Transform;
+			var rel = lineObj.GetComponent<RelativePositioning>();
 			if(rel)
 			{
 				// Each line is pushed 5.5 RelativePositioning units further than the one before.
 				rel.y += i * 5.5f;
 				rel.Start();
-				word.parent = this.transform;
+				lineObj.parent = this.transform;
 			}
 			else
 			{
-				word.parent = transform;
-				word.transform.localPosition = new Vector3(startPosX, startPosY - offsetY * i, 0);
+				lineObj.parent = transform;
+				lineObj.transform.localPosition = new Vector3(startPosX, startPosY - offsetY * i, 0);
 			}
-			word.name = "Line" + i.ToString();
-			word.GetComponent<TextMesh>().text = result[i];
+			lineObj.name = "Line" + i.ToString();
+			lineObj.GetComponent<TextMesh>().text = result[i];
 		}
 
 		prevLang = localManager.currentLanguage;
