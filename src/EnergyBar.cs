@@ -7,7 +7,7 @@ public class EnergyBar : MonoBehaviour {
 	private PartTransparency bar;
 
 	private float delay = 1;
-	private float _delay = 1;
+	private float delayLeft = 1;
 	
 	void Start() {
 		bar = transform.GetComponentInChildren<PartTransparency>();
@@ -22,9 +22,9 @@ public class EnergyBar : MonoBehaviour {
 	}
 	
 	void Update () {
-		_delay -= Time.deltaTime;
-		if ( _delay <= 0 && bar ) {
-			_delay = delay;
+		delayLeft -= Time.deltaTime;
+		if ( delayLeft <= 0 && bar ) {
+			delayLeft = delay;
 			CheckEnergy();
 		}
 	}
