@@ -5,9 +5,9 @@ public class EnemyListItem : ListItem {
 	public override void LoadItem(Transform item) {
 		if ( item ) {
 			int killed = 0;
-			Transform name = transform.FindChild("Name");
-			if ( name ) {
-				name.GetComponent<TextMesh>().text = item.GetComponent<Enemy>().name;
+			Transform nameLabel = transform.FindChild("Name");
+			if ( nameLabel ) {
+				nameLabel.GetComponent<TextMesh>().text = item.GetComponent<Enemy>().name;
 				if ( PlayerPrefs.HasKey(item.name+".killed") ) {
 					killed = PlayerPrefs.GetInt(item.name+".killed");
 				}
