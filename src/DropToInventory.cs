@@ -27,14 +27,14 @@ public class DropToInventory : MonoBehaviour, IDropZone {
 			if ( sectionIndex != -1 ) { // if item correct type
 				if ( PlayerPrefs.HasKey(inventorySections[sectionIndex]) ) {
 					string itemsStr = PlayerPrefs.GetString(inventorySections[sectionIndex]);
-					string[] itemsIndex = itemsStr.Split(new char[]{'|'}, System.StringSplitOptions.RemoveEmptyEntries);
+					string[] itemPaths = itemsStr.Split(new char[]{'|'}, System.StringSplitOptions.RemoveEmptyEntries);
 					print(sectionIndex);
-					if ( itemsIndex.Length == sectionLimits[sectionIndex] ) { //full
+					if ( itemPaths.Length == sectionLimits[sectionIndex] ) { //full
 						print("full inventory");
 						return;
 					} else { // add
 						// An item is a duplicate only when its whole path is already an entry.
-						if ( System.Array.IndexOf(itemsIndex, sectionPaths[sectionIndex]+"/"+obj.name) < 0 ) {
+						if ( System.Array.IndexOf(itemPaths, sectionPaths[sectionIndex]+"/"+obj.name) < 0 ) {
 							itemsStr += sectionPaths[sectionIndex]+"/"+obj.name+"|";
 							PlayerPrefs.SetString(inventorySections[sectionIndex], itemsStr);
 						}
