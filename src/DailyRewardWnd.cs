@@ -73,8 +73,8 @@ public class DailyRewardWnd : MonoBehaviour {
 		List<RewardList> rewardLists = new List<RewardList>(dailyReward.GetDayRewardLists().rewardLists);
 		// Stops at whichever runs out first, the chests or the rewards, so surplus chests get no
 		// button.
-		for (int count = 0; count < chests.childCount && rewardLists.Count > 0; count ++) {
-			Transform chest = chests.GetChild(count);
+		for (int chestIndex = 0; chestIndex < chests.childCount && rewardLists.Count > 0; chestIndex ++) {
+			Transform chest = chests.GetChild(chestIndex);
 			// Each pick is removed, so no reward list goes to two chests.
 			int i = Random.Range(0, rewardLists.Count);
 			GetRewardButton button = chest.gameObject.AddComponent<GetRewardButton>();
