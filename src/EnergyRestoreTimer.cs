@@ -11,7 +11,7 @@ public class EnergyRestoreTimer : MonoBehaviour {
 	private double minutes;
 	private double seconds;
 	
-	private double second = 1;
+	private double secondTimer = 1;
 	
 	void Start() {
 		textMesh = GetComponent<TextMesh>();
@@ -20,15 +20,15 @@ public class EnergyRestoreTimer : MonoBehaviour {
 	
 	void FixedUpdate() {
 		// Counts down by one each second of game time; it is set only once in Start, not resynced.
-		if ( second <= 0 ) {
+		if ( secondTimer <= 0 ) {
 			seconds -= 1;
 			if ( seconds < 0 ) {
 				seconds = 60;
 				minutes -= 1;
 			}
 			UpdateText();
-			second = 1;
-		} else second -= Time.deltaTime;
+			secondTimer = 1;
+		} else secondTimer -= Time.deltaTime;
 	}
 	
 	private void UpdateTime() {
