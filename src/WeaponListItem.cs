@@ -44,8 +44,7 @@ public class WeaponListItem : ListItem
 					transform.FindChild("Info").FindChild("Label" + (i + 1)).GetComponent<TextMesh>().text = item.info[i];
 				}
 				
-				RelativePositioning[] positionings;
-				positionings = transform.FindChild("Locked").GetComponentsInChildren<RelativePositioning>();
+				RelativePositioning[] positionings = transform.FindChild("Locked").GetComponentsInChildren<RelativePositioning>();
 				// Positioning is run here, before either group is hidden, so inactive children
 				// still get laid out.
 				foreach (RelativePositioning rp in positionings)
