@@ -15,8 +15,7 @@ public class Unlock : Activatable
         if (item)
         {
             var gold = PlayerPrefs.GetFloat("gold");
-            float cost = 0;
-            cost = item.unlockCost;
+            float cost = item.unlockCost;
             // An item with no ".locked" key counts as locked, so it can be bought.
             int locked = 1;
             if (PlayerPrefs.HasKey(item.transform.name + ".locked"))
