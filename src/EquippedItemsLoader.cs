@@ -78,8 +78,8 @@ public class EquippedItemsLoader : MonoBehaviour
             {
                 foreach (var rend in GetComponentsInChildren<SpriteRenderer>())
                     rend.color = Color.white;
-                foreach (var rend in GetComponentsInChildren<TextMesh>())
-                    rend.color = Color.white;
+                foreach (var label in GetComponentsInChildren<TextMesh>())
+                    label.color = Color.white;
             }
         }
     }
