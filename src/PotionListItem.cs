@@ -72,9 +72,9 @@ public class PotionListItem : ListItem
 				// Any text the manager returns null for keeps its English key as the label.
 				for(int i = 0; i < unlocksAt.Length; ++i)
 				{
-					var trans = localManager.Text("GameMenu", unlocksAt[i]);
-					if(trans != null)
-						unlocksAt[i] = trans;
+					var text = localManager.Text("GameMenu", unlocksAt[i]);
+					if(text != null)
+						unlocksAt[i] = text;
 				}
 			}
 
