@@ -42,7 +42,7 @@ public class DailyReward : MonoBehaviour {
     public int CheckReward()
     {        
         // Ticks divided by 600000000 give whole minutes, as one minute is 600000000 ticks.
-        double currentTime = DateTime.Now.Ticks / 600000000;
+        double currentTime = DateTime.Now.Ticks / TimeSpan.TicksPerMinute;
 
         double elapsedTime;
         if (PlayerPrefs.HasKey("DailyReward.time"))
@@ -87,7 +87,7 @@ public class DailyReward : MonoBehaviour {
     public void UpdateTime()
     {
         // Stored as a string because PlayerPrefs cannot hold a double.
-        double currentTime = DateTime.Now.Ticks / 600000000;
+        double currentTime = DateTime.Now.Ticks / TimeSpan.TicksPerMinute;
         PlayerPrefs.SetString("DailyReward.time", currentTime.ToString());
     }
 

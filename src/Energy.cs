@@ -32,7 +32,7 @@ public static class Energy {
 	
 	public static void CheckEnergy() {
 		// Ticks divided by 10,000,000 give whole seconds.
-		double currentTime = DateTime.Now.Ticks/10000000;
+		double currentTime = DateTime.Now.Ticks/TimeSpan.TicksPerSecond;
 		if ( PlayerPrefs.HasKey("Energy") ) {
 			value = PlayerPrefs.GetFloat ("Energy");
 			double prevTime = currentTime;
