@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Xml;
 using System.Xml.XPath;
-using System.Collections.Generic;
 
 /// <summary>
 /// Looks up strings from Resources/Localization/Localization by group, string id and current
