@@ -10,10 +10,10 @@ public class PlusEnergy : Activatable {
 	void Start () {
         if (!consumeWindow)
         {
-            GameObject ConsumeWindowContainer = GameObject.Find("ConsumeWindowContainer");
-            if (ConsumeWindowContainer)
+            GameObject container = GameObject.Find("ConsumeWindowContainer");
+            if (container)
             {
-                Transform trans = ConsumeWindowContainer.transform.FindChild("ConsumeWindow");
+                Transform trans = container.transform.FindChild("ConsumeWindow");
                 if (trans)
                 {
                     consumeWindow = trans.gameObject;
