@@ -23,21 +23,21 @@ public class LabeledButton : Button {
 		body = transform.FindChild("Body");
 		// x and y are percentages of the screen with y measured from the top; z is added at a
 		// tenth to the camera distance of 10.
-		Vector3 temp = new Vector3(((float)Screen.width*(x/100)), ((float)Screen.height*((100-y)/100)), 10+z*0.1f);
+		Vector3 temp = new Vector3((Screen.width*(x/100)), (Screen.height*((100-y)/100)), 10+z*0.1f);
         Vector3 point = Camera.main.ScreenToWorldPoint(temp);
-        // Full orthographic view height in world units; "height" below is the view width, height
-        // times the aspect ratio.
-        float width  = (float.Parse((Camera.main.orthographicSize*2d).ToString()));
-        float height = width*Screen.width/Screen.height;
+        // Full orthographic view height in world units; the view width is that height times the
+        // aspect ratio.
+        float viewHeight = (float.Parse((Camera.main.orthographicSize*2d).ToString()));
+        float viewWidth = viewHeight*Screen.width/Screen.height;
 		// bodyWidth and bodyHeight are percentages of the view width and height.
-		body.localScale = new Vector3((height*(bodyWidth/100)), (width*(bodyHeight/100)), 0.1f);
+		body.localScale = new Vector3((viewWidth*(bodyWidth/100)), (viewHeight*(bodyHeight/100)), 0.1f);
 		
 		
 		
 		label = transform.FindChild("Label");
-	    width = (float.Parse((Camera.main.orthographicSize*2d).ToString()));
-	    height = width*Screen.width/Screen.height;
-		label.localScale = new Vector3((height*(labelWidth/100)), (width*(labelHeight/100)), 0.1f);
+	    viewHeight = (float.Parse((Camera.main.orthographicSize*2d).ToString()));
+	    viewWidth = viewHeight*Screen.width/Screen.height;
+		label.localScale = new Vector3((viewWidth*(labelWidth/100)), (viewHeight*(labelHeight/100)), 0.1f);
 		
 		
         transform.position = point;
