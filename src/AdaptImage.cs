@@ -35,10 +35,10 @@ public class AdaptImage : MonoBehaviour {
 				var spriteRenderer = GetComponent<SpriteRenderer>();
                 var spriteBounds = spriteRenderer.bounds;
 
-                var globalScale = (float)Screen.width/Screen.height;
+                var aspectRatio = (float)Screen.width/Screen.height;
                 // Aspect 1.7 and above, for example 1920/1080 = 1.78 or 2160/1080 = 2, is stretched to
                 // fill; narrower ratios keep proportions.
-                if (globalScale >= 1.7f)
+                if (aspectRatio >= 1.7f)
                 {
                     SetFullSize(spriteBounds);
                 }
@@ -122,7 +122,7 @@ public class AdaptImage : MonoBehaviour {
 		private void FitToWidth(Bounds bounds)
 		{
 
-			int num = GameObject.FindGameObjectsWithTag("Billet").Length;
+			int billetCount = GameObject.FindGameObjectsWithTag("Billet").Length;
 
 			float targetheight = float.Parse((Camera.main.orthographicSize * 2.0).ToString());
 			float targetwidth = targetheight * Screen.width / Screen.height;
@@ -149,10 +149,10 @@ public class AdaptImage : MonoBehaviour {
 			// centred at y 5, and the copy at y 95.
 			smallSpriteSizing.height = billetRealHeight * 100;
 			RelativePositioning smallRelativePositioning = smallBilletObject.AddComponent<RelativePositioning>();
-			if (num % 2 != 0)
-				num--;				//in 2D mode, we need even numbers
+			if (billetCount % 2 != 0)
+				billetCount--;				//in 2D mode, we need even numbers
 			// Bars already in the scene move the x position along in 100-percent steps.
-			smallRelativePositioning.x = 50 + 100 * num / 2;
+			smallRelativePositioning.x = 50 + 100 * billetCount / 2;
 			smallRelativePositioning.y = billetRealHeight * 50;
 
 			// The clone is made before Start runs on the original, then each is started on its
