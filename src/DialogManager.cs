@@ -15,7 +15,7 @@ public class DialogManager : MonoBehaviour {
 	private bool paused;
 	private PauseObjects pauseObjs;
 	private bool dialogueOpened;
-	private DialogWindowsController dialogController;
+	private DialogWindowsController windowsController;
 	public float replicaLifeTime;
 	private float _replicaLifeTime;
 	public float firstDialogBlockDelay = 2f;
@@ -30,10 +30,10 @@ public class DialogManager : MonoBehaviour {
 
 	void Start () {
 		pauseObjs = GetComponent<PauseObjects>();
-		back = (transform.FindChild("Back") as Transform).gameObject;
+		back = transform.FindChild("Back").gameObject;
 
-		dialogController = GameObject.Find("DialogueWindow").GetComponent<DialogWindowsController>();
-		dialogController.onAllDialogsShowed += OnAllDialogsShowed;
+		windowsController = GameObject.Find("DialogueWindow").GetComponent<DialogWindowsController>();
+		windowsController.onAllDialogsShowed += OnAllDialogsShowed;
 	}
 
 	void Update () {
@@ -81,7 +81,7 @@ public class DialogManager : MonoBehaviour {
 				text = localization.Text(dialogs[currentDialog].dialogKeyName, currentReplica.ToString());
 			}
 
-			dialogController.SendMessage(
+			windowsController.SendMessage(
 				"OnGetReplicaData", 
 				new ReplicaData(
 					dialogs[currentDialog].members[replica.memberIndex].name,
@@ -99,7 +99,7 @@ public class DialogManager : MonoBehaviour {
 		// Skipping is ignored until firstDialogBlockDelay has passed, so the tap that opened the
 		// dialogue cannot close it straight away.
 		if ((dialogWindowShown) && (!isTouchesBlocked)) {
-			dialogController.SkipCurrent();
+			windowsController.SkipCurrent();
 		}
 	}
 
