@@ -60,25 +60,25 @@ public class WordWrapper : MonoBehaviour
 	/// </summary>
 	public static string FormatText(string text, float lineWidth, int indentsCount)
 	{
-		string[] chars = text.Split(new char[] {' '}, System.StringSplitOptions.RemoveEmptyEntries);
+		string[] words = text.Split(new char[] {' '}, System.StringSplitOptions.RemoveEmptyEntries);
 		string result = string.Empty;
 		int cSum = 0, lines = 0;
 		//Cut by word
 		string indents = Indents(indentsCount);
-		foreach (string c in chars)
+		foreach (string word in words)
 		{
-			if (cSum + c.Length + 1 <= lineWidth)
+			if (cSum + word.Length + 1 <= lineWidth)
 			{
-				if (result == string.Empty) result = c;
-				else result += " " + c;
-				cSum += c.Length + 1;
+				if (result == string.Empty) result = word;
+				else result += " " + word;
+				cSum += word.Length + 1;
 			}
 			else
 			{
 				lines ++;
-				if (result == string.Empty) result = c;
-				else result = result + indents + c;
-				cSum = c.Length + 1;
+				if (result == string.Empty) result = word;
+				else result = result + indents + word;
+				cSum = word.Length + 1;
 			}
 		}		
 		
