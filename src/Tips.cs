@@ -61,19 +61,19 @@ public class Tips : MonoBehaviour {
 			// under symbolsLimit, without counting the joining space. Example: limit 30, a 25-char
 			// line and a 4-char word make a 30-char line. Otherwise the word starts a new line
 			// prefixed by a space. A word longer than the limit gets a line of its own.
-			string[] msgs = s.Split(new char[] {' '}, StringSplitOptions.RemoveEmptyEntries);
+			string[] words = s.Split(new char[] {' '}, StringSplitOptions.RemoveEmptyEntries);
 			List<string> lines = new List<string> ();
 			int lineIndex = 0;
 			lines.Add(string.Empty);
-			for (int i = 0; i < msgs.Length; i++){
-				if (lines[lineIndex].Length + msgs[i].Length < symbolsLimit){
+			for (int i = 0; i < words.Length; i++){
+				if (lines[lineIndex].Length + words[i].Length < symbolsLimit){
 					if (lines[lineIndex].Length != 0){
 						lines[lineIndex] += " ";
 					}
-					lines[lineIndex] += msgs[i];
+					lines[lineIndex] += words[i];
 				} else {
 					lineIndex++;
-					lines.Add(" " + msgs[i]);
+					lines.Add(" " + words[i]);
 				}
 			}
 			

@@ -203,20 +203,20 @@ public class TooltipProcessor : MonoBehaviour
 			
 			Tooltip tooltip = newWindow.GetComponent<Tooltip>();
 			string s = localizationManager.Text(group, id);
-			string[] msgs = s.Split(new char[] {' '}, System.StringSplitOptions.RemoveEmptyEntries);
+			string[] words = s.Split(new char[] {' '}, System.StringSplitOptions.RemoveEmptyEntries);
 			int count = 0;
 			
 			List<string> lines = new List<string> ();
 			int lineIndex = 0;
 			lines.Add(string.Empty);
-			for (int i = 0; i < msgs.Length; i++){
+			for (int i = 0; i < words.Length; i++){
 				// Unlike Tips, every word, including the first, is prefixed with a space. The
 				// limit comes from the tooltip prototype, and lines are spaced 5.5 apart.
-				if (lines[lineIndex].Length + msgs[i].Length < tooltip.symbolsLimit){
-					lines[lineIndex] += " " + msgs[i];
+				if (lines[lineIndex].Length + words[i].Length < tooltip.symbolsLimit){
+					lines[lineIndex] += " " + words[i];
 				} else {
 					lineIndex++;
-					lines.Add(" " + msgs[i]);
+					lines.Add(" " + words[i]);
 				}
 			}
 			count = lines.Count;
