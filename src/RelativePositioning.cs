@@ -212,12 +212,12 @@ public class RelativePositioning : MonoBehaviour
                 }
             }
 
-            float orthographicSize = float.Parse((Camera.main.orthographicSize * 2.0).ToString());
+            float viewHeight = float.Parse((Camera.main.orthographicSize * 2.0).ToString());
 
             // size is the visible world width (orthographic height times aspect). Example:
             // orthographicSize 5 gives 10 world units tall; at 1920x1080 size is about 17.8, so
             // width 50 gives a scale of about 8.9.
-            float size = orthographicSize * width / height;
+            float size = viewHeight * width / height;
             if(isSquare)
             {
                 transform.localScale = new Vector3(size * (this.width / 100), size * (this.width / 100), size * (this.width / 100));
@@ -226,7 +226,7 @@ public class RelativePositioning : MonoBehaviour
             {
                 // Width is a percentage of the visible world width and height a percentage of the
                 // visible world height; length is used as the raw z scale.
-                transform.localScale = new Vector3(size * (this.width / 100), orthographicSize * (this.height / 100), length);
+                transform.localScale = new Vector3(size * (this.width / 100), viewHeight * (this.height / 100), length);
             }
 
 
@@ -350,16 +350,16 @@ public class RelativePositioning : MonoBehaviour
                     }
                 }
 
-                float orthographicSize = float.Parse((Camera.main.orthographicSize * 2.0).ToString());
+                float viewHeight = float.Parse((Camera.main.orthographicSize * 2.0).ToString());
                 
-                float size = orthographicSize * width / height;
+                float size = viewHeight * width / height;
                 if(isSquare)
                 {
                     transform.localScale = new Vector3(size * (this.width / 100), size * (this.width / 100), size * (this.width / 100));
                 }
                 else
                 {
-                    transform.localScale = new Vector3(size * (this.width / 100), orthographicSize * (this.height / 100), length);
+                    transform.localScale = new Vector3(size * (this.width / 100), viewHeight * (this.height / 100), length);
                 }
 
                 _width = this.width;
@@ -390,17 +390,17 @@ public class RelativePositioning : MonoBehaviour
 
         SetPos(obj, x, y, z, allowBillets);
         
-        float orthographicSize = float.Parse((Camera.main.orthographicSize * 2.0).ToString());
+        float viewHeight = float.Parse((Camera.main.orthographicSize * 2.0).ToString());
         // This overload uses the full screen height for sizing, whether or not a Billet is
         // present.
-        float size = orthographicSize * Screen.width / Screen.height;
+        float size = viewHeight * Screen.width / Screen.height;
         if(isSquare)
         {
             obj.transform.localScale = new Vector3(size * (width / 100), size * (width / 100), size * (width / 100));
         }
         else
         {
-            obj.transform.localScale = new Vector3(size * (width / 100), orthographicSize * (height / 100), length);
+            obj.transform.localScale = new Vector3(size * (width / 100), viewHeight * (height / 100), length);
         }
 	}
     /// <summary>

@@ -134,8 +134,8 @@ public class SpriteSizing : MonoBehaviour {
 
 			GameObject billet = GameObject.Find("Billet");
 			if(billet){
-				Rect screenSize = RelativePositioning.BoundsToScreenRect(billet.transform.GetComponent<SpriteRenderer>().bounds);
-				screenHeight = screenHeight - screenSize.height;
+				Rect billetRect = RelativePositioning.BoundsToScreenRect(billet.transform.GetComponent<SpriteRenderer>().bounds);
+				screenHeight = screenHeight - billetRect.height;
 			}
 		}
 
