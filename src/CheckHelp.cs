@@ -82,12 +82,12 @@ public class CheckHelp : MonoBehaviour
                 }
                 break;
             case -1:
-                int torchLevel = 0;
+                int torchCount = 0;
                 if (PlayerPrefs.HasKey("Torch.count"))
                 {
-                    torchLevel = PlayerPrefs.GetInt("Torch.count");
+                    torchCount = PlayerPrefs.GetInt("Torch.count");
                 }
-                if (torchLevel > 0)
+                if (torchCount > 0)
                 {
                     Destroy(gameObject);
                 }

@@ -62,15 +62,15 @@ public class DialogueWindow : MonoBehaviour {
 		// Empty entries are dropped, so runs of spaces do not make blank words.
 		string[] words = text.Split(new char[]{' '}, System.StringSplitOptions.RemoveEmptyEntries);
 		List<string> lines = new List<string>();
-		int lineCount = 0;
+		int lineIndex = 0;
 		lines.Add(string.Empty);
 		for (int counter = 0; counter < words.Length; counter ++) {
 			// Every line starts with a space. A word longer than the limit gets a line to itself,
 			// and the first line can stay empty.
-			if (lines[lineCount].Length + words[counter].Length < lineLength) {
-				lines[lineCount] += " " + words[counter];
+			if (lines[lineIndex].Length + words[counter].Length < lineLength) {
+				lines[lineIndex] += " " + words[counter];
 			} else {
-				lineCount ++;
+				lineIndex ++;
 				lines.Add(" " + words[counter]);
 			}
 		}
