@@ -157,7 +157,7 @@ public class AdaptImage : MonoBehaviour {
 
 			// The clone is made before Start runs on the original, then each is started on its
 			// own.
-			GameObject smallBilletObject2 = (GameObject)Instantiate(smallBilletObject);
+			GameObject smallBilletObject2 = Instantiate(smallBilletObject);
 			smallBilletObject2.tag = "Billet";
 			smallBilletObject2.GetComponent<RelativePositioning>().y = 100 - billetRealHeight * 50;
 			smallBilletObject2.name = "Billet";

@@ -121,7 +121,7 @@ public class ArrowVolley : MonoBehaviour
 			
 			shell.transform.LookAt(pos_look);
 
-			Transform fromSkyCharge = (Instantiate(this.transform) as Transform);
+			Transform fromSkyCharge = Instantiate(this.transform);
 
 			if (levels.Length > 0)
 			{

@@ -11,7 +11,7 @@ public class CreateTextShadow : MonoBehaviour {
 
     void Start()
     {
-        Transform newTransform = (Transform)Instantiate(transform);
+        Transform newTransform = Instantiate(transform);
         newTransform.parent = transform.parent;
         newTransform.position = transform.position + shadowCoords;
 

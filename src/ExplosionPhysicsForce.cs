@@ -132,7 +132,7 @@ public class ExplosionPhysicsForce : MonoBehaviour
 					for(int i = 0; i < effectsPrefab.childCount; i++)
 					{
                         Transform effect = effectsPrefab.GetChild(i);
-						Transform nEffect = Instantiate(effect) as Transform;
+						Transform nEffect = Instantiate(effect);
 						nEffect.gameObject.SendMessage("OnSetLevel", currentLevel, SendMessageOptions.DontRequireReceiver);
                         nEffect.gameObject.SendMessage("OnSetRange", levels[currentLevel].cellRadius, SendMessageOptions.DontRequireReceiver);
 						nEffect.name = effect.name;

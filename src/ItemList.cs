@@ -83,7 +83,7 @@ public class ItemList : MonoBehaviour {
 		
 		for (int i = 0; i < list.Length; i++)
 		{
-			Transform item = Instantiate(containerPrototype) as Transform;
+			Transform item = Instantiate(containerPrototype);
 			
 			item.parent = transform;
 			item.name = list[i].name;

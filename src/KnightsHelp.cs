@@ -109,7 +109,7 @@ public class KnightsHelp : MonoBehaviour {
   }
 
   Transform CreateKnight (float posX, float posY, float hp) {
-    Transform knight = (Transform) Instantiate(knightPrototype);
+    Transform knight = Instantiate(knightPrototype);
     knight.transform.name = knightPrototype.transform.name;
     RelativePositioning relativePositioning = knight.GetComponent<RelativePositioning>();
     relativePositioning.x = posX;

@@ -12,7 +12,7 @@ public class LoopBackground : MonoBehaviour
 	{
 		// The clone sits 0.997 widths to the left, overlapping slightly, and draws one order
 		// above.
-		copy = (Transform)Instantiate(transform);
+		copy = Instantiate(transform);
 		
 		SpriteRenderer sprRen = copy.GetComponent<SpriteRenderer>();
 		sprRen.sortingOrder++;

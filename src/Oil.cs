@@ -121,7 +121,7 @@ public class Oil : MonoBehaviour
         }
 
         // Создаем эффект
-        GameObject go = Instantiate(effect) as GameObject;
+        GameObject go = Instantiate(effect);
         go.transform.parent = transform.parent;
         go.transform.localPosition = effect.transform.localPosition;
 

@@ -40,7 +40,7 @@ public class ParticleExplosion : MonoBehaviour {
 			{
 				foreach(Transform effect in effects)
 				{
-					Transform o = Instantiate(effect) as Transform;
+					Transform o = Instantiate(effect);
 					// Instantiate appends "(Clone)", so restoring the name lets a same-named
 					// effect be refreshed instead of stacked.
 					o.name = effect.name;

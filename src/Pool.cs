@@ -96,7 +96,7 @@ Global global;
             hp=maxHP;
         }
 
-        GameObject p =(GameObject) Instantiate(levels[currentLevel].prototype);
+        GameObject p = Instantiate(levels[currentLevel].prototype);
         p.transform.parent = transform;
         p.transform.localPosition = new Vector3(0, 0, 0);
         p.GetComponent<PuddlesController>().SetState(state);
@@ -180,7 +180,7 @@ Global global;
     {
         if (oilDripPrototype)
         {
-            Transform t = (Transform)Instantiate(oilDripPrototype);
+            Transform t = Instantiate(oilDripPrototype);
             t.name = oilDripPrototype.name;
             bool isOil=false;
             // An enemy already carrying a drip only gets it refreshed instead of a second one.

@@ -72,7 +72,7 @@ public class PrintLocalText : MonoBehaviour {
 		var count = result.Count;
 		for(int i = 0; i < count; ++i)
 		{
-			var lineObj = GameObject.Instantiate(textPrototype) as Transform;
+			var lineObj = GameObject.Instantiate(textPrototype);
 			var rel = lineObj.GetComponent<RelativePositioning>();
 			if(rel)
 			{

@@ -36,7 +36,7 @@ public class Shield : MonoBehaviour
     /// </summary>
     public float GetState()
     {
-        return (float)hits / (float)maxHits;
+        return (float)hits / maxHits;
     }
 
     void Start()
@@ -237,7 +237,7 @@ public class Shield : MonoBehaviour
 
     private void SaveState()
     {
-        float precent = (float)hits / (float)maxHits;
+        float precent = (float)hits / maxHits;
         PlayerPrefs.SetFloat(transform.name + ".state", precent);
         savedState = true;
     }
@@ -265,7 +265,7 @@ public class Shield : MonoBehaviour
     {
         // Keeps the fraction before the hit so CheckState can tell whether a state threshold was
         // crossed.
-        prevHPpercent = (float)hits / (float)maxHits;
+        prevHPpercent = (float)hits / maxHits;
         hits--;
         if (hitSound != null)
         {
@@ -283,7 +283,7 @@ public class Shield : MonoBehaviour
     {
         if (states.Length > 0)
         {
-            float HPpercent = (float)hits / (float)maxHits;
+            float HPpercent = (float)hits / maxHits;
             int prevState = -1;
 
             int currState = -1;

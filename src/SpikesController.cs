@@ -54,7 +54,7 @@ public class SpikesController : MonoBehaviour {
 			// At most item.countLimit spikes are placed; the rest stay in the saved count through
 			// prevTotalCount.
 			for(int i=0; i < count && i < item.countLimit; i++){
-				Transform newObj = Instantiate(prototype) as Transform;
+				Transform newObj = Instantiate(prototype);
 				newObj.name = obj.name;
 				newObj.transform.parent = this.transform;
 

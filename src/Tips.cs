@@ -87,7 +87,7 @@ public class Tips : MonoBehaviour {
 			}
 			
 			for (int i = 0; i < count; i++){
-				Transform t = (Transform) Instantiate(textPrototype);
+				Transform t = Instantiate(textPrototype);
 				RelativePositioning rp = t.GetComponent<RelativePositioning>();
 				// Each line sits 8.5 further in y. Start is called again so the shifted y is
 				// applied before parenting.

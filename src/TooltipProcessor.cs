@@ -222,7 +222,7 @@ public class TooltipProcessor : MonoBehaviour
 			count = lines.Count;
 			
 			for (int i = 0; i < count; i++){
-				Transform textLine = (Transform) Instantiate(tooltip.textPrototype);
+				Transform textLine = Instantiate(tooltip.textPrototype);
 				RelativePositioning rp = textLine.GetComponent<RelativePositioning>();
 				rp.y += 5.5f * i;
 				rp.Start();
