@@ -53,7 +53,6 @@ public class CrossBow : SocketWeapon
 		if (cooldown_timer >= cooldown)
 		{
 			Vector3 pointPosition = Camera.main.WorldToScreenPoint(lookPosition);
-			float dist = Vector2.Distance(Camera.main.WorldToScreenPoint(transform.position), pointPosition);
 
 			Vector3 minPos = new Vector3(pointPosition.x, pointPosition.y);
 			Vector3 maxPos = new Vector3(pointPosition.x, pointPosition.y);

@@ -26,9 +26,6 @@ public class CrossBowSpikes : MonoBehaviour {
         Vector3 aimPosition = transform.position + new Vector3(3, 0);		
         Vector3 screenPoint = Camera.main.WorldToScreenPoint(aimPosition);
 
-
-        float radius = Vector2.Distance(Camera.main.WorldToScreenPoint(transform.position), screenPoint);
-
         // The band spans rangeInPercents of screen height each way; with 0.1 on a 1000 pixel
         // screen, 100 pixels above and below.
         Vector3 rightUpCorner = new Vector3(screenPoint.x, screenPoint.y - Screen.height * rangeInPercents);
@@ -54,7 +51,6 @@ public class CrossBowSpikes : MonoBehaviour {
 			
 			newSpike.name = spikePrototype.name;
 			
-			Vector3 aim = newSpike.transform.position + Physics.gravity;
 			// LookAt turns the spike's forward axis toward the target, and speed 22 is applied
 			// along it.
 			newSpike.transform.LookAt(pointInWorld);

@@ -165,8 +165,6 @@ public class InGameUnlock : Activatable
                 }
             }
 
-            bool isEquip = false;
-
             int emptySlotsCount = 0;
 
             System.Array.ForEach(contentArray, delegate(string contentItem)
@@ -198,8 +196,6 @@ public class InGameUnlock : Activatable
 
                         PlayerPrefs.SetString(key, equippedList);
 
-                        isEquip = true;
-
                         break;
                     }
                 }
@@ -218,8 +214,6 @@ public class InGameUnlock : Activatable
                 }
 
                 PlayerPrefs.SetString(key, equippedList);
-
-                isEquip = true;
             }
 
         }

@@ -280,10 +280,6 @@ public class PotionThrowEvent : MonoBehaviour
 			global.goldReward = 0;
 		}
 		
-		// Define score
-		bool highscoreTrigger
-			= false;
-		
 		float goldEarned
 			= global.goldEarned;
 		
@@ -383,9 +379,6 @@ public class PotionThrowEvent : MonoBehaviour
 		}
 		
 		if(newScore > oldScore){
-			
-			highscoreTrigger
-				= true;
 			
 			PlayerPrefs
 				.SetFloat(Application.loadedLevelName + ".score", newScore);
