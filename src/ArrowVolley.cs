@@ -52,9 +52,9 @@ public class ArrowVolley : MonoBehaviour
 		if (hero) {
 			// Works on a copy so the hero's own weapon and its chargePower are untouched; both
 			// copies are destroyed when the volley ends.
-			weapon = (Instantiate (hero.transform.FindChild ("Weapon")) as Transform).GetComponentInChildren<Weapon>();
+			weapon = Instantiate (hero.transform.FindChild ("Weapon")).GetComponentInChildren<Weapon>();
 			(weapon as SocketWeapon).chargePower = 0.6f;
-			fromSkyCharge = (Instantiate (this.transform) as Transform);
+			fromSkyCharge = Instantiate (this.transform);
 
 			if (levels.Length > 0)
 			{

@@ -134,7 +134,7 @@ public class TooltipProcessor : MonoBehaviour
 				break;
 		}
 		
-		Transform newWindow = Instantiate (prototype) as Transform;
+		Transform newWindow = Instantiate (prototype);
 		newWindow.name = prototype.name;
 		newWindow.parent = transform.parent;
 		// Gives the animation this object's position, with z flattened to 0, as its call point.
@@ -152,7 +152,7 @@ public class TooltipProcessor : MonoBehaviour
 		if(GameObject.Find(prototype.name)){
 			return;
 		}
-		Transform newWindow = Instantiate (prototype) as Transform;
+		Transform newWindow = Instantiate (prototype);
 		newWindow.name = prototype.name;
 		newWindow.parent = transform.parent;
 		newWindow.GetComponent<UpriseAnimation>().callPoint = new Vector3(transform.position.x, transform.position.y, 0);
@@ -192,7 +192,7 @@ public class TooltipProcessor : MonoBehaviour
 		if (GameObject.Find (prototype.name)) {
 			return;
 		}
-		Transform newWindow = Instantiate (prototype) as Transform;
+		Transform newWindow = Instantiate (prototype);
 		newWindow.name = prototype.name;
 		newWindow.parent = transform.parent;
 		newWindow.GetComponent<PauseObjects>().objectsToPause = objsToPause;
