@@ -109,9 +109,10 @@ Global global;
     // The global object is looked up again until it is found; nothing runs until then.
     if(global==null)
 	{
-	  if(!GameObject.Find("global"))
+	  GameObject globalObj = GameObject.Find("global");
+	  if(!globalObj)
 	  return;
-	  global = GameObject.Find("global").GetComponent<Global>();
+	  global = globalObj.GetComponent<Global>();
 	}
 	// Saves the hp fraction once when the game ends, so the next level starts from it.
 	if(global.state==GameState.Ended && !savedState)

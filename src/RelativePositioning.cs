@@ -293,9 +293,10 @@ public class RelativePositioning : MonoBehaviour
                 {
                     // In play mode y maps into the band between the bars, as in Start.
                     float billetHeight = 0;
-                    if (Application.isPlaying && GameObject.Find("Billet") && name != "Billet" && name != "Background" && allowBillets)
+                    GameObject billet = Application.isPlaying && name != "Billet" && name != "Background" && allowBillets ? GameObject.Find("Billet") : null;
+                    if (billet)
                     {
-                        billetHeight = BoundsToScreenRect(GameObject.Find("Billet").transform.GetComponent<SpriteRenderer>().bounds).height;
+                        billetHeight = BoundsToScreenRect(billet.transform.GetComponent<SpriteRenderer>().bounds).height;
                     }
                     pos = new Vector3(Screen.width * (x / 100), (Screen.height - billetHeight * 2) * ((100 - y) / 100) + billetHeight, 10 + z * 0.1f);
                 }
